@@ -1,0 +1,10 @@
+namespace BraroVan.AppModels
+{
+    public enum ReturnPage
+    {
+        None,
+        HomePage,
+        MailBox,
+        ExpertEarnings
+    }
+}

@@ -1,0 +1,19 @@
+using BraroVan.Models;
+using BraroVan.Services;
+using BraroVan.Statics;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace BraroVan.DataServices
+{
+    public interface IDataServiceSession
+    {
+        Task<GenObj> SendSessionInviteRequest(SessionRequestObject obj);
+        Task<GenObj> UpdateInviteRequestRecieved(SessionRequestObject obj);
+        Task<GenObj> DeclineInviteRequest(SessionRequestObject obj);
+        Task<GenObj> AcceptInviteRequest(SessionRequestObject obj);
+        Task<SessionRequestObject> EndSession(SessionRequestObject obj);
+        Task<SessionRequestObject> EndSessionAndSendNotification(SessionRequestObject obj);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroVan.Enums
+{
+    class Enums
+    {
+        public Enums() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BraroVan.Enums
+{
+    public enum LoadMBdataType
+    {
+        None,
+        New,
+        Old
+    }
+}

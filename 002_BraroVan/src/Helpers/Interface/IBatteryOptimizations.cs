@@ -1,0 +1,8 @@
+namespace BraroVan.Helpers.Interface
+{
+    public interface IBatteryOptimizations
+    {
+        void StartSetting();
+        bool CheckIsEnableBatteryOptimizations();
+    }
+}

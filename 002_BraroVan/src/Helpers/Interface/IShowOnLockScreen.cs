@@ -1,0 +1,7 @@
+namespace BraroVan.Helpers.Interface
+{
+    public interface IShowOnLockScreen
+    {
+        void ShowActivityOnLockScreen(bool _show);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroVan.Helpers.Interface
+{
+    public interface ISignalRHelper
+    {
+        void OnDataReceived(string dataWoBundle);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraroVan.Helpers.Interface
+{
+    public interface IToast
+    {
+        void Show(string message);
+    }
+}

@@ -1,0 +1,8 @@
+namespace BraroVan.Helpers.Interface.Service
+{
+    public interface IAndroidService
+    {
+        void StartService();
+        void StopService();
+    }
+}

@@ -1,0 +1,11 @@
+namespace BraroVan.Helpers.Interface.Service
+{
+    public interface IBgService
+    {
+        bool StartBgSignalService();
+        bool StartBgKeepAwakeService();
+        bool StartKeepAwakeFGServiceByJS();
+        bool StartKeepAliveWorkManager();
+        bool StartKeepAliveWorkManager(string UserId, string MessengerId);
+    }
+}

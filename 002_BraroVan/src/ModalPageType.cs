@@ -1,0 +1,7 @@
+namespace BraroVan
+{
+    public enum ModalPageType
+    {
+        ChatPage
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using WARP.Helper;
+using WARP.Helper.UI;
+
+using BraroVan.Pages.Base;
+
+namespace BraroVan.Pages.Billing
+{
+    public abstract class PayModeV1PageXaml : ModelBoundContentPage<ViewModels.PayModeV1ViewModel>
+    {
+        protected PayModeV1PageXaml() { }
+    }
+}

@@ -1,0 +1,7 @@
+using BraroVan.Pages.Base;
+using BraroVan.ViewModels;
+
+namespace BraroVan.Pages
+{
+    public abstract class CartItemPageXaml : ModelBoundContentPage<CartItemViewModel> { }
+}

@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using BraroVan.Pages.Components;
+using BraroVan.ViewModels;
+using Models;
+
+namespace BraroVan.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CartOrderItemPage : CartOrderItemPageXaml
+    {
+    }
+    public abstract class CartOrderItemPageXaml : BraroVan.Pages.Base.ModelBoundContentPage<CartOrderItemViewModel>
+    {
+
+    }
+
+}

@@ -1,0 +1,102 @@
+using MzGlobalContants;
+using Solvabex.Common;
+using Solvabex.Global.Constants;
+using Solvabex.Global.Controls;
+using MzAdvertisements;
+using MzAdvertisements.Models;
+using MzAdvertisements.Pages;
+using MzGlobalContants.GlobalContants;
+using MzMessageCentre.Pages;
+using MzRequesterClient;
+using Plugin.DeviceInfo;
+using BraroVan.Pages.Splash;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraroVan.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IntroShowPage : IntroShowPageXaml
+    {
+        private async void MessagingCenter_Subscribers()
+        {
+            try
+            {
+                try
+                {
+                    MessagingCenter.Unsubscribe<MessageCentreClass>(this, Convert.ToString(MessagingKeys.RemoveSignInPages));
+                }
+                catch (Exception ex) { ex.Message.ToString();}
+      
+            }
+            catch (Exception) { }
+        }
+
+        async Task RemovePageSignUPinAndVerifySignup()
+        {
+            try
+            {
+                int count = this.Navigation.NavigationStack.Count;
+                if (count > 2)
+                {
+                    for (int index = count - 2; index >= 1; index--)
+                    {
+                        try
+                        {
+
+                            var pagee = this.Navigation.NavigationStack[index] as Pages.Splash.SignInPage;
+                            if (pagee != null)
+                            {
+                                try
+                                {
+                                    this.Navigation.RemovePage(pagee);
+                                }
+                                catch (Exception) { }
+                            }
+                        }
+                        catch (Exception)
+                        {
+
+                        }
+                    }
+                }
+            }
+            catch (Exception ex) { }
+        }
+
+        async Task RemovePageSignUPagwaeVerifySignup()
+        {
+            try
+            {
+                int count = this.Navigation.NavigationStack.Count;
+                if (count > 2)
+                {
+
+                    for (int index = count - 2; index >= 1; index--)
+                    {
+                        try
+                        {
+                            var pagee = this.Navigation.NavigationStack[index] as VerifyEmailPage;
+                            if (pagee != null)
+                            {
+                                try
+                                {
+                                    this.Navigation.RemovePage(pagee);
+                                }
+                                catch (Exception) { }
+                            }
+                        }
+                        catch (Exception)
+                        {
+
+                        }
+                    }
+                }
+            }
+            catch (Exception) { }
+        }
+    }
+}

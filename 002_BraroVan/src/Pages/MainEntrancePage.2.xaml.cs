@@ -1,0 +1,7 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraroVan.Pages
+{
+    public abstract class MainEntrancePageXaml : Base.ModelBoundContentPage<ViewModels.MainEntranceViewModel> { }
+}

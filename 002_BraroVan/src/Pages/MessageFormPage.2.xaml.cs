@@ -1,0 +1,16 @@
+using ImageCircle.Forms.Plugin.Abstractions;
+using BraroVan.Models;
+using BraroVan.Pages.Base;
+using BraroVan.Utilities;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using XLabs.Forms.Controls;
+
+namespace BraroVan.Pages {
+    public partial class MessageFormPage : MessageFormPageXaml {
+        
+        public static readonly BindableProperty EnableBackButtonOverrideProperty =
+            BindableProperty.Create("EnableBackButtonOverride", typeof(bool), typeof(MessageFormPage), false);
+    }
+    public abstract class MessageFormPageXaml : ModelBoundContentPage<ViewModels.MessageFormViewModel> { }
+}

@@ -1,0 +1,10 @@
+using BraroVan.Pages.Base;
+using BraroVan.ViewModels;
+using Xamarin.Forms;
+
+namespace BraroVan.Pages
+{
+    public abstract class MyClientSessionsPageXaml : ModelBoundContentPage<MyClientSessionsViewModel>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using BraroVan.Pages.Base;
+using BraroVan.ViewModels;
+
+namespace BraroVan.Pages
+{
+    public abstract class SessionRatesPageXaml : ModelBoundContentPage<SessionRatesViewModel>
+    {
+    }
+}

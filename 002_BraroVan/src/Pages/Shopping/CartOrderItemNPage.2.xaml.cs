@@ -1,0 +1,24 @@
+using Models;
+using BraroVan.Managers;
+using BraroVan.Pages.Base;
+using BraroVan.Utils;
+using BraroVan.ViewModels;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraroVan.Pages.Shopping
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CartOrderItemNPage : CartOrderItemNPageXaml
+    {
+    }
+
+    /// <summary>
+    /// Non-generic base closing ModelBoundContentPage over CartOrderItemNViewModel, so the XAML
+    /// partial class derives from a plain type.
+    /// </summary>
+    public abstract class CartOrderItemNPageXaml : ModelBoundContentPage<CartOrderItemNViewModel>
+    {
+    }
+}

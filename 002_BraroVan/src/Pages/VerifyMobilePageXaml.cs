@@ -1,0 +1,9 @@
+namespace BraroVan.Pages
+{
+    public abstract class VerifyMobilePageXaml : BraroVan.Pages.Base.ModelBoundContentPage<ViewModels.Splash.VerifyMobileViewModel>
+    {
+        protected VerifyMobilePageXaml()
+        {
+        }
+    }
+}

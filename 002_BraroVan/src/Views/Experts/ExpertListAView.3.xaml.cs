@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ModalView;
+
+namespace BraroVan.Views.Experts
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ExpertListAView : NonPersistentSelectedItemListView
+    {
+        public ExpertListAView()
+        {
+            // Must run first; named XAML elements stay null until it runs.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using BraroVan.Services;
+using BraroVan.Models;
+using BraroVan.Views.Posting;
+using System.Web;
+using BraroVan.Helpers;
+using BraroVan.CustomRenderer;
+using BraroVan.Controls;
+
+namespace BraroVan.Views.Shopping
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MyReadingsItemsView : NonPersistentSelectedItemListView
+	{
+		public MyReadingsItemsView()
+		{
+			// Loads the XAML row template; BackgroundColor, HasUnevenRows or SeparatorColor set
+			// before this get overwritten.
+			InitializeComponent();
+		}
+	}
+}

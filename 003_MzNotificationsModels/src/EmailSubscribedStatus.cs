@@ -1,0 +1,8 @@
+namespace MzNotificationsModels
+{
+    public enum EmailSubscribedStatus
+    {
+        None, Subscribed, Unsubscribed
+
+    }
+}

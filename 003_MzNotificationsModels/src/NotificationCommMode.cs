@@ -1,0 +1,9 @@
+namespace MzNotificationsModels
+{
+    public enum NotificationCommMode
+    {
+        None,
+        Email,
+        SMS
+    }
+}

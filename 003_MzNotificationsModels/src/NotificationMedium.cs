@@ -1,0 +1,9 @@
+namespace MzNotificationsModels
+{
+    public enum NotificationMedium
+    {
+        None,
+        Email,
+        SMS
+    }
+}

@@ -1,0 +1,8 @@
+namespace MzNotificationsModels
+{
+    public enum OrderItemType
+    {
+        None,
+        Chat, Phone, EmailReading, AskQuestionsByEmail, Puja
+    }
+}

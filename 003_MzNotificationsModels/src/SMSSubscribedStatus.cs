@@ -1,0 +1,8 @@
+namespace MzNotificationsModels
+{
+    public enum SMSSubscribedStatus
+    {
+        None, Subscribed, Unsubscribed
+
+    }
+}

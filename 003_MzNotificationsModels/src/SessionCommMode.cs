@@ -1,0 +1,9 @@
+namespace MzNotificationsModels
+{
+    public enum SessionCommMode
+    {
+        None,
+        Chat,
+        Phone
+    }
+}

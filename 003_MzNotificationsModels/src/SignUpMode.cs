@@ -1,0 +1,9 @@
+namespace MzNotificationsModels
+{
+    public enum SignUpMode
+    {
+        None,
+        WebSite,
+        App
+    }
+}

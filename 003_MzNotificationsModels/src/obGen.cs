@@ -1,0 +1,7 @@
+namespace MzNotificationsModels
+{
+    public class obGen : BaseModel
+    {
+        public bool IsMoreDataExist { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Android.Graphics;
+
+namespace ObmeNix.Droid
+{
+    public interface IBitmapHolder
+    {
+        void SetImageBitmap(Bitmap bmp);
+    }
+}

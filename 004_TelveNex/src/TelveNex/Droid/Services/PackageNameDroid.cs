@@ -1,0 +1,20 @@
+using BraroVan.Services;
+using Xamarin.Forms;
+
+namespace TelveNex.Droid.Services
+{
+    public class PackageNameDroid : IPackageName
+    {
+        public PackageNameDroid()
+        {
+        }
+
+        public string PackageName
+        {
+            get
+            {
+                return global::Android.App.Application.Context.PackageName;
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Java.Util;
+using BraroVan.Localization;
+
+namespace ZensaTor.Localization
+{
+    public class Localize : ILocalize
+    {
+        /// <summary>
+        /// The device locale name is passed to CultureInfo as built; a name .NET does not know
+        /// makes the constructor throw.
+        /// </summary>
+        public CultureInfo GetCurrentCultureInfo()
+        {
+            var androidLocale = Java.Util.Locale.Default;
+            var netLanguage = androidLocale.ToString().Replace("_", "-"); // turns pt_BR into pt-BR
+            return new CultureInfo(netLanguage);
+        }
+    }
+}
