@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common;
-using CustomCodes;
 using Newtonsoft.Json;
 
 namespace BraroVan.Models

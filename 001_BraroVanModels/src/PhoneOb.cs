@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
-using TarotLibrary;
 
 namespace BraroVan.Models
 {

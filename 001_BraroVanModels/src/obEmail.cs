@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
-using TarotLibrary;
 using MzNotificationsModels;
 
 namespace BraroVan.Models

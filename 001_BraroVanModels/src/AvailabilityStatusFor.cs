@@ -1,0 +1,12 @@
+namespace BraroVan.Models
+{
+    public enum AvailabilityStatusFor
+    {
+        ForMessaging,
+        ForPhone,
+        CHAT,
+        PHONE,
+        Chat,
+        Call
+    }
+}

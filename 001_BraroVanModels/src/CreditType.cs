@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum CreditType
+    {
+        None,
+        BySessions,
+        Session,
+        ChatSession
+    }
+}

@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum Currency
+    {
+        None,
+        INR,
+        USD,
+        Unknown
+    }
+}

@@ -1,0 +1,11 @@
+namespace BraroVan.Models
+{
+    public enum DebitType
+    {
+        None,
+        BySessions,
+        OrderPayment,
+        Session,
+        ChatSession
+    }
+}

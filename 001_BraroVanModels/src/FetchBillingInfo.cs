@@ -1,0 +1,12 @@
+namespace BraroVan.Models
+{
+    public enum FetchBillingInfo
+    {
+        None,
+        OnlyCurrentBalance,
+        BillingAccount,
+        Details,
+        Client,
+        FromServer
+    }
+}

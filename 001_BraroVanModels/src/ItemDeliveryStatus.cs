@@ -1,0 +1,9 @@
+namespace BraroVan.Models
+{
+    public enum ItemDeliveryStatus
+    {
+        None,
+        Completed,
+        NotDelivered
+    }
+}

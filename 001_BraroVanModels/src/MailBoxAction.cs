@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum MailBoxAction
+    {
+        Delete,
+        Unread,
+        Read,
+        Spam
+    }
+}

@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum OTPCommMode
+    {
+        None,
+        SMS,
+        Email,
+        EmailAddress
+    }
+}

@@ -1,0 +1,11 @@
+namespace BraroVan.Models
+{
+    public enum OnlineByMsngr
+    {
+        None,
+        CloseMsngr,
+        Yes,
+        Calvefen,
+        ChatApp
+    }
+}

@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum OnlineStatusByEvent
+    {
+        None,
+        UserLoggedOut,
+        Login,
+        AppOpen
+    }
+}

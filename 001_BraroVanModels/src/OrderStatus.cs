@@ -1,0 +1,14 @@
+namespace BraroVan.Models
+{
+    public enum OrderStatus
+    {
+        None,
+        PendingPayment,
+        OrderBookedPending,
+        OrderBooked,
+        InProcess_PaymentModeSelected,
+        IncompletePendingPayment,
+        CancelRecieved,
+        PaymentReceived
+    }
+}

@@ -1,0 +1,9 @@
+namespace BraroVan.Models
+{
+    public enum PaymentGateway
+    {
+        None,
+        RazorPay,
+        Razorpay
+    }
+}

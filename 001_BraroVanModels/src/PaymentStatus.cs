@@ -1,0 +1,28 @@
+namespace BraroVan.Models
+{
+    public enum PaymentStatus
+    {
+        PaymentProcessNotInitiated,
+        BankAuthorisationSuccessful,
+        PaymentReceivedByDD,
+        FundsAllocatedSuccessfully,
+        TxnInProgress,
+        InternalSettlement,
+        InternalSettlementSuccess,
+        Blank,
+        Received,
+        NotReceived,
+        PaymentAccepted,
+        OverdueReadingOrder,
+        Offline,
+        PendingFailed,
+        PendingFailed2,
+        PendingFailed3,
+        PaymentPending,
+        Successful,
+        Pending,
+        Failed,
+        Cancelled,
+        Paid
+    }
+}

@@ -1,0 +1,41 @@
+namespace BraroVan.Models
+{
+    public enum SessionChargeType
+    {
+        None,
+        Per_Minute,
+        PerMinute,
+        PerSession,
+        PerQuestion,
+        PerQuestion3Q,
+        PerQuestion5Q,
+        ByMinute,
+        BySession,
+        ByQuestion,
+        ByQuestion3,
+        ByQuestion5,
+        Per1Question,
+        Per3Questions,
+        Per5Questions,
+        NA,
+        Fixed,
+        FixedFromContactScript,
+        PerQuestion_1,
+        PerQuestion_3,
+        PerQuestion_5,
+        PerQuestion1,
+        PerQuestion3,
+        PerQuestion5,
+        PayPerSession,
+        BaseSessionChargeType,
+        PayPerMinute,
+        PayPer15Minutes,
+        PayPer30Minutes,
+        PayPer75Minutes,
+        Minute,
+        Session,
+        Question,
+        ThreeQuestions,
+        FiveQuestions
+    }
+}

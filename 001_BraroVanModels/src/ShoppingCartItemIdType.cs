@@ -1,0 +1,32 @@
+namespace BraroVan.Models
+{
+    public enum ShoppingCartItemIdType
+    {
+        None,
+        ExpertIdForCCPE,
+        ChatSession,
+        PhoneSession,
+        MailBoxId,
+        MailBoxMsgId,
+        ServiceId,
+        ServiceAttributeId,
+        Unknown,
+        Question,
+        Email,
+        Expert,
+        Service,
+        Product,
+        AddFunds,
+        firstsorder,
+        categorywise,
+        iWishOrder,
+        iAdOrder,
+        DocumentPurchase,
+        SessionListingPurchase,
+        MemberReferralSubscription,
+        CCPSession,
+        Consult,
+        MBMessage,
+        ExpertOfferPriceForService
+    }
+}

@@ -1,0 +1,11 @@
+namespace BraroVan.Models
+{
+    public enum SignUpMode
+    {
+        EmailAddress,
+        Field,
+        FacebookAccountUsed,
+        SocialMediaSignUp,
+        Social
+    }
+}

@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum SunSignForecastType
+    {
+        Daily,
+        Weekly,
+        Monthly,
+        Yearly
+    }
+}

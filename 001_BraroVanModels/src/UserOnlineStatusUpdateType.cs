@@ -1,0 +1,11 @@
+namespace BraroVan.Models
+{
+    public enum UserOnlineStatusUpdateType
+    {
+        None,
+        CMNotifRchdAppFlow,
+        OnAppStart,
+        OnAppSleep,
+        OnSuspend
+    }
+}

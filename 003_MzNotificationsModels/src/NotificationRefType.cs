@@ -1,0 +1,11 @@
+namespace MzNotificationsModels
+{
+    public enum NotificationRefType
+    {
+        None,
+        Order,
+        OrderDetails,
+        ItemNotification,
+        CustomOrderItemReading
+    }
+}
