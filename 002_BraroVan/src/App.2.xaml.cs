@@ -1,5 +1,4 @@
 using BraroVan.Models;
-using BraroVan.Models.BusinessObjects;
 using BraroVan.Pages;
 using BraroVan.Services;
 using System;
@@ -9,14 +8,10 @@ using System.Net.Http;
 using System.Collections.Concurrent;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
-using BraroVan.Pages.Menu;
-using BraroVan.Pages.Launcher;
-using ModelsCommon;
 using SQLite;
 using BraroVan.Pages.Chat;
 using Xamarin.Forms.Xaml;
 using BraroVan.Pages.Base;
-using Solvabex.Store;
 
 [assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace BraroVan

@@ -1,7 +1,6 @@
 using System;
 using BraroVan.Models;
 using BraroVan.Views;
-using BraroVan.Statics.Enums;
 using BraroVan.Services;
 using Xamarin.Forms;
 using BraroVan.Helpers;
@@ -14,10 +13,6 @@ using MzNotificationsModels;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Xamarin.Forms.Xaml;
-using ModelsCommon;
-using FFImageLoading;
-using FFImageLoading.Config;
-using ImageCircle.Forms.Plugin;
 
 namespace BraroVan
 {

@@ -5,14 +5,10 @@ using BraroVan.Services;
 using BraroVan.Views;
 using BraroVan.Models;
 using BraroVan.Pages.Chat;
-using BraroVan.Manager;
 using BraroVan.ViewModels.Chat;
-using BraroVan.Pages.Further;
 using Plugin.DeviceInfo;
 using Plugin.Connectivity;
-using BraroVan.Pages.Views;
 using System.Collections.Generic;
-using BraroVan.Chat;
 using System.Net.Http;
 using BraroVan.Statics;
 

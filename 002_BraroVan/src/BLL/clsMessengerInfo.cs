@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using BraroVan.AppModels;
 using BraroVan.Models;
-using FFImageLoading;
 using BraroVan.Statics;
 
 using BraroVan.Services;

@@ -1,4 +1,3 @@
-using FFImageLoading;
 using Newtonsoft.Json;
 using BraroVan.AppModels;
 using BraroVan.DataServices;

@@ -1,12 +1,6 @@
-using Solvabex.Models.Enums;
-using BraroVan.Data.SQLite;
 using BraroVan.Helpers;
-using BraroVan.Models.PopupModels;
-using BraroVan.PopUp;
 using BraroVan.Services;
-using BraroVan.Services.LocationHandlers;
 using BraroVan.ViewModels;
-using BraroVan.ViewModels.Shopping.PurchaseRequestsAndOrders;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,9 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using BraroVan.Pages.Components;
 using BraroVan.ViewModels;
-using Models;
 
 namespace BraroVan.Pages
 {

@@ -1,8 +1,6 @@
 using BraroVan.ViewModels.Home;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BraroVan.Interfaces;
-using BraroVan.Repositories;
 using BraroVan.Helpers;
 using FFImageLoading.Forms;
 using BraroVan.Models;

@@ -3,7 +3,6 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BraroVan.Pages.Settings;
 using BraroVan.ViewModels;
 using BraroVan.ViewModels.Splash;
 using XLabs.Forms.Controls;

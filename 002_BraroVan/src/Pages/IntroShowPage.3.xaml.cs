@@ -1,13 +1,3 @@
-using MzGlobalContants;
-using Solvabex.Common;
-using Solvabex.Global.Constants;
-using Solvabex.Global.Controls;
-using MzAdvertisements;
-using MzAdvertisements.Models;
-using MzAdvertisements.Pages;
-using MzGlobalContants.GlobalContants;
-using MzMessageCentre.Pages;
-using MzRequesterClient;
 using Plugin.DeviceInfo;
 using BraroVan.Pages.Splash;
 using System;

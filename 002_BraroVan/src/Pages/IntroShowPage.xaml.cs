@@ -3,20 +3,13 @@ using System.Diagnostics;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-using FFImageLoading;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Models;
 using BraroVan.ViewModels;
 using BraroVan.ViewModels.Splash;
-using BraroVan.CustomControl;
-using BraroVan.CustomControl.CircularLoaderLibrary;
 using BraroVan.ViewModels.SignInN;
 using BraroVan.Pages.SignInN;
-using BraroVan.SignalRService;
-using BraroVan.PushNotificationManager;
-using BraroVan.Common;
 
 using Point = Xamarin.Forms.Point;
 using MzNotificationsModels;

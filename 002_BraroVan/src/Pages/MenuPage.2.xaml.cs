@@ -6,8 +6,6 @@ using BraroVan.Helpers;
 using BraroVan.Views;
 using BraroVan.Views.Root;
 
-using Models;
-using Models.Extensions;
 
 using BraroVan.Models;
 

@@ -1,7 +1,4 @@
 using ImageCircle.Forms.Plugin.Abstractions;
-using BraroVan.Controls.Basic;
-using BraroVan.Logic;
-using BraroVan.Logic.Managers;
 using BraroVan.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,4 @@
-using Solvabex.Resources.Localization;
 using ImageCircle.Forms.Plugin.Abstractions;
-using Models.Shopping;
 using BraroVan.ViewModels;
 using System;
 using XLabs.Forms.Controls;

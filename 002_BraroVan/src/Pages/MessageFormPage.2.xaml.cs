@@ -1,8 +1,6 @@
 using ImageCircle.Forms.Plugin.Abstractions;
 using BraroVan.Models;
 using BraroVan.Pages.Base;
-using BraroVan.Utilities;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
 

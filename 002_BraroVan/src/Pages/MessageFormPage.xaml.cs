@@ -1,15 +1,11 @@
 using System;
 using ImageCircle.Forms.Plugin.Abstractions;
-using Models;
 using Newtonsoft.Json;
-using BraroVan.DependencyServices;
 using BraroVan.ViewModels;
-using BraroVan.ViewModels.Shopping;
 using Xamarin.Essentials;
 using BraroVan.Views.Shopping;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Forms;
 using XLabs.Forms.Controls;
 
 namespace BraroVan.Pages

@@ -1,9 +1,6 @@
-using BraroVan.Global;
 using BraroVan.Models;
 using BraroVan.Views.Billing;
-using BraroVan.Views.Listings;
 using System;
-using Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;

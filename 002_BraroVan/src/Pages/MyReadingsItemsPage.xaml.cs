@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BraroVan.ViewModels;
 using BraroVan.Models;
-using ModelsCommon;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,5 @@
 using BraroVan.ViewModels;
 using BraroVan.Views;
-using MzData.Accounts.Purchase;
-using MzData.Models.Catalogs;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using BraroVan.Converters;
 using BraroVan.Models;
-using BraroVan.PageModels;
 using XLabs.Forms.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

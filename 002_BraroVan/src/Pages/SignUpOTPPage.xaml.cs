@@ -3,7 +3,6 @@ using ImageCircle.Forms.Plugin.Abstractions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Enums;
 
 using BraroVan.Converters;
 using BraroVan.Helpers;

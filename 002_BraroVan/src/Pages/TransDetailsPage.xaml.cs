@@ -1,7 +1,6 @@
 using BraroVan.Models;
 using BraroVan.Pages.Base;
 using BraroVan.Statics;
-using BraroVan.Utils;
 using BraroVan.ViewModels;
 using BraroVan.Views.Shopping;
 using Xamarin.Essentials;

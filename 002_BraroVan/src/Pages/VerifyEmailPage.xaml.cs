@@ -1,6 +1,5 @@
 using Plugin.DeviceInfo;
 using BraroVan.ViewModels.Splash;
-using BraroVan.ServiceRepository;
 using System;
 using System.CodeDom;
 using Xamarin.Forms;

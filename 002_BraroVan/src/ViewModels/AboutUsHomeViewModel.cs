@@ -1,15 +1,11 @@
 using System;
 using BraroVan.Models;
-using BraroVan.Pages.Category;
 using BraroVan.ViewModels.Base;
 using Xamarin.Forms;
 using BraroVan.Menu;
-using BraroVan.showMessage;
 using BraroVan.Services;
-using UMTSSegment;
 using BraroVan.classes;
 using BraroVan.Helpers;
-using BraroVan.Components;
 
 namespace BraroVan.ViewModels
 {

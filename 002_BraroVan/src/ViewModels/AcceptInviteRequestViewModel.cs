@@ -1,4 +1,3 @@
-using MzNotificationsModels.Base;
 using Newtonsoft.Json;
 using BraroVan.Models;
 using BraroVan.Pages.Billing;

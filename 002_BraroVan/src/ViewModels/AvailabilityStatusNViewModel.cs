@@ -4,7 +4,6 @@ using BraroVan.Models;
 using System.Threading.Tasks;
 using BraroVan.classes;
 using Xamarin.Forms;
-using BraroVan.Common;
 using BraroVan.Services;
 
 namespace BraroVan.ViewModels

@@ -6,12 +6,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using BraroVan.Pages.Category;
 using System.Linq;
 using BraroVan.classes;
-using UMTSSegment;
-using BraroVan.Constants;
-using BraroVan.showMessage;
 using BraroVan.Pages;
 
 namespace BraroVan.ViewModels

@@ -4,8 +4,6 @@ using BraroVan.Pages.WebBrowser;
 using BraroVan.ViewModels.Base;
 using System;
 using Xamarin.Forms;
-using BraroVan.Pages.Category;
-using UMTSSegment;
 using BraroVan.classes;
 
 namespace BraroVan.ViewModels

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
-using BraroVan.Classes;
 using BraroVan.Services;
 using BraroVan.Helpers;
 using Xamarin.Essentials;
@@ -18,7 +17,6 @@ using BraroVan.Enums;
 using BraroVan.Pages.CustomControl;
 using BraroVan.Pages.Billing;
 using System.Security.Cryptography;
-using AppResources;
 using Xamarin.Forms.Xaml;
 using Plugin.DeviceInfo;
 

@@ -13,7 +13,6 @@ using BraroVan.Views;
 using BraroVan.Pages;
 using BraroVan.Pages.Experts;
 using BraroVan.Pages.Services;
-using BraroVan.Arguements;
 using BraroVan.Helpers;
 using BraroVan.ViewModels.Base;
 

@@ -8,7 +8,6 @@ using BraroVan.Helpers;
 using BraroVan.classes;
 using BraroVan.Pages;
 using BraroVan.Pages.Services;
-using BraroVan.Pages.SelfStore;
 using BraroVan.ViewModels.Base;
 
 namespace BraroVan.ViewModels

@@ -7,7 +7,6 @@ using BraroVan.Views;
 using BraroVan.Services;
 using BraroVan.Enums;
 using BraroVan.Statics;
-using BraroVan.Messages;
 using BraroVan.Helpers;
 
 namespace BraroVan.ViewModels

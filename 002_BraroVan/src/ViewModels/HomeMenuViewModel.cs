@@ -2,7 +2,6 @@ using System;
 using BraroVan.Models;
 using BraroVan.Pages;
 using BraroVan.Pages.Experts;
-using BraroVan.Pages.Shop;
 using BraroVan.Services;
 using BraroVan.Statics;
 using BraroVan.ViewModels.Base;

@@ -6,40 +6,17 @@ using BraroVan.ViewModels.Base;
 using BraroVan.Services;
 using BraroVan.Models;
 using BraroVan.Views;
-using BraroVan.Pages.Security;
-using BraroVan.Pages.POS;
-using BraroVan.Pages.Meetups;
 using BraroVan.Pages;
 using BraroVan.Helpers;
 using BraroVan.classes;
 using Xamarin.Essentials;
 using ImageCircle.Forms.Plugin.Abstractions;
-using BraroVan.Pages.Meetups.WaitingList;
-using BraroVan.Pages.Meetups.CoCreation;
-using BraroVan.Pages.Meetups.Attendees;
-using BraroVan.Pages.Meetups.Teams;
-using BraroVan.Pages.Meetups.Sessions;
 using BraroVan.Controls;
-using BraroVan.Pages.Expert.Dashboard;
-using BraroVan.Pages.Expert.Dashboard.AddEditBreaks;
-using BraroVan.Pages.Expert.Dashboard.Booking;
-using BraroVan.Pages.Expert.Dashboard.Availability;
-using BraroVan.Pages.CreditCard;
-using BraroVan.Pages.SessionPricing;
-using BraroVan.Pages.SessionSearch;
-using BraroVan.Pages.Meetups.Signin;
-using BraroVan.Pages.Expert;
-using BraroVan.Pages.Payments;
-using BraroVan.Pages.Meetups.QRCode;
-using BraroVan.Pages.Meetups.Venue;
-using BraroVan.Pages.Expert.BankAccount;
-using BraroVan.Pages.Expert.Dashboard.Hours;
 using BraroVan.Enums;
 
 
 using BraroVan.Pages.Chat;
 using BraroVan.Pages.Call;
-using BraroVan.Pages.Ratings;
 
 namespace BraroVan.ViewModels
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BraroVan.ViewModels.Base;
-using BraroVan.Services.XServices;
 using BraroVan.Statics;
 
 using System.Net.Http;
@@ -11,37 +10,14 @@ using BraroVan.Helpers.Interface;
 
 using BraroVan.classes;
 using Xamarin.Forms.Internals;
-using MzNotifications.PCL.Repository;
 using static BraroVan.Models.MzNotification.MzNotificationsModel;
 using BraroVan.Models;
 using BraroVan.BLL;
-using MzNotifications.PCL.ViewModel;
-using BLL;
 using BraroVan.Pages;
-using BraroVan.NavigationServices;
-using BraroVan.ViewModels.Ship;
-using BraroVan.ViewModels.Settings;
-using BraroVan.Pages.Shipping;
 using Xamarin.Forms;
-using BraroVan.ViewModels.Privacy;
-using BraroVan.Pages.Landing;
-using BraroVan.Pages.Landing.History;
-using BraroVan.Pages.USocial;
-using BraroVan.Pages.Panchang;
-using BraroVan.Pages.Fund;
-using BraroVan.ViewModels.Fund;
-using BraroVan.Pages.SunSigns;
 using BraroVan.ViewModels;
-using BraroVan.Pages.Startups;
-using BraroVan.Pages.Shopping.Contactless;
-using BraroVan.Pages.Shopping.Myorder;
-using BraroVan.Pages.Shopping.Mycart;
-using BraroVan.ViewModels.Shopping.Mycart;
-using BraroVan.Pages.Intros;
-using BraroVan.Pages.IntroShow;
 using Xamarin.Forms.Xaml;
 using BraroVan.Services;
-using ModelsCommon;
 
 namespace BraroVan.ViewModels
 {

@@ -6,7 +6,6 @@ using BraroVan.Services;
 using BraroVan.ViewModels.Base;
 using System;
 using System.Threading.Tasks;
-using BraroVan.Listing;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using BraroVan.ViewModels.Splash;

@@ -5,7 +5,6 @@ using BraroVan.Pages.SignInN;
 using BraroVan.Services;
 using BraroVan.ViewModels.Base;
 using System;
-using BraroVan.Listing;
 using Xamarin.Forms;
 
 namespace BraroVan.ViewModels

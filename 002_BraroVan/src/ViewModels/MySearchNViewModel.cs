@@ -6,8 +6,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using BraroVan.classes;
-using BraroVan.Views.Helpers.AdditionalClasses;
-using BraroVan.Views.Helpers.AdditionalClasses.Base;
 using Xamarin.Forms;
 
 namespace BraroVan.ViewModels

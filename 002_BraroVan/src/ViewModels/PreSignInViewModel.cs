@@ -4,9 +4,7 @@ using BraroVan.Models;
 using BraroVan.Services;
 using Xamarin.Forms;
 using BraroVan.Statics;
-using BLL;
 using BraroVan.Pages;
-using ModelsCommon;
 
 namespace BraroVan.ViewModels
 {

@@ -4,8 +4,6 @@ using BraroVan.ViewModels.Base;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using BraroVan.classes;
-using BraroVan.Views.Helpers.AdditionalClasses;
-using BraroVan.Views.Helpers.AdditionalClasses.Base;
 using Xamarin.Forms;
 
 namespace BraroVan.ViewModels

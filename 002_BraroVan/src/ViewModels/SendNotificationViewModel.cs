@@ -1,6 +1,4 @@
 using MzNotificationsModels;
-using MzNotificationsModels.Interfaces;
-using MzNotificationsModels.Services;
 using BraroVan.classes;
 using BraroVan.Models;
 using BraroVan.ViewModels.Base;

@@ -8,13 +8,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using BraroVan.classes;
-using BraroVan.Views.Helpers.AdditionalClasses;
-using BraroVan.Views.Helpers.AdditionalClasses.Base;
 using Xamarin.Forms;
-using BraroVan.Views.Helpers.ExtensionClasses;
 using BraroVan.Helpers;
 using BraroVan.Pages;
-using BraroVan.Views.Helpers.Controls;
 
 namespace BraroVan.ViewModels
 {

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using BraroVan.Models;
 using BraroVan.Pages.Chat;
 using System.Collections.ObjectModel;
-using BraroVan.Common;
 using BraroVan.Statics;
 
 namespace BraroVan.ViewModels

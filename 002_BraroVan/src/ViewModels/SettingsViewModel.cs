@@ -4,13 +4,9 @@ using BraroVan.Pages;
 using BraroVan.Services;
 using Xamarin.Forms;
 using BraroVan.classes;
-using Models;
-using BraroVan.Interfaces;
 using BraroVan.Models;
 using BraroVan.ViewModels.Base;
-using BraroVan.Data;
 using BraroVan.Helpers;
-using BraroVan.Utilities;
 
 namespace BraroVan.ViewModels
 {

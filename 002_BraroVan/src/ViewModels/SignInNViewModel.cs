@@ -1,8 +1,6 @@
 using BraroVan.BLL;
 using BraroVan.classes;
-using BraroVan.Email;
 using BraroVan.Helpers;
-using BraroVan.Listing;
 using BraroVan.Models;
 using BraroVan.Models.Facebook;
 using BraroVan.Pages;

@@ -4,7 +4,6 @@ using BraroVan.Models;
 using BraroVan.Services;
 using BraroVan.Statics;
 using BraroVan.BLL;
-using ModelsCommon;
 using System.Data.SqlTypes;
 
 namespace BraroVan.ViewModels

@@ -3,7 +3,6 @@ using BraroVan.ViewModels.Base;
 using Xamarin.Forms;
 using BraroVan.Pages;
 using Xamarin.Forms.Xaml;
-using LorneLor.Mz;
 using BraroVan.Enums;
 using BraroVan.Models;
 using BraroVan.Pages.Billing;

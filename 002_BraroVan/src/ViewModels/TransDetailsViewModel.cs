@@ -1,6 +1,5 @@
 using Plugin.Connectivity;
 using BraroVan.classes;
-using BraroVan.FunctionalHelpers;
 using BraroVan.Helpers;
 using BraroVan.Models;
 using BraroVan.Pages;

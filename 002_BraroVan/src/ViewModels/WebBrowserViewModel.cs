@@ -1,5 +1,4 @@
 using BraroVan.classes;
-using BraroVan.Core;
 using BraroVan.Models;
 using BraroVan.ViewModels.Base;
 using System;

@@ -1,4 +1,3 @@
-using Models;
 using BraroVan.Converters;
 using BraroVan.Models;
 using Xamarin.Forms;

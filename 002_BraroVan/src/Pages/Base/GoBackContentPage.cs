@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using WARP.Helper.UI;
 
 namespace BraroVan.Pages.Base
 {

@@ -1,11 +1,6 @@
 using System;
-using WARP.Helper;
-using WARP.Helper.UI;
-using WARP.Managers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Markup;
-using BraroVan.Pages.Home;
 
 namespace BraroVan.Pages.Base
 {

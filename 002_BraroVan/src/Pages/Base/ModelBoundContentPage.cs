@@ -1,10 +1,5 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using WARP.Helper;
-using WARP.Helper.UI;
-using WARP.Managers;
-using WARP.Managers.Interfaces;
-using BraroVan.Pages.Cart;
 
 namespace BraroVan.Pages.Base
 {

@@ -1,11 +1,8 @@
 using Xamarin.Forms;
-using Calvefen.Models;
 using BraroVan.Services;
 using BraroVan.Pages.Base;
 using BraroVan.ViewModels;
 using BraroVan.Models;
-using ModelsCommon;
-using BraroVan.Models.Common;
 
 
 namespace BraroVan.Pages.Billing{

@@ -1,11 +1,8 @@
-using Solvabex.Client.BL.Helpers;
-using Solvabex.Utils;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Solvabex.Forms.Pages;
 using BraroVan.Enums;
 using BraroVan.Pages.Base;
 using BraroVan.ViewModels;

@@ -1,6 +1,4 @@
-using BraroVan.Core.ViewModels;
 using BraroVan.Models;
-using BraroVan.Services.UI;
 using BraroVan.ViewModels;
 using System;
 using Xamarin.Forms;

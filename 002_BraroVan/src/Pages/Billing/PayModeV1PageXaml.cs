@@ -2,8 +2,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using WARP.Helper;
-using WARP.Helper.UI;
 
 using BraroVan.Pages.Base;
 

@@ -1,5 +1,3 @@
-using Solvabex.Pages.Base;
-using BraroVan.ViewModels.Call;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -6,7 +6,6 @@ using BraroVan.Models;
 using BraroVan.Helpers;
 using BraroVan.Converters;
 using XLabs.Forms.Controls;
-using BraroVan.Pages.Authentication;
 using BraroVan;
 
 namespace BraroVan.Pages.Call

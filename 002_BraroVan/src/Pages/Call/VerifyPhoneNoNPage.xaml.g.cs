@@ -1,4 +1,3 @@
-using Models;
 using Plugin.DeviceInfo;
 using BraroVan.Converters;
 using BraroVan.Models;

@@ -2,8 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Models;
-using ModelsCommon;
 using BraroVan.Models;
 using Plugin.Connectivity;
 

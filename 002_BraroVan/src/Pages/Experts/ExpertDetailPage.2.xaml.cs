@@ -1,4 +1,3 @@
-using MzNotificationsModels.ViewModels;
 using BraroVan.Pages.Base;
 using BraroVan.ViewModels;
 using Xamarin.Forms;

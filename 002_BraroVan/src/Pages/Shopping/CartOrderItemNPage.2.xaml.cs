@@ -1,7 +1,4 @@
-using Models;
-using BraroVan.Managers;
 using BraroVan.Pages.Base;
-using BraroVan.Utils;
 using BraroVan.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -3,17 +3,12 @@ using BraroVan.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
-using BraroVan.Services.Location;
 using BraroVan.ViewModels.Splash;
-using BraroVan.CustomRenderer;
 using Newtonsoft.Json.Linq;
 using MzNotificationsModels;
-using BraroVan.Pages.DeliveryAddressesPage;
-using BraroVan.DBHelper;
 using static BraroVan.ViewModels.CustomTranslateExtension;
 using Xamarin.Essentials;
 using XLabs.Forms.Controls;
-using BraroVan.Pages.SignIN;
 using BraroVan.Helpers;
 using BraroVan.Models;
 

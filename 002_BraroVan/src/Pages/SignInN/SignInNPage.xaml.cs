@@ -1,4 +1,3 @@
-using ModelsCommon;
 using BraroVan.BLL;
 using BraroVan.Helpers;
 using BraroVan.Models;

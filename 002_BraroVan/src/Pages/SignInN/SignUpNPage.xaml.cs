@@ -1,6 +1,5 @@
 using BraroVan.Helpers;
 using BraroVan.Models;
-using BraroVan.Utilities;
 using BraroVan.ViewModels;
 using BraroVan.ViewModels.Splash;
 using System;

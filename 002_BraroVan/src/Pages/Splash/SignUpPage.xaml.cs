@@ -4,11 +4,7 @@ using Xamarin.Forms;
 using BraroVan.ViewModels;
 using BraroVan.ViewModels.Splash;
 using XLabs.Forms.Controls;
-using BraroVan.MyCustom.Controls;
 using BraroVan.Models;
-using BraroVan.Pages.Listing;
-using BraroVan.ApiServices;
-using BraroVan.CustomPopUps;
 
 namespace BraroVan.Pages.Splash
 {

@@ -1,11 +1,9 @@
-using ModelsCommon;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BraroVan.Helpers;
 using Microsoft.AspNet.SignalR.Client;
-using Models;
 
 namespace BraroVan.Pages.Support
 {

@@ -12,7 +12,6 @@ using System.Net;
 using BraroVan.Models;
 using BraroVan.Pages;
 using BraroVan.Services;
-using BraroVan.ViewModels.SignalRViewModels;
 using BraroVan.Helpers;
 using BraroVan.Statics;
 

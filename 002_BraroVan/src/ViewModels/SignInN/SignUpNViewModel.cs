@@ -14,12 +14,10 @@ using BraroVan.Statics;
 using BraroVan.ViewModels.Splash;
 using BraroVan.Pages.Splash;
 using BraroVan.ViewModels.Base;
-using BraroVan.Helpers.Interfaces;
 using BraroVan.Pages;
 using BraroVan.Helpers;
 using BraroVan.BLL;
 using System.IO;
-using MessengerMySqlTables;
 
 namespace BraroVan.ViewModels.SignInN
 {

@@ -8,19 +8,13 @@ using BraroVan.Models;
 using BraroVan.Services;
 using BraroVan.Views;
 using Xamarin.Forms;
-using BraroVan.Helpers.DataBase;
 
 using BraroVan.Helpers;
 using BraroVan.Helpers.General;
-using BraroVan.Content;
 using Plugin.Connectivity;
 
-using BraroVan.Services.DBServices;
 using BraroVan.ViewModels.Base;
 using BraroVan.ViewModels.Home;
-using BraroVan.Views.Home;
-using BraroVan.Views.Splash.Popups;
-using BraroVan.Dependency_Interfaces.Notifications;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 

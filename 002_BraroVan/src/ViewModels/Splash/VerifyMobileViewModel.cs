@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using BraroVan.Models;
 using BraroVan.ViewModels.Base;
 using BraroVan.Services;
-using BraroVan.Views.Splash;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Plugin.DeviceInfo;

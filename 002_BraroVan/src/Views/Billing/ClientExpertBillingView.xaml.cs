@@ -1,9 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ModelsCommon.Responses;
-using BraroVan.Accounts;
 using BraroVan.Statics;
-using ModelsCommon.Models;
 
 namespace BraroVan.Views.Billing
 {

@@ -1,13 +1,8 @@
 using BraroVan.ViewModels;
-using BraroVan.VM;
-using SolvabexQatar.Libraries;
-using SolvabexQatarClassifiedAds.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BraroVan.Views;
-using SolvabexQatar.Resx;
-using BraroVan.CustomControls;
 
 namespace BraroVan.Views.PostRequest
 {

@@ -1,4 +1,3 @@
-using Models;
 using BraroVan.Models;
 using BraroVan.Services;
 using Xamarin.Forms;

@@ -3,11 +3,7 @@ using BraroVan.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using BraroVan.CustomControls;
-using BraroVan.Resx;
-using BraroVan.MultiLanguageSupport;
 
-using BraroVan.ViewModels.Services;
 using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace BraroVan.Views.Services

@@ -1,8 +1,6 @@
-using BraroVan.Models.DTO;
 using BraroVan.ViewModels;
 using BraroVan.Models;
 using Newtonsoft.Json;
-using BraroVan.Models.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,10 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BraroVan.Services;
 using BraroVan.Models;
-using BraroVan.Views.Posting;
 using System.Web;
 using BraroVan.Helpers;
-using BraroVan.CustomRenderer;
 using BraroVan.Controls;
 
 namespace BraroVan.Views.Shopping
