@@ -4,7 +4,6 @@ namespace BraroVan.Pages
     using Xamarin.Forms.Xaml;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePathAttribute("Pages\\Session\\IsFreeSessionAllowedPage.xaml")]
     public partial class IsFreeSessionAllowedPage : IsFreeSessionAllowedPageXaml
     {
         public IsFreeSessionAllowedPage()

@@ -29,7 +29,7 @@ namespace BraroVan.ViewModels
         public ObservableCollection<Category> CategoriesCollection { get => categoriesCollection; set { categoriesCollection = value; OnPropertyChanged("CategoriesCollection"); } }
         public ObservableCollection<Category> CategoriesCollectionTruncated { get => categoriesCollectionTruncated; set { categoriesCollectionTruncated = value; OnPropertyChanged("CategoriesCollectionTruncated"); } }
 
-        public CategoryListViewModel(ObservableCollection<Category> _categoriesCollection) : base(null, null)
+        public CategoryListViewModel(ObservableCollection<Category> _categoriesCollection = null) : base(null, null)
         {
             Title = "Advice Categories";
             CategoriesCollectionTruncated = new ObservableCollection<Category>();

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace XFNavBarBackBtnClickOverride
 {
-    public partial class Page2 : CoolContentPage
+    public partial class Page2 : BraroVan.Pages.Base.GoBackContentPage
     {
         public Page2 ()
         {

@@ -1,8 +1,6 @@
-using BraroVan.ViewModel.Billing;
 using BraroVan.Statics;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Models = Solvabex.Models;
 
 namespace BraroVan.Pages.Billing
 {
@@ -25,7 +23,7 @@ namespace BraroVan.Pages.Billing
 		}
     }
 
-	public partial class PayModeV1PageXaml : BasePage<PayModeV1PageViewModel, Models.Payment>
+	public partial class PayModeV1PageXaml
 	{
 
 	}

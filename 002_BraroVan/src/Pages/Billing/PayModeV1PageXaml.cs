@@ -7,7 +7,7 @@ using BraroVan.Pages.Base;
 
 namespace BraroVan.Pages.Billing
 {
-    public abstract class PayModeV1PageXaml : ModelBoundContentPage<ViewModels.PayModeV1ViewModel>
+    public abstract partial class PayModeV1PageXaml : ModelBoundContentPage<ViewModels.PayModeV1ViewModel>
     {
         protected PayModeV1PageXaml() { }
     }

@@ -1,0 +1,15 @@
+using BraroVan.Pages.Base;
+using BraroVan.ViewModels;
+
+namespace BraroVan.Pages
+{
+    /// <summary>
+    /// Closes the generic base over AcceptInviteRequestViewModel so the page's XAML root can name it.
+    /// </summary>
+    public abstract class AcceptInviteRequestPageXaml : ModelBoundContentPage<AcceptInviteRequestViewModel>
+    {
+        protected AcceptInviteRequestPageXaml()
+        {
+        }
+    }
+}

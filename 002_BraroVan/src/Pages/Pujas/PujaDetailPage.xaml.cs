@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraroVan.Pages.Pujas
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PujaDetailPage : PujaDetailPageXaml
+    {
+        public PujaDetailPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraroVan.Pages.Splash
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ForgotPassPage : ForgotPassPageXaml
+    {
+        public ForgotPassPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
