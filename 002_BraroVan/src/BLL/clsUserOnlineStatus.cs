@@ -83,7 +83,7 @@ namespace BraroVan.BLL
             }
         }
 
-        public async Task ManageUserMsngrMappingAndSyncOnlineStatus(long _UserId, OnlineByMsngr _OnlineByMsngr, OnlineStatusByEvent _OnlineStatusByEvent)
+        public async Task ManageUserMsngrMappingAndSyncOnlineStatus(long _UserId, OnlineByMsngr _OnlineByMsngr, OnlineStatusByEvent _OnlineStatusByEvent = OnlineStatusByEvent.None)
         {
             try
             {

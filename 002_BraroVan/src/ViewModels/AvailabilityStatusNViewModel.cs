@@ -161,7 +161,7 @@ namespace BraroVan.ViewModels
             }
         }
 
-        public async void StartProcessingAvailabilityStatus(AvailabilityStatusFor availabilitystatusfor, bool isAvailable, DateTime? nextAvailableOn)
+        public async void StartProcessingAvailabilityStatus(AvailabilityStatusFor availabilitystatusfor, bool isAvailable, DateTime? nextAvailableOn = null)
         {
             AvailabilityStatus objSetAvailability_Input = new AvailabilityStatus();
 

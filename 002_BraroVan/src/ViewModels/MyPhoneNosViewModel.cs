@@ -707,7 +707,7 @@ namespace BraroVan.ViewModels
                 await
                     (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync
                         (
-                            new VerifyMobilePage { BindingContext = new VerifyMobileViewModel(objMember: _member, _parentViewModel: this) { Navigation = this.Navigation } }
+                            new VerifyMobilePage { BindingContext = new VerifyMobileViewModel(_member, this) { Navigation = this.Navigation } }
                     );
             }
 
@@ -715,7 +715,7 @@ namespace BraroVan.ViewModels
             {
                 await (Application.Current.MainPage as CRMNavigationPage).Navigation.PushAsync
                     (
-                        new VerifyMobilePage { BindingContext = new VerifyMobileViewModel(objMember: _member, _parentViewModel: this) { Navigation = this.Navigation } }
+                        new VerifyMobilePage { BindingContext = new VerifyMobileViewModel(_member, this) { Navigation = this.Navigation } }
                     );
             }
         }

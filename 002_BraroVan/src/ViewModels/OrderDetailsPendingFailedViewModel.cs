@@ -217,7 +217,7 @@ namespace BraroVan.ViewModels
 
         }
 
-        public OrderDetailsPendingFailedViewModel(obOrder _Order, bool _isComingFromPayGate
+        public OrderDetailsPendingFailedViewModel(obOrder _Order, bool _isComingFromPayGate = false
            , bool _RemovePagesBelowTop = false, obTargetMemberDetails _obTargetMemberDetails = null, BaseViewModel _parentViewModel = null)
             : base(null, null)
         {

@@ -183,8 +183,8 @@ namespace BraroVan.ViewModels
 
         private string memberId;
         //Constructor
-        public OrderDetailsSuccessfulViewModel(INavigation navigation, obOrder _Order, bool _RemovePagesBelowTop, bool _RemoveOrderDetailsPendingFailedPage,
-            bool _isComingFromPayGate, Member _targetMember, obEmailNotificationType _targetEmailNotificationType = null)
+        public OrderDetailsSuccessfulViewModel(INavigation navigation, obOrder _Order, bool _RemovePagesBelowTop, bool _RemoveOrderDetailsPendingFailedPage = false,
+            bool _isComingFromPayGate = false, Member _targetMember = null, obEmailNotificationType _targetEmailNotificationType = null)
             : base(navigation)
         {
             Navigation = navigation;
@@ -231,8 +231,8 @@ namespace BraroVan.ViewModels
             OnViewModelLoad();
         }
 
-        public OrderDetailsSuccessfulViewModel(obOrder _Order, bool _isComingFromPayGate,
-            Member _targetMember, bool _RemovePagesBelowTop = false, obEmailNotificationType _targetEmailNotificationType = null,
+        public OrderDetailsSuccessfulViewModel(obOrder _Order, bool _isComingFromPayGate = false,
+            Member _targetMember = null, bool _RemovePagesBelowTop = false, obEmailNotificationType _targetEmailNotificationType = null,
             BaseViewModel _parentViewModel = null) : base()
         {
             Title = "Order Status";

@@ -66,7 +66,7 @@ namespace BraroVan.ViewModels
 
         string memberId;
         //Constructor
-        public OrderReadingDetailsViewModel(INavigation navigation, obShoppingCart _OrderItem , obShoppingCart _CartItem, bool _IsEditAllowed = false) : base(navigation)
+        public OrderReadingDetailsViewModel(INavigation navigation, obShoppingCart _OrderItem , obShoppingCart _CartItem = null, bool _IsEditAllowed = false) : base(navigation)
         {
             try
             {
@@ -103,6 +103,25 @@ namespace BraroVan.ViewModels
             }
         }
 
+
+
+        /// <summary>
+        /// Used from an order bill: reads the order item's reading details, for the target member
+        /// when one is given (admin), else for the signed-in member. Editing is not offered.
+        /// </summary>
+        public OrderReadingDetailsViewModel(INavigation navigation, Member _targetMember, obShoppingCart _objOrderItem, bool _IsModeRefereshCCModelFromServer) : base(navigation)
+        {
+            Navigation = navigation;
+            Title = "Subscriber Details";
+            _DataService = new DataService();
+            memberId = (_targetMember != null && !string.IsNullOrEmpty(_targetMember.Id)) ? _targetMember.Id : App.member.Id;
+            IsEditButtonVisible = false;
+            if (_objOrderItem != null)
+            {
+                CatalogOrderItem = _objOrderItem;
+                ReadOrderReadingDetailsCommand.Execute(null);
+            }
+        }
         
 
         #region ReadOrderReadingDetailsCommand

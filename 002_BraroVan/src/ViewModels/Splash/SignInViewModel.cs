@@ -10,7 +10,6 @@ using Microsoft.AspNet.SignalR.Client;
 using BraroVan.Pages.Splash;
 using Plugin.Connectivity;
 using BraroVan.classes;
-using static Xamarin.Forms.Internals.DependencyResolution;
 using Xamarin.Essentials;
 using BraroVan.BLL;
 using BraroVan.Statics;
@@ -521,7 +520,7 @@ namespace BraroVan.ViewModels.Splash
 
                 await Navigation.PushAsync(new FacebookProfilePage()
                 {
-                    BindingContext = new ViewModels.Splash.FacebookProfileViewModel(Navigation) { Navigation = Navigation }
+                    BindingContext = new FacebookProfileViewModel(Navigation) { Navigation = Navigation }
                 });
 
 
