@@ -95,7 +95,7 @@ namespace BraroVan.ViewModels
                 if (loadType == LoadMBdataType.Old)
                     lastMsgId = MBMessages[MBMessages.Count - 1].MailBoxMsgId;
 
-                var threads = await _DataService.GetMailBoxAllAsync(ReturnMemberId(), App.member.AccessToken, "", PageSize.ToString(), latestMsgId, lastMsgId, CatalogPostRequest?.PostRequestId ?? "");
+                var threads = await _DataService.GetMailBoxAllAsync(ReturnTargetOrOwnMemberId(), App.member.AccessToken, "", PageSize.ToString(), latestMsgId, lastMsgId, CatalogPostRequest?.PostRequestId ?? "");
                 var list = threads == null ? new System.Collections.Generic.List<MBMessage>() : threads.ToList();
 
                 if (loadType == LoadMBdataType.New)
@@ -148,13 +148,6 @@ namespace BraroVan.ViewModels
             {
                 BindingContext = new ThreadMessagesViewModel(Navigation, null, mbMessage, CatalogPostRequest, CatalogTargetMemberDetails) { Navigation = Navigation }
             });
-        }
-
-        string ReturnMemberId()
-        {
-            if (CatalogTargetMemberDetails != null && CatalogTargetMemberDetails.TargetMember != null && !string.IsNullOrEmpty(CatalogTargetMemberDetails.TargetMember.Id))
-                return CatalogTargetMemberDetails.TargetMember.Id;
-            return App.member.Id;
         }
     }
 }

@@ -176,8 +176,8 @@ namespace BraroVan.ViewModels
                 if (CatalogMessage == null || string.IsNullOrEmpty(CatalogMessage.MailBoxId))
                 {
                     MBInfoOth info = CatalogPostRequest != null
-                        ? await _DataService.GetMailBoxIdForPR(ReturnMemberId(), OtherPersonUserId, CatalogPostRequest.PostRequestId)
-                        : await _DataService.GetMailBoxId(ReturnMemberId(), OtherPersonUserId);
+                        ? await _DataService.GetMailBoxIdForPR(ReturnTargetOrOwnMemberId(), OtherPersonUserId, CatalogPostRequest.PostRequestId)
+                        : await _DataService.GetMailBoxId(ReturnTargetOrOwnMemberId(), OtherPersonUserId);
                     if (info != null && !string.IsNullOrEmpty(info.MailBoxId) && info.MailBoxId != "0")
                     {
                         CatalogMessage = new MBMessage { MailBoxId = info.MailBoxId, PostRequestId = CatalogPostRequest?.PostRequestId };
@@ -188,7 +188,7 @@ namespace BraroVan.ViewModels
                 {
                     string smallMsgId = loadType == LoadMBdataType.Old ? ThreadMessages[0].MailBoxMsgId : "";
                     string largeMsgId = loadType == LoadMBdataType.New && ThreadMessages.Count > 0 ? ThreadMessages[ThreadMessages.Count - 1].MailBoxMsgId : "";
-                    var messages = await _DataService.GetMailBoxThreadMessagesAsync(ReturnMemberId(), App.member.AccessToken, CatalogMessage.MailBoxId, PageSize.ToString(), smallMsgId, largeMsgId, OtherPersonUserId);
+                    var messages = await _DataService.GetMailBoxThreadMessagesAsync(ReturnTargetOrOwnMemberId(), App.member.AccessToken, CatalogMessage.MailBoxId, PageSize.ToString(), smallMsgId, largeMsgId, OtherPersonUserId);
                     var list = messages == null ? new System.Collections.Generic.List<MBMessage>() : messages.OrderBy(m => m.PostTime).ToList();
 
                     if (loadType == LoadMBdataType.Old)
@@ -250,11 +250,11 @@ namespace BraroVan.ViewModels
             {
                 MBMessage outgoing = new MBMessage
                 {
-                    UserId = ReturnMemberId(),
+                    UserId = ReturnTargetOrOwnMemberId(),
                     MailBoxId = CatalogMessage?.MailBoxId,
                     PostRequestId = CatalogPostRequest?.PostRequestId ?? CatalogMessage?.PostRequestId,
-                    MsgByUserId = ReturnMemberId(),
-                    InitiatorUserId = CatalogMessage?.InitiatorUserId ?? ReturnMemberId(),
+                    MsgByUserId = ReturnTargetOrOwnMemberId(),
+                    InitiatorUserId = CatalogMessage?.InitiatorUserId ?? ReturnTargetOrOwnMemberId(),
                     ContactUserId = CatalogMessage?.ContactUserId ?? OtherPersonUserId,
                     Message = text,
                     OfferPrice = IsCurrentMemberExpert ? ComposeMessage.OfferPrice : null,
@@ -302,7 +302,7 @@ namespace BraroVan.ViewModels
                 return;
             try
             {
-                MBMessage obj = new MBMessage { UserId = ReturnMemberId(), MailBoxId = mailBoxId, MailBoxAction = mbaction };
+                MBMessage obj = new MBMessage { UserId = ReturnTargetOrOwnMemberId(), MailBoxId = mailBoxId, MailBoxAction = mbaction };
                 bool done = await _DataService.ActionMailBoxAsync(obj);
                 if (!done)
                     return;
@@ -335,13 +335,6 @@ namespace BraroVan.ViewModels
             if (mbmessage == null)
                 return;
             mbmessage.IsDateVisible = !mbmessage.IsDateVisible;
-        }
-
-        string ReturnMemberId()
-        {
-            if (CatalogTargetMemberDetails != null && CatalogTargetMemberDetails.TargetMember != null && !string.IsNullOrEmpty(CatalogTargetMemberDetails.TargetMember.Id))
-                return CatalogTargetMemberDetails.TargetMember.Id;
-            return App.member.Id;
         }
     }
 }

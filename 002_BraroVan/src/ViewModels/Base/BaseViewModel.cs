@@ -214,6 +214,16 @@ namespace BraroVan.ViewModels.Base
             return nav.PushAsync(page, animated);
         }
 
+        /// <summary>
+        /// The id of the member an admin acts for (CatalogTargetMemberDetails), else the signed-in member's.
+        /// </summary>
+        protected string ReturnTargetOrOwnMemberId()
+        {
+            if (CatalogTargetMemberDetails != null && CatalogTargetMemberDetails.TargetMember != null && !string.IsNullOrEmpty(CatalogTargetMemberDetails.TargetMember.Id))
+                return CatalogTargetMemberDetails.TargetMember.Id;
+            return App.member.Id;
+        }
+
         INavigation CurrentNavigation()
         {
             if (Navigation != null)
