@@ -307,10 +307,7 @@ namespace BraroVan.ViewModels
                 if (_resp != null && _resp.ReturnStatus == ReturnStatus.Passed)
                 {
                     SessionRequestObject.IsSessionEnded = true;
-                    SessionRequestObject.SessionFeesINRFinal = _resp.SessionFeesINRFinal;
-                    SessionRequestObject.SessionFeesUSDFinal = _resp.SessionFeesUSDFinal;
-                    SessionStatusDisplay = SessionRequestObject.IsExpertHired ? "Paid Session Ended." : "Session ended.";
-                    InviteRequestStatusDisplay = "Your Session with " + OtherPersonScreenName + " has ended.";
+                    ShowSessionResult(_resp, "ended");
                     OnPropertyChanged(nameof(SessionRequestObject));
 
                     SessionRequestObject.SessionRequestObjectActionType = SessionRequestObjectActionType.SessiondEndedProcessed;
@@ -349,10 +346,7 @@ namespace BraroVan.ViewModels
                 if (_resp != null && _resp.ReturnStatus == ReturnStatus.Passed)
                 {
                     SessionRequestObject.IsSessionClosed = true;
-                    SessionRequestObject.SessionFeesINRFinal = _resp.SessionFeesINRFinal;
-                    SessionRequestObject.SessionFeesUSDFinal = _resp.SessionFeesUSDFinal;
-                    SessionStatusDisplay = SessionRequestObject.IsExpertHired ? "Paid Session Closed." : "Session Closed.";
-                    InviteRequestStatusDisplay = "Your Session with " + OtherPersonScreenName + " has closed.";
+                    ShowSessionResult(_resp, "closed");
 
                     _sro.SessionRequestObjectActionType = SessionRequestObjectActionType.CloseSessionProcessed;
                     _sro.SessionFeesINRFinal = SessionRequestObject.SessionFeesINRFinal;
@@ -404,6 +398,17 @@ namespace BraroVan.ViewModels
             {
                 ex.Message.ToString();
             }
+        }
+
+        /// <summary>
+        /// Takes the final fees from the server's answer and shows that the session ended / closed.
+        /// </summary>
+        private void ShowSessionResult(SessionRequestObject _resp, string endedOrClosed)
+        {
+            SessionRequestObject.SessionFeesINRFinal = _resp.SessionFeesINRFinal;
+            SessionRequestObject.SessionFeesUSDFinal = _resp.SessionFeesUSDFinal;
+            SessionStatusDisplay = (SessionRequestObject.IsExpertHired ? "Paid session " : "Session ") + endedOrClosed + ".";
+            InviteRequestStatusDisplay = "Your Session with " + OtherPersonScreenName + " has " + endedOrClosed + ".";
         }
 
         private async Task SendDataToChatHub(string data)
