@@ -4,6 +4,8 @@ using System;
 using System.IO;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
+using AContext = global::Android.Content.Context;
+using ABundle = global::Android.OS.Bundle;
 
 namespace Xamarin.Forms
 {
@@ -27,6 +29,25 @@ namespace Xamarin.Forms
         /// <summary>Raised when the app asks to quit.</summary>
         public static event Action Quitting;
 
+        /// <summary>Raised when an activity loads the app (FormsAppCompatActivity.LoadApplication): the device screen's hook.</summary>
+        public static event Action<Application> ApplicationLoaded;
+
+        /// <summary>Sets Xamarin.Forms' feature flags; only taken before Init, as on Android.</summary>
+        public static void SetFlags(params string[] flags)
+        {
+            if (!IsInitialized)
+                Device.SetFlags(flags);
+        }
+
+        /// <summary>What the activity's OnCreate calls: sets the platform up and registers the exported renderers and effects.</summary>
+        public static void Init(AContext activity, ABundle bundle)
+        {
+            var first = !IsInitialized;
+            SetUp();
+            if (first)
+                Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+        }
+
         public static void SetUp()
         {
             if (IsInitialized)
@@ -39,6 +60,8 @@ namespace Xamarin.Forms
         }
 
         internal static void Quit() => Quitting?.Invoke();
+
+        internal static void OnApplicationLoaded(Application application) => ApplicationLoaded?.Invoke(application);
 
         class PhoneInfo : DeviceInfo
         {

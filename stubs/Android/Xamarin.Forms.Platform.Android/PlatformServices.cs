@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's platform services: main-thread queue, timers, ticker, assemblies,
 // named sizes; no renderer (nothing is drawn; the device stand-in prints the page tree instead).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -15,6 +16,8 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class PlatformServices : IPlatformServices
     {
+        static readonly HashSet<Timer> timers = new HashSet<Timer>();
+
         public bool IsInvokeRequired => !MainLooper.IsMainThread;
 
         public string RuntimePlatform => Device.Android;
@@ -62,14 +65,34 @@ namespace Xamarin.Forms.Platform.Android
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[open] " + uri);
 
+        /// <summary>Runs callback on the main looper after each interval for as long as it answers true (the next
+        /// interval starts when it has run, as Android's Handler.PostDelayed loop does).</summary>
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
             timer = new Timer(_ => MainLooper.Post(() =>
             {
-                if (!callback())
-                    timer.Dispose();
-            }), null, interval, interval);
+                bool again = false;
+                try
+                {
+                    again = callback();
+                }
+                finally
+                {
+                    if (again)
+                        timer.Change(interval, Timeout.InfiniteTimeSpan);
+                    else
+                    {
+                        timer.Dispose();
+                        lock (timers)
+                            timers.Remove(timer);
+                    }
+                }
+            }));
+            // A timer nothing references is collected and stops: the running ones are kept here.
+            lock (timers)
+                timers.Add(timer);
+            timer.Change(interval, Timeout.InfiniteTimeSpan);
         }
 
         public void QuitApplication() => Forms.Quit();

@@ -10,7 +10,6 @@ using Android.Util;
 using ObmeNix.Droid.Services;
 using BraroVan.Models;
 using Android.Net;
-using Android.Net.Wifi;
 using BraroVan.Statics;
 using Xamarin.Essentials;
 using Android.Widget;

@@ -6,8 +6,6 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ObmeNix.Droid;
-using Xamarin.Forms.Platform.Android.FastRenderers;
-using Java.Lang.Reflect;
 using XLabsType.Forms.Extensions;
 
 [assembly: ExportRenderer(typeof(XLabs.Forms.Controls.CustomSearchBar), typeof(ObmeNix.Droid.Controls.CustomSearchBarRenderer))]

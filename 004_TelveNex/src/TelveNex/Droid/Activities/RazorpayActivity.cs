@@ -45,7 +45,7 @@ namespace TelveNex.Droid.Activities
             AppObject.obOrderToPG = _obOrder;
 
             //Razorpay
-            Checkout.Preload(Application.Context);
+            Checkout.Preload(Android.App.Application.Context);
 
             if (AppObject.IsExternalPGActivityLaunched)
             {

@@ -14,7 +14,6 @@ using BraroVan.Models;
 using NotificationCompat = AndroidX.Core.App.NotificationCompat;
 using Android.Net;
 using Newtonsoft.Json.Linq;
-using Java.Util.Concurrent;
 
 namespace TelveNex.Droid.Services.BackgroundService
 {

@@ -15,7 +15,7 @@ using Newtonsoft.Json;
 namespace TelveNex.Droid.Services.BackgroundService
 {
     [Service(Label = "BgSignalService", Enabled = true, Exported = false)]
-    public class BgSignalService : Service
+    public class BgSignalService : Android.App.Service
     {
         static Context context = global::Android.App.Application.Context;
         static BgSignalService mInstance = null;

@@ -1,0 +1,22 @@
+// Stand-in for Android.Util.TypedValue: a resolved resource value, and converting a dimension to pixels.
+namespace Android.Util
+{
+    public class TypedValue : Java.Lang.Object
+    {
+        public int ResourceId { get; set; }
+
+        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
+        {
+            switch (unit)
+            {
+                case ComplexUnitType.Px: return value;
+                case ComplexUnitType.Dip: return value * metrics.Density;
+                case ComplexUnitType.Sp: return value * metrics.ScaledDensity;
+                case ComplexUnitType.Pt: return value * metrics.Xdpi / 72;
+                case ComplexUnitType.In: return value * metrics.Xdpi;
+                case ComplexUnitType.Mm: return value * metrics.Xdpi / 25.4f;
+                default: return 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for Org.Json.JSONObject: a JSON object built with Put; keeps its members in order and writes them out as
+// JSON text.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace Org.Json
+{
+    public class JSONObject : Java.Lang.Object
+    {
+        readonly List<KeyValuePair<string, object>> members = new List<KeyValuePair<string, object>>();
+
+        public JSONObject()
+        {
+        }
+
+        /// <summary>Sets a member (replacing one of the same name); a null value removes it, as Java's put does.</summary>
+        public JSONObject Put(string name, object value)
+        {
+            members.RemoveAll(m => m.Key == name);
+            if (value != null)
+                members.Add(new KeyValuePair<string, object>(name, value));
+            return this;
+        }
+
+        public override string ToString() =>
+            "{" + string.Join(",", members.Select(m => JsonSerializer.Serialize(m.Key) + ":" + JsonSerializer.Serialize(m.Value))) + "}";
+    }
+}
