@@ -1,7 +1,8 @@
 // Stand-in for Android.App.Activity: one screen of the app. Android.App.ActivityThread makes it from an intent and
 // runs its lifecycle (OnCreate, OnStart, OnResume ... OnDestroy) on the main looper. A native layout has no view
-// inflater here: SetContentView clears the window's content and FindViewById makes the view asked for by id (a
-// registry the device stand-in reads through Window.DecorView).
+// inflater here: SetContentView clears the window's content and FindViewById makes the view asked for by id (of the
+// type asked for; a Button, the widest of the text widgets, when none is said) and keeps it in the window's content,
+// where the device stand-in reads it (Window.DecorView).
 using System;
 using Android.Content;
 using Android.Content.PM;

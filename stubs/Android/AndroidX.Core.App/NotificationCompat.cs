@@ -133,7 +133,7 @@ namespace AndroidX.Core.App
 
             public Builder AddAction(Action action)
             {
-                actions.Add(new Notification.Action(action.Icon, action.Title, action.ActionIntent));
+                actions.Add(action);
                 return this;
             }
 
@@ -176,20 +176,13 @@ namespace AndroidX.Core.App
             }
         }
 
-        public class Action : Java.Lang.Object
+        /// <summary>An action button of a notification (the same thing as the notification's own action).</summary>
+        public class Action : Notification.Action
         {
             Action(int icon, string title, PendingIntent intent)
+                : base(icon, title, intent)
             {
-                Icon = icon;
-                Title = title;
-                ActionIntent = intent;
             }
-
-            public int Icon { get; }
-
-            public string Title { get; }
-
-            public PendingIntent ActionIntent { get; }
 
             public class Builder : Java.Lang.Object
             {
