@@ -22,6 +22,7 @@ namespace BraroVan
         HomePageCreateExpertsUI,
         UpdateOrderStatusAfterPG,
         SystemAlertWindowPermission,
-        TakeMBThreadToTop
+        TakeMBThreadToTop,
+        NotificationBarPermissionResult
     }
 }

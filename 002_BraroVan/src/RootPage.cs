@@ -14,6 +14,7 @@ using BraroVan.ViewModels.Chat;
 using Xamarin.Forms;
 using BraroVan.Localization;
 using BraroVan.Models;
+using Currency = BraroVan.Models.Currency;
 using Newtonsoft.Json;
 using BraroVan.Services;
 using System.Reflection;

@@ -40,6 +40,8 @@ namespace MzNotificationsModels
         Chat_Session_Declared_Void,
         Use_Paypal_For_Order_Payment,
         SuggestExpertForAskQByEmail,
+        PaymentManualRetry,
+        NotSpecified,
     }
 
 

@@ -1,4 +1,3 @@
-using static BraroVan.Helpers.MyException;
 
 namespace BraroVan.Helpers
 {

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using BraroVan.Services;
-using static BraroVan.Models.Enums;
 
 namespace BraroVan.Pages
 {

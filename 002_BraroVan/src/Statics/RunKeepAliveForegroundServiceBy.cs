@@ -7,6 +7,7 @@ namespace BraroVan.Statics
     {
         None,
         SimpleService,
-        ByJobScheduler
+        ByJobScheduler,
+        Broadcast
     }
 }

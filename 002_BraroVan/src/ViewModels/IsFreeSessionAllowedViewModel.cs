@@ -626,15 +626,15 @@ namespace BraroVan.ViewModels
                 newShoppingCart.TotalPriceUSD = MinWalletBalanceUSD * 1;
                 if (SessionRequestObject.ContactPrimaryCurrency == "INR")
                 {
-                    newShoppingCart.WorkingCurrency = Currency.INR;
+                    newShoppingCart.WorkingCurrency = Models.Currency.INR;
                 }
                 else if (SessionRequestObject.ContactPrimaryCurrency == "USD")
                 {
-                    newShoppingCart.WorkingCurrency = Currency.USD;
+                    newShoppingCart.WorkingCurrency = Models.Currency.USD;
                 }
                 else
                 {
-                    newShoppingCart.WorkingCurrency = Currency.Unknown;
+                    newShoppingCart.WorkingCurrency = Models.Currency.Unknown;
                 }
 
                 newShoppingCart.SessionOfferType = SessionOfferType.Unknown;

@@ -10,7 +10,6 @@ using BraroVan.Helpers.Interface;
 
 using BraroVan.classes;
 using Xamarin.Forms.Internals;
-using static BraroVan.Models.MzNotification.MzNotificationsModel;
 using BraroVan.Models;
 using BraroVan.BLL;
 using BraroVan.Pages;

@@ -1,4 +1,5 @@
 using MzNotificationsModels;
+using obOrder = BraroVan.Models.obOrder;
 using BraroVan.classes;
 using BraroVan.Helpers;
 using BraroVan.Models;

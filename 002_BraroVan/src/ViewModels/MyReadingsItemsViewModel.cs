@@ -14,7 +14,6 @@ using BraroVan.Pages;
 using BraroVan.Pages.Billing;
 using BraroVan.Helpers;
 using System.ComponentModel.Design;
-using MzNotificationsModels;
 using System.Net.Mail;
 using BraroVan.Pages.Services;
 using System.Runtime.CompilerServices;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using BraroVan.Models;
 using System.Collections.ObjectModel;
 using MzNotificationsModels;
+using obOrder = BraroVan.Models.obOrder;
 using BraroVan.Statics;
 using BraroVan.Pages;
 using BraroVan.Helpers;

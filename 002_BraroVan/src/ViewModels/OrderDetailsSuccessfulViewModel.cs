@@ -7,6 +7,7 @@ using BraroVan.Services;
 using System.Collections.ObjectModel;
 using BraroVan.Pages;
 using MzNotificationsModels ;
+using obOrder = BraroVan.Models.obOrder;
 using BraroVan.Statics;
 using static BraroVan.classes.EventAggregator;
 using BraroVan.classes;

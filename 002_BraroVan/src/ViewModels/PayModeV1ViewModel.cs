@@ -11,7 +11,6 @@ using BraroVan.Pages;
 using BraroVan.Services;
 using BraroVan.ViewModels.Base;
 using Xamarin.Forms;
-using MzNotificationsModels;
 using System.Security.Cryptography.X509Certificates;
 using BraroVan.Controls;
 using Newtonsoft.Json;
@@ -565,7 +564,7 @@ namespace BraroVan.ViewModels
                     {
                         _obPaymentGatewayData = new obPaymentGatewayData();
                         _obPaymentGatewayData.PaymentGateway = PaymentGateway.RazorPay;
-                        _obPaymentGatewayData.CurrencyToPG = Convert.ToString(Currency.INR);
+                        _obPaymentGatewayData.CurrencyToPG = Convert.ToString(Models.Currency.INR);
                         _obPaymentGatewayData.AmountToPG = CatalogOrder.PaymentProcessedINR;
                         _obPaymentGatewayData.OrderId = Convert.ToInt64(CatalogOrder.Id);
                         _obPaymentGatewayData.OrderIdToPG = CatalogOrder.OrderIdLong;

@@ -1,4 +1,3 @@
-using MzNotificationsModels;
 using BraroVan.classes;
 using BraroVan.Helpers;
 using BraroVan.Models;

@@ -9,4 +9,8 @@ namespace  BraroVan.classes
         void Handle(T obj);
 
     }
+
+    public interface IListen
+    {
+    }
 }

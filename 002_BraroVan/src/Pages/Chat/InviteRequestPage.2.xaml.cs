@@ -2,7 +2,6 @@ using BraroVan.Pages.Base;
 using BraroVan.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BraroVan.ConstantValues;
 
 namespace BraroVan.Pages.Chat
 {

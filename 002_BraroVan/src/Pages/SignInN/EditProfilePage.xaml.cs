@@ -6,7 +6,6 @@ using Device = Xamarin.Forms.Device;
 using BraroVan.ViewModels.Splash;
 using Newtonsoft.Json.Linq;
 using MzNotificationsModels;
-using static BraroVan.ViewModels.CustomTranslateExtension;
 using Xamarin.Essentials;
 using XLabs.Forms.Controls;
 using BraroVan.Helpers;

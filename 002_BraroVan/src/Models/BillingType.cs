@@ -1,0 +1,8 @@
+namespace BraroVan.Models
+{
+    public enum BillingType
+    {
+        ClientAccount,
+        Service
+    }
+}

@@ -1,0 +1,11 @@
+namespace BraroVan.Models
+{
+    public enum DeepLink
+    {
+        Messages,
+        ExpertEarnings,
+        MailBox,
+        ThreadMessages,
+        HomeScreen
+    }
+}

@@ -1,0 +1,8 @@
+namespace BraroVan.Models
+{
+    public enum RatingRefType
+    {
+        ActionOnFile,
+        Session
+    }
+}

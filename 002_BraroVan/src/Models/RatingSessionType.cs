@@ -1,0 +1,9 @@
+namespace BraroVan.Models
+{
+    public enum RatingSessionType
+    {
+        Chat,
+        Phone,
+        PhoneCallSession
+    }
+}

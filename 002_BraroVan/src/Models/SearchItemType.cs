@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum SearchItemType
+    {
+        Category,
+        All,
+        InnerCategory,
+        Post
+    }
+}

@@ -1,0 +1,10 @@
+namespace BraroVan.Models
+{
+    public enum SessionCloseMode
+    {
+        TimerMoving,
+        DoNotExtendDurationPopupTimedOut,
+        ClosedFromPopupAfterSessionEndWasCalled,
+        ExpertExtendNoConfirm
+    }
+}

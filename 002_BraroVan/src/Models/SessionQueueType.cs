@@ -1,0 +1,7 @@
+namespace BraroVan.Models
+{
+    public enum SessionQueueType
+    {
+        ChatSessionCompleted
+    }
+}

@@ -1,0 +1,40 @@
+namespace BraroVan.Models
+{
+    public enum SessionRequestObjectActionType
+    {
+        SessiondEndedProcessed,
+        SessionExpertHired,
+        SessionExpertAccountStatusUpdated,
+        SessionExpertMISUpdated,
+        CalculateExpertEarningsForSession,
+        CloseSessionProcessed,
+        ForInvite,
+        IndicateRequestResponseToContact,
+        InformCourierStatus,
+        CloseSession,
+        ClosePhoneSession,
+        InviteRequest,
+        InitiateCallProcessDirect_Server,
+        ReceivingInvitationFromClient,
+        HandShakeConfirmingFromConsultantToClient,
+        NoHandShakeFromConsultantToClient_ClientDeclinedTheRequest,
+        InviteRequestRecieveNotify,
+        Decline,
+        Type19ThatActionTakenOnSessionRequestByRecipient,
+        Type32ThatActionTakenOnSessionRequestByRecipient,
+        Type12ThatSessionRequestSent,
+        Type09ThatActionTakenOnSessionRequestByInitiator,
+        SessionRequest,
+        CancelSessionRequest,
+        CancelledViaHubTimer,
+        ClearAllIncomingRequestNotification,
+        CustomerCanceledViaFiveMinTimer,
+        NewSessionRequestFromDashboard,
+        SessionAbortedByInitiator,
+        SessionTimeOutAlertFromServer,
+        NotAvailableForCommFromServer,
+        NotFoundForTRansactionFromServer,
+        SessionEndedGracefullyByServer,
+        SessionStatusUpdateToServer
+    }
+}

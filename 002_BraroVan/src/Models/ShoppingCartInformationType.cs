@@ -1,0 +1,8 @@
+namespace BraroVan.Models
+{
+    public enum ShoppingCartInformationType
+    {
+        PujaRequest,
+        Email
+    }
+}
