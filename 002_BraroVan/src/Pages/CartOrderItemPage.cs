@@ -5,7 +5,7 @@ using BraroVan.ViewModels;
 
 namespace BraroVan.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    // [XamlCompilation(XamlCompilationOptions.Compile)] (stands on the other piece of this class)
     public partial class CartOrderItemPage : CartOrderItemPageXaml
     {
     }

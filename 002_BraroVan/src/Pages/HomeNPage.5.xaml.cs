@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BraroVan.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    // [XamlCompilation(XamlCompilationOptions.Compile)] (stands on the other piece of this class)
     public partial class HomeNPage : HomeNPageXaml
     {
         private sealed class ExpertItemTemplate

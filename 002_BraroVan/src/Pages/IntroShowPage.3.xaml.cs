@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BraroVan.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    // [XamlCompilation(XamlCompilationOptions.Compile)] (stands on the other piece of this class)
     public partial class IntroShowPage : IntroShowPageXaml
     {
         private async void MessagingCenter_Subscribers()

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BraroVan.Pages.Shopping
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    // [XamlCompilation(XamlCompilationOptions.Compile)] (stands on the other piece of this class)
     public partial class CartOrderItemNPage : CartOrderItemNPageXaml
     {
     }

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BraroVan.Pages.SignInN
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    // [XamlCompilation(XamlCompilationOptions.Compile)] (stands on the other piece of this class)
     public partial class SignUpNPage : SignUpNPageXaml
     {
         public static readonly BindableProperty EnableBackButtonOverrideProperty =
