@@ -11,7 +11,7 @@ using XLabs.Forms.Controls;
 namespace BraroVan.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages\\Shopping\\MessageFormPage.xaml")]
+    // [XamlFilePath("Pages\\Shopping\\MessageFormPage.xaml")] (XamlG writes the path of MessageFormPage.xaml)
     public partial class MessageFormPage : MessageFormPageXaml
     {
         public Action CustomBackButtonAction { get; set; }

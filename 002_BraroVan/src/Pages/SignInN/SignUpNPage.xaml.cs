@@ -9,6 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
+using Button = Xamarin.Forms.Button;
+using Entry = Xamarin.Forms.Entry;
 
 namespace BraroVan.Pages.SignInN
 {
