@@ -169,10 +169,11 @@ namespace BraroVan
 
             AddPageTemplates();
 
-            MainPage = new MainEntrancePage
-            {
-                BindingContext = new MainEntranceViewModel(startDeepLink)
-            };
+            // The page is shown before its view model is made: the view model replaces MainPage
+            // with IntroShowPage as soon as the database is ready, which may be at once.
+            var mainEntrancePage = new MainEntrancePage();
+            MainPage = mainEntrancePage;
+            mainEntrancePage.BindingContext = new MainEntranceViewModel(startDeepLink);
         }
 
         /// <summary>
