@@ -65,7 +65,7 @@ namespace BraroVan.Pages.Chat
         {
             try
             {
-                ViewModel.ExtendFreeDuration();
+                ViewModel.ExtendDurationCommand.Execute(null);
             }
             catch (Exception)
             {
@@ -73,13 +73,13 @@ namespace BraroVan.Pages.Chat
         }
 
         /// <summary>
-        /// The expert gives no extra free time: the session is closed.
+        /// The expert gives no extra free time.
         /// </summary>
         void DoNotExtend_Click(object sender, EventArgs e)
         {
             try
             {
-                ViewModel.DoNotExtendFreeDuration();
+                ViewModel.DoNotExtendDurationCommand.Execute(null);
             }
             catch (Exception)
             {
