@@ -87,9 +87,10 @@ namespace BraroVan.Pages.Chat
         }
 
         /// <summary>
-        /// Sends the typed message and clears the box; an empty message is not sent.
+        /// Sends the typed message and, once it is sent, clears the box; an empty message is not
+        /// sent.
         /// </summary>
-        void SendChatMessage_Click(object sender, EventArgs e)
+        async void SendChatMessage_Click(object sender, EventArgs e)
         {
             try
             {
@@ -99,8 +100,10 @@ namespace BraroVan.Pages.Chat
                     return;
                 }
 
-                ViewModel.SendChatMessage(message.Trim());
-                txtMessage.Text = "";
+                if (await ViewModel.SendChatMessage(message.Trim()))
+                {
+                    txtMessage.Text = "";
+                }
             }
             catch (Exception)
             {
