@@ -9,7 +9,7 @@ namespace BraroVan.DataServices
 {
     public interface IDataServiceSession
     {
-        Task<GenObj> SendSessionInviteRequest(SessionRequestObject obj);
+        Task<SessionRequestObject> SendSessionInviteRequest(SessionRequestObject obj);
         Task<GenObj> UpdateInviteRequestRecieved(SessionRequestObject obj);
         Task<GenObj> DeclineInviteRequest(SessionRequestObject obj);
         Task<GenObj> AcceptInviteRequest(SessionRequestObject obj);
