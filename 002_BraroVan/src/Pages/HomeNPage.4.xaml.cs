@@ -2,7 +2,6 @@ using BraroVan.ViewModels.Home;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BraroVan.Helpers;
-using FFImageLoading.Forms;
 using BraroVan.Models;
 
 namespace BraroVan.Pages

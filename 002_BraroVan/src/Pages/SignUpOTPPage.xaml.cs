@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 using BraroVan.Converters;
 using BraroVan.Helpers;
-using FFImageLoading.Forms;
 using SQLite;
 
 namespace BraroVan.Pages

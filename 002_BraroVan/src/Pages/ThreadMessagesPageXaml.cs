@@ -2,7 +2,6 @@ using BraroVan.ViewModels;
 using Xamarin.Forms;
 using BraroVan.Pages.Base;
 using Xamarin.Forms.Xaml;
-using FFImageLoading.Forms;
 using BraroVan.Models;
 using BraroVan.Controls;
 using BraroVan.Services;

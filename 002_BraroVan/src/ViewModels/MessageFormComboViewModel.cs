@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using FFImageLoading.Forms;
 using BraroVan.classes;
 using BraroVan.Helpers;
 using BraroVan.Models;
