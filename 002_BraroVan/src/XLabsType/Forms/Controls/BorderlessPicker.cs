@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace XLabs.Forms.Controls
+{
+    /// <summary>
+    /// Picker that the platform draws without its background.
+    /// </summary>
+    public class BorderlessPicker : Picker
+    {
+    }
+}
