@@ -12,12 +12,11 @@ namespace BraroVan.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var text = System.Convert.ToString(value, CultureInfo.InvariantCulture);
-            if (string.IsNullOrWhiteSpace(text))
+            if (string.IsNullOrWhiteSpace(System.Convert.ToString(value, CultureInfo.InvariantCulture)))
             {
                 return false;
             }
-            return !(decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out var number) && number < 0);
+            return !(NumberToBoolConverter.TryReadNumber(value, out var number) && number < 0);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

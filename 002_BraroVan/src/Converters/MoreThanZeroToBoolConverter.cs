@@ -1,24 +1,10 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-
 namespace BraroVan.Converters
 {
     /// <summary>
-    /// true when the bound number (a count, an amount) is above zero. Null or text that is not a
-    /// number gives false.
+    /// true when the bound number (a count, an amount) is above zero.
     /// </summary>
-    public class MoreThanZeroToBoolConverter : IValueConverter
+    public class MoreThanZeroToBoolConverter : NumberToBoolConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return decimal.TryParse(System.Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Number,
-                CultureInfo.InvariantCulture, out var number) && number > 0;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException();
-        }
+        protected override bool IsTrueFor(decimal number) => number > 0;
     }
 }
