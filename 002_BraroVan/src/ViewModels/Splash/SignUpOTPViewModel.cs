@@ -462,7 +462,7 @@ namespace BraroVan.ViewModels.Splash
                 objOTPInput.PhoneNo = CatalogMember.CountryCode + CatalogMember.PhoneNo;
 
                 GenObj GenObjReturn = new GenObj();
-                obOTP objReturn = await _DataService.SendOTP(objOTPInput);
+                GenObj objReturn = await _DataService.SendOTP(objOTPInput);
                 if (objReturn.ReturnStatus == Models.ReturnStatus.Success)
                 {
                     IsResent = true;
@@ -516,7 +516,7 @@ namespace BraroVan.ViewModels.Splash
                 objOTPInput.PhoneNo = CatalogMember.CountryCode + CatalogMember.PhoneNo;
 
                 GenObj GenObjReturn = new GenObj();
-                obOTP objReturn = await _DataService.VerifyOTP(objOTPInput);
+                GenObj objReturn = await _DataService.VerifyOTP(objOTPInput);
                 if (objReturn != null && objReturn.ReturnStatus == Models.ReturnStatus.Success)
                 {
                     IsVerified = true;
