@@ -4,7 +4,6 @@ using BraroVan.Views;
 using BraroVan.Services;
 using Xamarin.Forms;
 using BraroVan.Helpers;
-using Plugin.Connectivity;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Concurrent;

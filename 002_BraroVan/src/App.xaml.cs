@@ -7,7 +7,6 @@ using BraroVan.Models;
 using BraroVan.Pages.Chat;
 using BraroVan.ViewModels.Chat;
 using Plugin.DeviceInfo;
-using Plugin.Connectivity;
 using System.Collections.Generic;
 using System.Net.Http;
 using BraroVan.Statics;

@@ -13,7 +13,6 @@ using BraroVan.Pages.SignInN;
 
 using Point = Xamarin.Forms.Point;
 using MzNotificationsModels;
-using Plugin.Connectivity;
 using Xamarin.Essentials;
 using Color = Xamarin.Forms.Color;
 using BraroVan.Pages.Splash;

@@ -9,7 +9,6 @@ using BraroVan.Statics;
 using BraroVan.classes;
 
 using Xamarin.Forms;
-using Plugin.Connectivity;
 
 namespace BraroVan.ViewModels
 {

@@ -17,7 +17,6 @@ using BraroVan.Helpers;
 using BraroVan.ViewModels.Base;
 
 using System.Timers;
-using Plugin.Connectivity;
 
 namespace BraroVan.ViewModels
 {

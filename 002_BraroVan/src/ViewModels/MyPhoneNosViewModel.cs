@@ -8,7 +8,6 @@ using BraroVan.Models;
 using System.Collections.Generic;
 using System.Linq;
 using BraroVan.Services;
-using Plugin.Connectivity;
 using System.Threading.Tasks;
 using BraroVan.ViewModels.Base;
 using BraroVan.Pages.Phone;

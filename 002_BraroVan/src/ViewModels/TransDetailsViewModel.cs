@@ -1,4 +1,3 @@
-using Plugin.Connectivity;
 using BraroVan.classes;
 using BraroVan.Helpers;
 using BraroVan.Models;

@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BraroVan.Models;
-using Plugin.Connectivity;
 
 namespace BraroVan.Pages.Chat
 {    

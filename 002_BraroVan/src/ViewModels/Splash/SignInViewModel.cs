@@ -8,7 +8,6 @@ using BraroVan.Models;
 using BraroVan.Helpers;
 using Microsoft.AspNet.SignalR.Client;
 using BraroVan.Pages.Splash;
-using Plugin.Connectivity;
 using BraroVan.classes;
 using Xamarin.Essentials;
 using BraroVan.BLL;

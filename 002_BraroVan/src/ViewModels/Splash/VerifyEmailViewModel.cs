@@ -11,10 +11,8 @@ using Xamarin.Forms;
 
 using BraroVan.Helpers;
 using BraroVan.Helpers.General;
-using Plugin.Connectivity;
 
 using BraroVan.ViewModels.Base;
-using BraroVan.ViewModels.Home;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
