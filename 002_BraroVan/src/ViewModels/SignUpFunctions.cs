@@ -88,6 +88,8 @@ namespace BraroVan.ViewModels
                         return true;
                     }
                     signUpReturnStatus = SignUpReturnStatus.AccessTokenGenerated;
+                    App.member.AccessToken = newToken.AccessToken;
+                    App.member.AccessTokenId = Convert.ToInt64(newToken.Id);
                     //--------------------------------------------------------
 
                     // Update or add the login record in the local database for this user

@@ -295,6 +295,7 @@ namespace BraroVan.Pages.SignInN
                     App.member.Id = _accesstoken.UserId;
 
                     App.member.AccessToken = _accesstoken.AccessToken;
+                    App.member.AccessTokenId = Convert.ToInt64(_accesstoken.Id);
                    
 
                     //save email address to app.member
