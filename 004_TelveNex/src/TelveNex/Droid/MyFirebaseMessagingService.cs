@@ -16,7 +16,6 @@ using Android.Widget;
 using BraroVan.BLL;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
-using TelveNex.Statics;
 using TelveNex.Droid.BLL;
 using TelveNex.Droid.Processes.IncomingCall;
 using AndroidX.Work;
@@ -284,7 +283,7 @@ namespace TelveNex.Droid
                                     return;
                                 }
 
-                                obCMNotification CMNotification = new obCMNotification();
+                                CMNotification = new obCMNotification();
                                 CMNotification = Newtonsoft.Json.JsonConvert.DeserializeObject<obCMNotification>(cdata);
 
                                 if (CMNotification.CMNotificationReceiveAction == CMNotificationReceiveAction.NotificationReceiveAction)

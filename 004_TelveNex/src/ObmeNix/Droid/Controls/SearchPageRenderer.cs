@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using SearchView = AndroidX.AppCompat.Widget.SearchView;
 using XToolbar = AndroidX.AppCompat.Widget.Toolbar;
+using Resource = TelveNex.Droid.Resource;
 
 namespace ObmeNix.Droid.Controls
 {

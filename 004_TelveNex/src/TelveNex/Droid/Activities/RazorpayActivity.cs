@@ -9,14 +9,12 @@ using IPaymentResultWithDataListener = Com.Razorpay.IPaymentResultWithDataListen
 
 using BraroVan.Models;
 using BraroVan.Statics;
-using BraroVan.UiObjects;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using BraroVan.Controls;
 using BraroVan.Pages;
 using BraroVan.Services;
 using System.Linq;
-using TelveNex.Pages;
 
 namespace TelveNex.Droid.Activities
 {

@@ -127,7 +127,7 @@ namespace TelveNex.Droid.Services.BackgroundService
             try
             {
                 var BLLBgSignalService = new BraroVan.BLL.clsBgSignalService();
-                var response = await BLLBgSignalService.SendBgSignalDataToServer(customParam);
+                await BLLBgSignalService.SendBgSignalDataToServer(customParam);
                 
                 long currenttime = JavaSystem.CurrentTimeMillis();
 
