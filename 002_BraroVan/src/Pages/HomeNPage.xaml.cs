@@ -70,7 +70,7 @@ namespace BraroVan.Pages
         {
             MessagingCenter.Subscribe<MessageCentreClass, bool>
                 (this,
-                    Convert.ToString(MessagingKeys.SystemAlertWindowPermission),
+                    Convert.ToString(MessagingKeys.NotificationBarPermissionResult),
                     async (sender, obj) => {
                         OnRequestSystemAlertWindowPermissionResult(obj);
                     }

@@ -119,6 +119,13 @@ namespace AndroidX.Core.App
                 return this;
             }
 
+            /// <summary>The time the notification is about (ms since the epoch); by default when the builder was made.</summary>
+            public Builder SetWhen(long when)
+            {
+                notification.When = when;
+                return this;
+            }
+
             public Builder SetTimeoutAfter(long durationMs)
             {
                 notification.TimeoutAfter = durationMs;

@@ -4,6 +4,7 @@ using BraroVan.Helpers.Interface;
 using BraroVan.MyModels;
 using BraroVan.Statics;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.LaunchActivity))]
 namespace TelveNex.Droid
 {
     public class LaunchActivity : ILaunchActivity

@@ -308,6 +308,8 @@ namespace TelveNex.Droid
         private void InitializeServices()
         {
             
+            DependencyService.RegisterSingleton<IThemeChanger>(this);
+            DependencyService.RegisterSingleton<IBgService>(this);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using Android.App;
 using BraroVan.Helpers.Interface;
 using BraroVan.Models;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.PaymentResultListenerPCLAndroid))]
 namespace TelveNex.Droid
 {
     public class PaymentResultListenerPCLAndroid : IPaymentResultListenerPCL

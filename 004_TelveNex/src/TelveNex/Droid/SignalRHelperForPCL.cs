@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using TelveNex.Droid.BLL;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.SignalRHelperForPCL))]
 namespace TelveNex.Droid
 {
     public class SignalRHelperForPCL : ISignalRHelper

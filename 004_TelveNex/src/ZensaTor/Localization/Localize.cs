@@ -10,6 +10,7 @@ using Android.Widget;
 using Java.Util;
 using BraroVan.Localization;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZensaTor.Localization.Localize))]
 namespace ZensaTor.Localization
 {
     public class Localize : ILocalize

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using BraroVan.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ObmeNix.Droid.Services.FileHelper))]
 namespace ObmeNix.Droid.Services
 {
     public class FileHelper : IFileHelper

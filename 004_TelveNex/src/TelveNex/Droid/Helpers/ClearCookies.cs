@@ -1,6 +1,7 @@
 using Android.Webkit;
 using BraroVan.Helpers.Interface;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.Helpers.ClearCookies))]
 namespace TelveNex.Droid.Helpers
 {
     public class ClearCookies : IClearCookies

@@ -4,6 +4,7 @@ using Android.Media;
 using TelveNex.Droid;
 using BraroVan.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.Services.AudioService))]
 namespace TelveNex.Droid.Services
 {
     public class AudioService : IAudio

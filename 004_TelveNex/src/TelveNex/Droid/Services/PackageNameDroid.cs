@@ -1,6 +1,7 @@
 using BraroVan.Services;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.Services.PackageNameDroid))]
 namespace TelveNex.Droid.Services
 {
     public class PackageNameDroid : IPackageName

@@ -13,6 +13,7 @@ using Firebase;
 using Firebase.Messaging;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelveNex.Droid.Services.Firebase.FirebaseHelperForPCL))]
 namespace TelveNex.Droid.Services.Firebase
 {
     internal class FirebaseHelperForPCL : IFirebaseService
