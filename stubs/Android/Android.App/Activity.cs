@@ -1,8 +1,7 @@
 // Stand-in for Android.App.Activity: one screen of the app. Android.App.ActivityThread makes it from an intent and
-// runs its lifecycle (OnCreate, OnStart, OnResume ... OnDestroy) on the main looper. A native layout has no view
-// inflater here: SetContentView clears the window's content and FindViewById makes the view asked for by id (of the
-// type asked for; a Button, the widest of the text widgets, when none is said) and keeps it in the window's content,
-// where the device stand-in reads it (Window.DecorView).
+// runs its lifecycle (OnCreate, OnStart, OnResume ... OnDestroy) on the main looper. SetContentView inflates the
+// layout resource (LayoutInflater) into the window's content, where the device stand-in reads it
+// (Window.DecorView); FindViewById finds a view of it by id (null when the content has none, as on Android).
 using System;
 using Android.Content;
 using Android.Content.PM;
@@ -63,29 +62,33 @@ namespace Android.App
 
         public virtual void SetContentView(int layoutResID)
         {
+            var content = (ViewGroup)Window.DecorView;
+            content.RemoveAllViews();
+            LayoutInflater.From(this).Inflate(layoutResID, content, true);
             ContentLayoutId = layoutResID;
-            ((ViewGroup)Window.DecorView).RemoveAllViews();
         }
 
-        public View FindViewById(int id) => FindOrAdd(id, typeof(Button));
+        public View FindViewById(int id) => Find(Window.DecorView, id);
 
         public T FindViewById<T>(int id)
             where T : View
         {
-            return (T)FindOrAdd(id, typeof(T));
+            return (T)Find(Window.DecorView, id);
         }
 
-        /// <summary>The view with that id in the window, made (with the given type) and added when it is not there yet.</summary>
-        View FindOrAdd(int id, Type type)
+        /// <summary>The view with that id in the tree under view (depth first), or null.</summary>
+        static View Find(View view, int id)
         {
-            var content = (ViewGroup)Window.DecorView;
-            for (int i = 0; i < content.ChildCount; i++)
-                if (content.GetChildAt(i).Id == id)
-                    return content.GetChildAt(i);
-            var view = (View)Activator.CreateInstance(type, this);
-            view.Id = id;
-            content.AddView(view);
-            return view;
+            if (view.Id == id)
+                return view;
+            if (view is ViewGroup group)
+                for (int i = 0; i < group.ChildCount; i++)
+                {
+                    var found = Find(group.GetChildAt(i), id);
+                    if (found != null)
+                        return found;
+                }
+            return null;
         }
 
         public void SetShowWhenLocked(bool showWhenLocked) => ShowWhenLocked = showWhenLocked;

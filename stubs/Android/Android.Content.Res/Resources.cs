@@ -17,6 +17,15 @@ namespace Android.Content.Res
 
         internal Theme SystemTheme { get; }
 
+        /// <summary>A resource id the app has no resource for.</summary>
+        public class NotFoundException : System.Exception
+        {
+            public NotFoundException(string message)
+                : base(message)
+            {
+            }
+        }
+
         public class Theme : Java.Lang.Object
         {
             internal Theme()
