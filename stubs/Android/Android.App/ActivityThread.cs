@@ -34,6 +34,9 @@ namespace Android.App
             VersionCode = version.Major * 10000 + version.Minor * 100 + Math.Max(version.Build, 0);
             var overlays = Environment.GetEnvironmentVariable("BRAROVAN_CAN_DRAW_OVERLAYS");
             CanDrawOverlays = overlays == "1" || string.Equals(overlays, "true", StringComparison.OrdinalIgnoreCase);
+            // As on Xamarin.Android, the app's Personal folder is its private files folder (.NET on Unix takes it from
+            // XDG_DOCUMENTS_DIR).
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Xamarin.Forms.Forms.FilesDir);
         }
 
         /// <summary>The installed app's package name (its manifest's); by default the entry assembly's name.</summary>
