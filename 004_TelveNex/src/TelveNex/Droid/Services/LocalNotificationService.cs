@@ -58,16 +58,7 @@ namespace TelveNex.Droid.Services
             Intent intent = AlarmIntent();
             intent.PutExtra(ExtraLocalNotification, JsonConvert.SerializeObject(localNotification));
             PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, id, intent, PendingIntentFlags.UpdateCurrent);
-            long triggerAt = new DateTimeOffset(notifyTime).ToUnixTimeMilliseconds();
-            AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-            if ((int)Build.VERSION.SdkInt >= 23)
-            {
-                alarmManager.SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-            }
-            else
-            {
-                alarmManager.SetExact(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-            }
+            ExactAlarm.Set(context, new DateTimeOffset(notifyTime).ToUnixTimeMilliseconds(), pendingIntent);
         }
 
         /// <summary>

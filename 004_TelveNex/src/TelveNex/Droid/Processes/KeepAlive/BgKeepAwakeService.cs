@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Java.Lang;
+using TelveNex.Droid.Services;
 using TelveNex.Droid.Services.BackgroundService;
 
 namespace TelveNex.Droid.Processes.KeepAlive
@@ -14,44 +15,18 @@ namespace TelveNex.Droid.Processes.KeepAlive
     /// starts it again ("com.bratevio.android.BgKeepAwakeServiceDestroyed").
     /// </summary>
     [Service(Label = "BgKeepAwakeService", Enabled = true, Exported = false)]
-    public class BgKeepAwakeService : Android.App.Service
+    public class BgKeepAwakeService : KeepAliveService<BgKeepAwakeService>
     {
         public const string ActionKeepAwake = "com.bratevio.android.BgKeepAwakeService";
         public const string ActionKeepAwakeDestroyed = "com.bratevio.android.BgKeepAwakeServiceDestroyed";
         private const int KeepAwakeRateInMin = 10;
         private const int KeepAwakeRequestCode = 9010;
 
-        static BgKeepAwakeService mInstance = null;
-
-        /// <summary>
-        /// Whether an instance is created and not yet destroyed in this process.
-        /// </summary>
-        public static bool IsServiceCreated()
-        {
-            return mInstance != null;
-        }
-
-        public override void OnCreate()
-        {
-            base.OnCreate();
-            mInstance = this;
-        }
-
-        public override IBinder OnBind(Intent intent)
-        {
-            return null;
-        }
-
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
             try
             {
-                if (!BgSignalService.IsServiceCreated())
-                {
-                    var signalServiceIntent = new Intent(this, typeof(BgSignalService));
-                    signalServiceIntent.PutExtra("customParam", "BgKeepAwakeService");
-                    StartService(signalServiceIntent);
-                }
+                ProcessMainClass.launchSignalService(this, "BgKeepAwakeService");
                 ScheduleNextKeepAwake();
             }
             catch (System.Exception ex)
@@ -60,7 +35,8 @@ namespace TelveNex.Droid.Processes.KeepAlive
             }
             finally
             {
-                releaseTheLock();
+                // BgBroadcastReceiver takes a partial wake lock before it starts this service.
+                BgSignalService.releaseTheLock();
             }
             return StartCommandResult.Sticky;
         }
@@ -70,44 +46,15 @@ namespace TelveNex.Droid.Processes.KeepAlive
         /// </summary>
         private void ScheduleNextKeepAwake()
         {
-            AlarmManager alarmManager = (AlarmManager)GetSystemService(Context.AlarmService);
             Intent alarmIntent = new Intent(this, typeof(BgBroadcastReceiver));
             alarmIntent.SetAction(ActionKeepAwake);
             PendingIntent pendingIntent = PendingIntent.GetBroadcast(this, KeepAwakeRequestCode, alarmIntent, PendingIntentFlags.UpdateCurrent);
-            long triggerAt = JavaSystem.CurrentTimeMillis() + (60000 * KeepAwakeRateInMin);
-            if ((int)Build.VERSION.SdkInt >= 23)
-            {
-                alarmManager.SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-            }
-            else
-            {
-                alarmManager.SetExact(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-            }
-        }
-
-        /// <summary>
-        /// BgBroadcastReceiver takes a partial wake lock before it starts this service; it is let go here.
-        /// </summary>
-        private static void releaseTheLock()
-        {
-            try
-            {
-                if (BgBroadcastReceiver._wakeLock != null)
-                {
-                    BgBroadcastReceiver._wakeLock.Release();
-                    BgBroadcastReceiver._wakeLock = null;
-                }
-            }
-            catch (System.Exception ex)
-            {
-                var mss = ex.Message.ToString();
-            }
+            ExactAlarm.Set(this, JavaSystem.CurrentTimeMillis() + (60000 * KeepAwakeRateInMin), pendingIntent);
         }
 
         public override void OnDestroy()
         {
             base.OnDestroy();
-            mInstance = null;
             Intent intent = new Intent(this, typeof(BgBroadcastReceiver));
             intent.SetAction(ActionKeepAwakeDestroyed);
             SendBroadcast(intent);

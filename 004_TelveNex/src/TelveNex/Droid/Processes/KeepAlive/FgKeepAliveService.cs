@@ -4,7 +4,6 @@ using Android.Content;
 using Android.OS;
 using AndroidX.Core.App;
 using TelveNex.Droid.Services;
-using TelveNex.Droid.Services.BackgroundService;
 
 namespace TelveNex.Droid.Processes.KeepAlive
 {
@@ -14,27 +13,9 @@ namespace TelveNex.Droid.Processes.KeepAlive
     /// RestartServiceBroadcastReceiver launches it again.
     /// </summary>
     [Service(Label = "FgKeepAliveService", Enabled = true, Exported = false)]
-    public class FgKeepAliveService : Android.App.Service
+    public class FgKeepAliveService : KeepAliveService<FgKeepAliveService>
     {
         private const string CHANNEL_ID = "KeepAliveChannel";
-
-        static FgKeepAliveService mInstance = null;
-
-        public static bool IsServiceCreated()
-        {
-            return mInstance != null;
-        }
-
-        public override void OnCreate()
-        {
-            base.OnCreate();
-            mInstance = this;
-        }
-
-        public override IBinder OnBind(Intent intent)
-        {
-            return null;
-        }
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
@@ -50,12 +31,7 @@ namespace TelveNex.Droid.Processes.KeepAlive
                     .Build();
                 StartForeground((int)NotificationIdConstants.ForegroundService, notification);
 
-                if (!BgSignalService.IsServiceCreated())
-                {
-                    var signalServiceIntent = new Intent(this, typeof(BgSignalService));
-                    signalServiceIntent.PutExtra("customParam", "FgKeepAliveService");
-                    StartService(signalServiceIntent);
-                }
+                ProcessMainClass.launchSignalService(this, "FgKeepAliveService");
             }
             catch (Exception ex)
             {
@@ -80,7 +56,6 @@ namespace TelveNex.Droid.Processes.KeepAlive
         public override void OnDestroy()
         {
             base.OnDestroy();
-            mInstance = null;
             Intent intent = new Intent(this, typeof(RestartServiceBroadcastReceiver));
             intent.SetAction(RestartServiceBroadcastReceiver.ActionRestartKeepAlive);
             SendBroadcast(intent);

@@ -1,9 +1,9 @@
 using System;
 using Android.App;
 using Android.Content;
-using Android.OS;
 using AndroidX.Work;
 using Java.Lang;
+using TelveNex.Droid.Services;
 
 namespace TelveNex.Droid.Processes.KeepAlive
 {
@@ -23,20 +23,11 @@ namespace TelveNex.Droid.Processes.KeepAlive
         {
             try
             {
-                AlarmManager alarmManager = (AlarmManager)ApplicationContext.GetSystemService(Context.AlarmService);
                 // The same request code and action as BgSignalService's heartbeat, so this alarm replaces that one.
                 Intent alarmIntent = new Intent();
                 alarmIntent.SetAction("com.bratevio.android.BgBroadcastReceiver");
                 PendingIntent pendingIntent = PendingIntent.GetBroadcast(ApplicationContext, 0, alarmIntent, 0);
-                long triggerAt = JavaSystem.CurrentTimeMillis() + 60000;
-                if ((int)Build.VERSION.SdkInt >= 23)
-                {
-                    alarmManager.SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-                }
-                else
-                {
-                    alarmManager.SetExact(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-                }
+                ExactAlarm.Set(ApplicationContext, JavaSystem.CurrentTimeMillis() + 60000, pendingIntent);
                 return Result.Success();
             }
             catch (System.Exception)

@@ -1,7 +1,6 @@
 using System;
 using Android.Content;
 using AndroidX.Work;
-using TelveNex.Droid.Services.BackgroundService;
 
 namespace TelveNex.Droid.Processes.KeepAlive
 {
@@ -20,12 +19,7 @@ namespace TelveNex.Droid.Processes.KeepAlive
         {
             try
             {
-                if (!BgSignalService.IsServiceCreated())
-                {
-                    var signalServiceIntent = new Intent(ApplicationContext, typeof(BgSignalService));
-                    signalServiceIntent.PutExtra("customParam", "KeepAliveWorkManager");
-                    ApplicationContext.StartService(signalServiceIntent);
-                }
+                ProcessMainClass.launchSignalService(ApplicationContext, "KeepAliveWorkManager");
 
                 string userIdMessengerId = InputData.GetString("UserId_MessengerId");
                 string customParam = "KeepAliveWorkManager";

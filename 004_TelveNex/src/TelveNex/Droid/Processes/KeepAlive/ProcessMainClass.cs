@@ -1,12 +1,14 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
+using TelveNex.Droid.Services.BackgroundService;
 
 namespace TelveNex.Droid.Processes.KeepAlive
 {
     /// <summary>
-    /// Starts the keep-alive foreground service, the one way every keep-alive path (MainActivity,
-    /// RestartServiceBroadcastReceiver) launches it.
+    /// Starts the keep-alive services: the foreground one, the one way every keep-alive path (MainActivity,
+    /// RestartServiceBroadcastReceiver) launches it, and the background SignalR service the keep-alive paths keep
+    /// running.
     /// </summary>
     public class ProcessMainClass
     {
@@ -28,6 +30,20 @@ namespace TelveNex.Droid.Processes.KeepAlive
             {
                 context.StartService(serviceIntent);
             }
+        }
+
+        /// <summary>
+        /// Starts the background SignalR service unless it is already running; customParam says who started it.
+        /// </summary>
+        public static void launchSignalService(Context context, string customParam)
+        {
+            if (BgSignalService.IsServiceCreated())
+            {
+                return;
+            }
+            Intent signalServiceIntent = new Intent(context, typeof(BgSignalService));
+            signalServiceIntent.PutExtra("customParam", customParam);
+            context.StartService(signalServiceIntent);
         }
     }
 }

@@ -1,7 +1,7 @@
 using Android.App;
 using Android.Content;
-using Android.OS;
 using Java.Lang;
+using TelveNex.Droid.Services;
 
 namespace TelveNex.Droid.Processes.KeepAlive
 {
@@ -33,19 +33,10 @@ namespace TelveNex.Droid.Processes.KeepAlive
             ProcessMainClass process = new ProcessMainClass();
             process.launchService(context);
 
-            AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
             Intent jobIntent = new Intent(context, typeof(RestartServiceBroadcastReceiver));
             jobIntent.SetAction(ActionRestartKeepAlive);
             PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, JobRequestCode, jobIntent, PendingIntentFlags.UpdateCurrent);
-            long triggerAt = JavaSystem.CurrentTimeMillis() + (60000 * JobRateInMin);
-            if ((int)Build.VERSION.SdkInt >= 23)
-            {
-                alarmManager.SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-            }
-            else
-            {
-                alarmManager.SetExact(AlarmType.RtcWakeup, triggerAt, pendingIntent);
-            }
+            ExactAlarm.Set(context, JavaSystem.CurrentTimeMillis() + (60000 * JobRateInMin), pendingIntent);
         }
     }
 }

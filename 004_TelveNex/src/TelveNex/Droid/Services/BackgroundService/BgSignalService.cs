@@ -229,7 +229,7 @@ namespace TelveNex.Droid.Services.BackgroundService
 
 
 
-        private static void releaseTheLock()
+        internal static void releaseTheLock()
         {
             try
             {
