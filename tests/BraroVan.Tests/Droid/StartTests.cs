@@ -16,6 +16,9 @@ namespace BraroVan.Tests.Droid
         {
             var home = Path.Combine(Path.GetTempPath(), "brarovan-start-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("BRAROVAN_HOME", home);
+            var errors = new System.Collections.Concurrent.ConcurrentQueue<Exception>();
+            Xamarin.Forms.Platform.Android.MainLooper.UnhandledException += errors.Enqueue;
+            Application.Current = null; // a new process
             Application loaded = null;
             Forms.ApplicationLoaded += app => loaded = app;
             var context = Android.App.Application.Context;
@@ -28,7 +31,7 @@ namespace BraroVan.Tests.Droid
                 Thread.Sleep(100);
                 shown = (loaded?.MainPage as NavigationPage)?.CurrentPage;
             }
-            Assert.IsType<IntroShowPage>(shown);
+            Assert.True(shown is IntroShowPage, "shown: " + shown + "; errors: " + string.Join(" | ", errors));
             Assert.True(File.Exists(Path.Combine(home, "UmastroLite.db3")));
         }
     }
