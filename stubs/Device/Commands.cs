@@ -28,8 +28,9 @@ namespace DeviceStandIn
     {
         const string Help =
             "commands: tap N | type N TEXT | pick N INDEX (or a choice's text, a date yyyy-MM-dd, a time hh:mm) | back | menu\n" +
+            "          scroll [up|top] (long lists, 50 rows at a time)\n" +
             "          push KEY=VALUE ... (an FCM data message) | notify | action N [NAME] (a notification's action, else its tap)\n" +
-            "          wait SECONDS | show | help | quit";
+            "          open (the app's icon: starts it again) | wait SECONDS | show | help | quit";
 
         readonly Screen screen;
         StatusBarNotification[] notifications = new StatusBarNotification[0];
@@ -65,6 +66,12 @@ namespace DeviceStandIn
                     Thread.Sleep(TimeSpan.FromSeconds(seconds));
                     break;
                 case "show":
+                    break;
+                case "open":
+                    Program.Launch(new Dictionary<string, string>());
+                    break;
+                case "scroll":
+                    screen.Scroll(rest == "up" ? -1 : rest == "top" ? 0 : 1);
                     break;
                 case "push":
                     if (!Push(rest))

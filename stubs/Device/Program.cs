@@ -86,11 +86,12 @@ namespace DeviceStandIn
             });
 
             Launch(extras);
-            screen.PrintSettled();
+            screen.PrintSettled(1000, 8000);
 
             var commands = new Commands(screen);
-            screen.StartWatching();
             bool terminal = !Console.IsInputRedirected;
+            screen.Terminal = terminal;
+            screen.StartWatching();
             while (true)
             {
                 if (terminal)
@@ -115,7 +116,7 @@ namespace DeviceStandIn
         /// Starts the launcher activity as the home screen does: an explicit MAIN intent in a new task, carrying the
         /// command line's extras (as a notification's or deep link's intent would).
         /// </summary>
-        static void Launch(Dictionary<string, string> extras)
+        internal static void Launch(Dictionary<string, string> extras)
         {
             var context = Application.Context;
             var intent = new Intent(context, typeof(MainActivity));
@@ -133,8 +134,8 @@ namespace DeviceStandIn
 
         /// <summary>
         /// This phone's data folder: DEVICE_DATA_DIR, else BRAROVAN_HOME, else "default" in a folder of the device
-        /// stand-in's own. Both settings are set to it, so every part of the app finds the same folder, and so is HOME:
-        /// the app's Personal folder (where it keeps its database) is its private files folder, as on Android.
+        /// stand-in's own. Both settings are set to it, so that every part of the app (the Android stand-in's files
+        /// folder, the preferences) finds the same folder.
         /// </summary>
         static string SetUpDataFolder()
         {
@@ -150,7 +151,6 @@ namespace DeviceStandIn
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("DEVICE_DATA_DIR", folder);
             Environment.SetEnvironmentVariable("BRAROVAN_HOME", folder);
-            Environment.SetEnvironmentVariable("HOME", folder);
             return folder;
         }
 

@@ -84,9 +84,14 @@ namespace DeviceStandIn
         List<Page> shown = new List<Page>();
         List<Target> targets = new List<Target>();
         string printedSignature;
+        int longestList;
+        string scrolledPages;
         int syncPending;
         Thread watcher;
         volatile bool watching;
+
+        /// <summary>Whether a person types the commands (the prompt is shown again after the screen changed by itself).</summary>
+        public bool Terminal { get; set; }
 
         /// <summary>Held while a command runs or the screen is printed, so that the two do not mix.</summary>
         public object Gate => gate;
@@ -98,6 +103,20 @@ namespace DeviceStandIn
 
         /// <summary>The targets of the screen printed last (number N is Targets[N - 1]).</summary>
         public IReadOnlyList<Target> Targets => targets;
+
+        /// <summary>Where long lists are scrolled to: the first row shown (back to 0 when another page comes up).</summary>
+        public int RowOffset { get; private set; }
+
+        /// <summary>Scrolls long lists a screenful down (1) or up (-1), or to the top (0).</summary>
+        public void Scroll(int direction)
+        {
+            if (direction == 0)
+                RowOffset = 0;
+            else if (direction > 0 && RowOffset + MaxRows < longestList)
+                RowOffset += MaxRows;
+            else if (direction < 0)
+                RowOffset = Math.Max(0, RowOffset - MaxRows);
+        }
 
         /// <summary>The dialog on top, or null.</summary>
         public Dialog Dialog
@@ -316,7 +335,11 @@ namespace DeviceStandIn
                     {
                         var rendered = RenderOnLooper(2000);
                         if (watching && rendered != null && rendered.Signature != printedSignature)
+                        {
                             PrintSettled();
+                            if (Terminal)
+                                Console.Write("> ");
+                        }
                     }
                     finally
                     {
@@ -411,6 +434,13 @@ namespace DeviceStandIn
         Rendered Render()
         {
             var w = new Writer();
+            var pages = string.Join(",", VisiblePages().Select(RuntimeHelpers.GetHashCode));
+            if (pages != scrolledPages)
+            {
+                scrolledPages = pages;
+                RowOffset = 0;
+            }
+            longestList = 0;
             var activity = AActivityThread.CurrentActivity;
             if (activity == null)
             {
@@ -605,7 +635,7 @@ namespace DeviceStandIn
             {
                 var number = w.Number(new Target(area));
                 var text = w.Collect(() => children.ForEach(c => Walk(c, w)));
-                w.Put(number + (text.Length > 0 ? text : "(" + area.GetType().Name + ")"));
+                w.Put(number + (text.Length > 0 ? text : ImageIn(area) is Image image ? "(image " + ImageName(image.Source) + ")" : "(" + area.GetType().Name + ")"));
                 return;
             }
             foreach (var child in children)
@@ -656,32 +686,31 @@ namespace DeviceStandIn
             if (list.IsRefreshing)
                 w.Put("(refreshing...)");
             var templated = (ITemplatedItemsList<Cell>)((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            int shownRows = 0, total = 0;
+            var window = new RowWindow(this, w);
             if (list.IsGroupingEnabled)
             {
                 for (int g = 0; g < templated.Count; g++)
                 {
                     var group = templated.GetGroup(g);
-                    if (group.HeaderContent != null && shownRows < MaxRows)
+                    if (group.HeaderContent != null && window.Open)
                         w.Put("# " + w.Collect(() => PutCell(group.HeaderContent, w)));
-                    PutRows(list, group, g, w, ref shownRows, ref total);
+                    PutRows(list, group, g, w, window);
                 }
             }
             else
-                PutRows(list, templated, -1, w, ref shownRows, ref total);
-            if (total > shownRows)
-                w.Put("... " + (total - shownRows) + " more rows");
+                PutRows(list, templated, -1, w, window);
+            window.End();
             if (list.FooterElement != null)
                 Walk(list.FooterElement, w);
         }
 
-        void PutRows(ListView list, ITemplatedItemsList<Cell> templated, int group, Writer w, ref int shownRows, ref int total)
+        void PutRows(ListView list, ITemplatedItemsList<Cell> templated, int group, Writer w, RowWindow window)
         {
             var cache = rows.GetOrCreateValue(list);
             var items = templated.ListProxy;
-            for (int i = 0; i < items.Count; i++, total++)
+            for (int i = 0; i < items.Count; i++)
             {
-                if (shownRows >= MaxRows)
+                if (!window.Take())
                     continue;
                 var item = items[i];
                 var key = (group, i);
@@ -695,7 +724,6 @@ namespace DeviceStandIn
                     var number = w.Number(new Target(cell) { Owner = list, Group = group, Index = i, Item = item });
                     w.Put(number + "- " + w.Collect(() => PutCell(cell, w)));
                 }
-                shownRows++;
             }
         }
 
@@ -723,6 +751,43 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>The rows of a long list that are shown: MaxRows from the scroll position on.</summary>
+        sealed class RowWindow
+        {
+            readonly Screen screen;
+            readonly Writer w;
+            int shown;
+            int total;
+
+            public RowWindow(Screen screen, Writer w)
+            {
+                this.screen = screen;
+                this.w = w;
+            }
+
+            /// <summary>Whether the next row is shown.</summary>
+            public bool Open => total >= screen.RowOffset && shown < MaxRows;
+
+            /// <summary>Counts a row; answers whether it is shown.</summary>
+            public bool Take()
+            {
+                var open = Open;
+                if (open && shown == 0 && screen.RowOffset > 0)
+                    w.Put("... " + screen.RowOffset + " rows above (\"scroll up\")");
+                total++;
+                if (open)
+                    shown++;
+                return open;
+            }
+
+            public void End()
+            {
+                screen.longestList = Math.Max(screen.longestList, total);
+                if (total > screen.RowOffset + shown)
+                    w.Put("... " + (total - screen.RowOffset - shown) + " more rows (\"scroll\")");
+            }
+        }
+
         /// <summary>A CollectionView or CarouselView: header, rows made from the item template (the current one of a
         /// carousel marked), footer; the empty view when there are no items.</summary>
         void PutItems(ItemsView view, Writer w)
@@ -736,15 +801,15 @@ namespace DeviceStandIn
             var cache = rows.GetOrCreateValue(view);
             if (items.Count == 0)
                 PutHeaderOrFooter(view.EmptyView, view.EmptyViewTemplate, view, w);
-            int shownRows = 0, total = 0;
+            var window = new RowWindow(this, w);
             for (int g = 0; g < items.Count; g++)
             {
                 var entries = grouped && items[g] is IEnumerable members ? members.Cast<object>().ToList() : new List<object> { items[g] };
-                if (grouped)
+                if (grouped && window.Open)
                     w.Put("# " + w.Collect(() => Walk(ItemView(view, cache, (g, -1), items[g], ((GroupableItemsView)view).GroupHeaderTemplate), w)));
-                for (int i = 0; i < entries.Count; i++, total++)
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    if (shownRows >= MaxRows)
+                    if (!window.Take())
                         continue;
                     var item = entries[i];
                     var row = ItemView(view, cache, (grouped ? g : -1, grouped ? i : g), item, view.ItemTemplate);
@@ -757,11 +822,9 @@ namespace DeviceStandIn
                     var touchable = carousel != null || (selectable != null && selectable.SelectionMode != SelectionMode.None);
                     var number = touchable ? w.Number(new Target(row) { Owner = view, Group = grouped ? g : -1, Index = index, Item = item }) : "";
                     w.Put(number + "- " + mark + w.Collect(() => Walk(row, w)));
-                    shownRows++;
                 }
             }
-            if (total > shownRows)
-                w.Put("... " + (total - shownRows) + " more rows");
+            window.End();
             PutHeaderOrFooter(structured?.Footer, structured?.FooterTemplate, view, w);
         }
 
@@ -853,6 +916,21 @@ namespace DeviceStandIn
         #endregion
 
         #region Text
+
+        /// <summary>The first visible image in an element (what a touchable area without text shows).</summary>
+        static Image ImageIn(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is VisualElement visual && !visual.IsVisible)
+                    continue;
+                if (child is Image image)
+                    return image;
+                if (ImageIn(child) is Image inner)
+                    return inner;
+            }
+            return null;
+        }
 
         static bool Touchable(View view) =>
             view.GestureRecognizers.Any(g => g is TapGestureRecognizer || g is ClickGestureRecognizer);
