@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content;
 using TelveNex.Droid;
@@ -67,7 +68,6 @@ namespace DeviceStandIn
                 apiUrl = ServerStandInUrl;
                 Environment.SetEnvironmentVariable("BRAROVAN_API_URL", apiUrl);
             }
-            Console.WriteLine("[device] data folder " + dataFolder + ", web API " + apiUrl);
 
             MainLooper.UnhandledException += e => Console.WriteLine("[error] " + Describe(e));
             TaskScheduler.UnobservedTaskException += (s, e) =>
@@ -85,6 +85,8 @@ namespace DeviceStandIn
                     activity.Finish();
             });
 
+            Install();
+            Console.WriteLine("[device] " + ActivityThread.PackageName + " " + ActivityThread.VersionName + ", data folder " + dataFolder + ", web API " + apiUrl);
             Launch(extras);
             screen.PrintSettled(1000, 8000);
 
@@ -112,6 +114,42 @@ namespace DeviceStandIn
             return 0;
         }
 
+        /// <summary>The app's launcher activity (set when the app is installed; MainActivity until then).</summary>
+        static Type launcher = typeof(MainActivity);
+
+        /// <summary>
+        /// Installs the app as the phone's package manager does, from the manifest its Android head carries (embedded as
+        /// "AndroidManifest.xml"): the package name and version, and the launcher activity (the one whose intent filter
+        /// takes MAIN in the LAUNCHER category).
+        /// </summary>
+        static void Install()
+        {
+            var assembly = typeof(MainActivity).Assembly;
+            XDocument manifest;
+            using (var stream = assembly.GetManifestResourceStream("AndroidManifest.xml"))
+            {
+                if (stream == null)
+                    return;
+                manifest = XDocument.Load(stream);
+            }
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            var root = manifest.Root;
+            var package = (string)root.Attribute("package");
+            if (!string.IsNullOrEmpty(package))
+                ActivityThread.PackageName = package;
+            var versionName = (string)root.Attribute(android + "versionName");
+            if (!string.IsNullOrEmpty(versionName))
+                ActivityThread.VersionName = versionName;
+            if (int.TryParse((string)root.Attribute(android + "versionCode"), out var versionCode))
+                ActivityThread.VersionCode = versionCode;
+            var main = root.Descendants("activity").FirstOrDefault(a => a.Elements("intent-filter").Any(f =>
+                f.Elements("action").Any(e => (string)e.Attribute(android + "name") == "android.intent.action.MAIN")
+                && f.Elements("category").Any(e => (string)e.Attribute(android + "name") == "android.intent.category.LAUNCHER")));
+            var type = main == null ? null : assembly.GetType((string)main.Attribute(android + "name") ?? "");
+            if (type != null && typeof(Activity).IsAssignableFrom(type))
+                launcher = type;
+        }
+
         /// <summary>
         /// Starts the launcher activity as the home screen does: an explicit MAIN intent in a new task, carrying the
         /// command line's extras (as a notification's or deep link's intent would).
@@ -119,7 +157,7 @@ namespace DeviceStandIn
         internal static void Launch(Dictionary<string, string> extras)
         {
             var context = Application.Context;
-            var intent = new Intent(context, typeof(MainActivity));
+            var intent = new Intent(context, launcher);
             intent.SetAction("android.intent.action.MAIN");
             intent.AddFlags(ActivityFlags.NewTask);
             foreach (var pair in extras)
@@ -159,6 +197,8 @@ namespace DeviceStandIn
         {
             if (e == null)
                 return "(unknown)";
+            if (e is AggregateException aggregate && aggregate.InnerExceptions.Count == 1)
+                e = aggregate.InnerException;
             var lines = e.ToString().Split('\n');
             return string.Join("\n", lines.Take(12).Select(l => l.TrimEnd())) + (lines.Length > 12 ? "\n   ..." : "");
         }
