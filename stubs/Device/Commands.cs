@@ -40,7 +40,8 @@ namespace DeviceStandIn
             this.screen = screen;
         }
 
-        /// <summary>Runs one command line and prints the screen after it; answers false for quit.</summary>
+        /// <summary>Runs one command line and prints the screen after it; answers false for quit. The screen does not
+        /// print by itself meanwhile, except while waiting.</summary>
         public bool Run(string line)
         {
             var parts = line.Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -64,40 +65,44 @@ namespace DeviceStandIn
                         return true;
                     }
                     Thread.Sleep(TimeSpan.FromSeconds(seconds));
-                    break;
+                    screen.PrintSettled();
+                    return true;
+            }
+            lock (screen.Gate)
+            {
+                if (Do(name, rest))
+                    screen.PrintSettled();
+            }
+            return true;
+        }
+
+        /// <summary>Does a command that changes the screen; answers false when nothing was done.</summary>
+        bool Do(string name, string rest)
+        {
+            switch (name)
+            {
                 case "show":
-                    break;
+                    return true;
                 case "open":
                     Program.Launch(new Dictionary<string, string>());
-                    break;
+                    return true;
                 case "scroll":
                     screen.Scroll(rest == "up" ? -1 : rest == "top" ? 0 : 1);
-                    break;
+                    return true;
                 case "push":
-                    if (!Push(rest))
-                        return true;
-                    break;
+                    return Push(rest);
                 case "action":
-                    if (!Action(rest))
-                        return true;
-                    break;
+                    return Action(rest);
                 case "tap":
                 case "type":
                 case "pick":
                 case "back":
                 case "menu":
-                    lock (screen.Gate)
-                    {
-                        if (!Touch(name, rest))
-                            return true;
-                    }
-                    break;
+                    return Touch(name, rest);
                 default:
                     Console.WriteLine("[device] unknown command \"" + name + "\"\n" + Help);
-                    return true;
+                    return false;
             }
-            screen.PrintSettled();
-            return true;
         }
 
         /// <summary>The commands that touch the screen; answers false when nothing was done.</summary>

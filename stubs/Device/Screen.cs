@@ -494,7 +494,7 @@ namespace DeviceStandIn
                     if (flyout.IsPresented)
                     {
                         w.Signature.Append("(menu)");
-                        notes.Add("menu shown, over " + TitleOf(flyout.Detail) + " (\"menu\" hides it)");
+                        notes.Add("menu shown over " + TitleOf(flyout.Detail) + ", \"menu\" hides it");
                         RenderPage(flyout.Flyout, w, notes, new List<ToolbarItem>(), touch);
                     }
                     else
