@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using BraroVan.Server;
+using Microsoft.AspNetCore.Builder;
+
+namespace BraroVan.Tests.Support
+{
+    /// <summary>
+    /// The program as a person runs it: the server stand-in on a loopback port of its own, and the device stand-in
+    /// (stubs/Device, which starts MainActivity) as a separate process fed with commands.
+    /// </summary>
+    public sealed class Phone : IAsyncDisposable
+    {
+        public WebApplication Server { get; }
+        public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "brarovan-phone-" + Guid.NewGuid().ToString("N"));
+
+        Phone(WebApplication server) => Server = server;
+
+        public static async Task<Phone> StartAsync()
+        {
+            var server = ServerHost.Build("http://127.0.0.1:0");
+            await server.StartAsync();
+            return new Phone(server);
+        }
+
+        /// <summary>Starts the phone, feeds it the commands (one a line) and returns all it printed.</summary>
+        public string Run(params string[] commands)
+        {
+            var here = AppContext.BaseDirectory;
+            var root = here;
+            while (!File.Exists(Path.Combine(root, "BraroVan.sln")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            var configuration = new DirectoryInfo(here).Parent.Name;
+            var device = Path.Combine(root, "stubs", "Device", "bin", configuration, "net10.0", "Device.dll");
+            var start = new ProcessStartInfo("dotnet", "\"" + device + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.Environment["DEVICE_DATA_DIR"] = DataFolder;
+            start.Environment["BRAROVAN_API_URL"] = ServerHost.BoundUrl(Server).TrimEnd('/') + "/";
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                foreach (var command in commands)
+                    process.StandardInput.WriteLine(command);
+                process.StandardInput.Close();
+                if (!process.WaitForExit(120000))
+                    process.Kill();
+                return output.Result + errors.Result;
+            }
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            await Server.StopAsync();
+            await Server.DisposeAsync();
+        }
+    }
+}
