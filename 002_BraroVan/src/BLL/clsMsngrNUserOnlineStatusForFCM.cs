@@ -34,7 +34,10 @@ namespace BraroVan.BLL
 
             try
             {
-
+                AppObject.AppInfoByTimer.IsMsngrNUserOnlineStatusForFCMProcessing = true;
+                await new clsMessengerInfo().AddMsngrNDeviceInfo();
+                await new clsFirebase().GenerateFirebaseTokenIfReqdToGenerateOnLoad();
+                AppObject.AppInfoByTimer.IsMsngrNUserOnlineStatusForFCMProcessed = AppObject.IsAddedMsngrNDeviceInfoInLDB;
             }
             finally
             {

@@ -74,6 +74,8 @@ namespace BraroVan.ViewModels
 
                 if (App.IsLocalDbExists == true)
                 {
+                    new BLL.clsMsngrNUserOnlineStatusForFCM().ManageMsngrNUserOnlineStatusForFCM();
+                    new BLL.clsAppVersion().GetVersionToUpdate();
                     App.CurrentApp.MainPage = new CRMNavigationPage(new IntroShowPage { BindingContext = new IntroShowViewModel() { ReturnPageObj = this.ReturnPageObj }, Icon = new FileImageSource { File = "experts.png" } });
                 }
             }

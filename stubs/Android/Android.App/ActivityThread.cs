@@ -101,8 +101,15 @@ namespace Android.App
 
         static string Affinity(Type type) => type.GetCustomAttribute<ActivityAttribute>()?.TaskAffinity ?? PackageName;
 
+        static bool processStarted;
+
         static void Launch(Type type, Intent intent, Activity requester, int requestCode)
         {
+            if (!processStarted)
+            {
+                processStarted = true;
+                Firebase.Messaging.FirebaseMessaging.AutoInit();
+            }
             var attribute = type.GetCustomAttribute<ActivityAttribute>();
             var launchMode = attribute?.LaunchMode ?? LaunchMode.Multiple;
             var flags = intent.Flags;

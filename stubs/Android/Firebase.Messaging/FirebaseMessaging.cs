@@ -28,6 +28,9 @@ namespace Firebase.Messaging
         public Android.Gms.Tasks.Task GetToken() =>
             new Android.Gms.Tasks.Task(System.Threading.Tasks.Task.Run(() => (Java.Lang.Object)new Java.Lang.String(Token())));
 
+        /// <summary>FCM's auto-init at the start of the app's process: makes the token if the device has none yet.</summary>
+        internal static void AutoInit() => System.Threading.Tasks.Task.Run(() => Token());
+
         /// <summary>The token, made (and announced to the messaging service) the first time.</summary>
         static string Token()
         {

@@ -30,7 +30,7 @@ namespace TelveNex.Droid.Services.Firebase
                 {
                     var token = await global::Firebase.Messaging.FirebaseMessaging.Instance.GetToken();
                     objParam1.FirebaseToken = token.ToString();
-                    objParam1.ReturnStatus = ReturnStatus.Ok;
+                    objParam1.ReturnStatus = ReturnStatus.Successful;
                 }
                 else
                 {
