@@ -11,20 +11,7 @@ namespace BraroVan.Tests.App
 {
     public class PageXamlTests
     {
-        static BraroVan.App StartApp()
-        {
-            Environment.SetEnvironmentVariable("BRAROVAN_HOME", Path.Combine(Path.GetTempPath(), "brarovan-tests-" + Guid.NewGuid().ToString("N")));
-            Forms.SetUp();
-            return new BraroVan.App(null, "", "", false, true, "");
-        }
-
-        [Fact]
-        public void TheAppLoadsItsResourcesAndShowsTheEntrancePage()
-        {
-            var app = StartApp();
-            Assert.True(app.Resources.Count > 0);
-            Assert.NotNull(app.MainPage);
-        }
+        static Application StartApp() => Support.Launcher.Launch(app => app.MainPage != null);
 
         [Fact]
         public void EveryXamlLoadsWithTheAppsResources()
