@@ -463,6 +463,7 @@ namespace BraroVan.ViewModels
         private void InitializeEditedMember(Member inmem)
         {
             EditedMember = inmem.Clone();
+            EditedMember.Phones = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PhoneOb>>(Newtonsoft.Json.JsonConvert.SerializeObject(inmem.Phones));
 
 
 
