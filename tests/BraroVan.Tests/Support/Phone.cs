@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using BraroVan.Server;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace BraroVan.Tests.Support
 {
@@ -25,8 +28,11 @@ namespace BraroVan.Tests.Support
             return new Phone(server);
         }
 
-        /// <summary>Starts the phone, feeds it the commands (one a line) and returns all it printed.</summary>
-        public string Run(params string[] commands)
+        /// <summary>
+        /// Starts the phone, feeds it the commands (one a line) and returns all it printed. A command given as a
+        /// function is sent once it answers non-null (e.g. a code the server has just "sent"; see SentTo).
+        /// </summary>
+        public string Run(params object[] commands)
         {
             var here = AppContext.BaseDirectory;
             var root = here;
@@ -48,12 +54,32 @@ namespace BraroVan.Tests.Support
                 var output = process.StandardOutput.ReadToEndAsync();
                 var errors = process.StandardError.ReadToEndAsync();
                 foreach (var command in commands)
-                    process.StandardInput.WriteLine(command);
+                    process.StandardInput.WriteLine(command as string ?? WaitFor((Func<string>)command));
                 process.StandardInput.Close();
                 if (!process.WaitForExit(120000))
                     process.Kill();
                 return output.Result + errors.Result;
             }
+        }
+
+        /// <summary>The code (OTP, reset-link code) of the newest message the server sent to the address; null if none.</summary>
+        public string SentTo(string to)
+        {
+            var store = Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+                return store.Outbox.LastOrDefault(m => m.To == to)?.Code;
+        }
+
+        static string WaitFor(Func<string> command)
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                var line = command();
+                if (line != null)
+                    return line;
+                Thread.Sleep(100);
+            }
+            return "show";
         }
 
         public async ValueTask DisposeAsync()
