@@ -201,26 +201,12 @@ namespace BraroVan.ViewModels
                     amountUSD = exchangeRate > 0 ? decimal.Round(amountINR / exchangeRate, 2) : 0;
                 }
 
-                obShoppingCart newCartItem = new obShoppingCart();
-                newCartItem.UserId = App.member.Id;
-                newCartItem.ItemId = "1";
-                newCartItem.ItemIdType = ShoppingCartItemIdType.AddFunds;
+                // Funds have no weight (no shipping); one line of the amount, linked to the session it is for.
+                obShoppingCart newCartItem = new Helpers.clsShoppingCart().ReturnShoppingCartObjectForAddingItem(App.member.Id,
+                    amountINR, amountINR, amountUSD, amountUSD, "1", ShoppingCartItemIdType.AddFunds, 0, 1,
+                    SessionRequestObject?.RefId, SessionRequestObject?.RefIdType);
                 newCartItem.ItemName = "Add Funds";
-                if (SessionRequestObject != null)
-                {
-                    newCartItem.RefId = SessionRequestObject.RefId;
-                    newCartItem.RefIdType = SessionRequestObject.RefIdType;
-                }
-                // Funds have no weight (no shipping).
-                newCartItem.Weight = 0;
-                newCartItem.Quantity = 1;
                 newCartItem.ExchangeRateUSDToINRSingle = exchangeRate;
-                newCartItem.PriceINR = amountINR;
-                newCartItem.PriceUSD = amountUSD;
-                newCartItem.OfferPriceINR = amountINR;
-                newCartItem.OfferPriceUSD = amountUSD;
-                newCartItem.TotalPriceINR = amountINR;
-                newCartItem.TotalPriceUSD = amountUSD;
 
                 cartItem = await _DataService.AddCartItem(newCartItem);
                 if (cartItem == null || string.IsNullOrEmpty(cartItem.Id))
