@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 
 namespace BraroVan.Server
 {
-    public sealed class Store
+    public sealed partial class Store
     {
         #region Settings
 
