@@ -19,7 +19,13 @@ namespace BraroVan.Tests.Support
         public WebApplication Server { get; }
         public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "brarovan-phone-" + Guid.NewGuid().ToString("N"));
 
-        Phone(WebApplication server) => Server = server;
+        readonly bool ownsServer;
+
+        Phone(WebApplication server, bool ownsServer = true)
+        {
+            Server = server;
+            this.ownsServer = ownsServer;
+        }
 
         public static async Task<Phone> StartAsync()
         {
@@ -27,6 +33,9 @@ namespace BraroVan.Tests.Support
             await server.StartAsync();
             return new Phone(server);
         }
+
+        /// <summary>A second phone (its own data folder) on the same server, e.g. the expert's beside the client's.</summary>
+        public Phone Another() => new Phone(Server, false);
 
         /// <summary>
         /// Starts the phone, feeds it the commands (one a line) and returns all it printed. A command given as a
@@ -84,6 +93,8 @@ namespace BraroVan.Tests.Support
 
         public async ValueTask DisposeAsync()
         {
+            if (!ownsServer)
+                return;
             await Server.StopAsync();
             await Server.DisposeAsync();
         }
