@@ -852,6 +852,19 @@ namespace BraroVan
                 ChatService chatService = new ChatService();
                 chatService.HandleDataReceived(data);
             }
+            else
+            {
+                // A new mailbox message: its thread goes to the top of an open mailbox and the envelope's count is read again.
+                MBMessage mbMessage = JsonConvert.DeserializeObject<MBMessage>(data.Substring("@mb:".Length));
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    MessagingCenter.Send<MessageCentreClass, object>(new MessageCentreClass(), Convert.ToString(MessagingKeys.TakeMBThreadToTop), mbMessage);
+                    foreach (Page page in Detail.Navigation.NavigationStack)
+                    {
+                        (page as HomeNPage)?.ViewModel.ReadCountUnreadMailBoxThreads();
+                    }
+                });
+            }
         }
 
         public async Task RemovePagesBelowTop()

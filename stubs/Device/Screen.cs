@@ -715,7 +715,11 @@ namespace DeviceStandIn
                 var item = items[i];
                 var key = (group, i);
                 if (!cache.TryGetValue(key, out var kept) || !Equals(kept.Item1, item))
+                {
                     cache[key] = kept = (item, templated[i]);
+                    // A row coming into view: the list tells the app (ItemAppearing), as the platform's list does.
+                    list.SendCellAppearing((Cell)kept.Item2);
+                }
                 var cell = (Cell)kept.Item2;
                 if (!cell.IsEnabled)
                     w.Put("- " + w.Collect(() => PutCell(cell, w)));

@@ -43,6 +43,11 @@ namespace BraroVan.Server
         /// Banner images; served at images/{ImageFileName}.
         /// </summary>
         public List<SeedImage> Images { get; set; } = new List<SeedImage>();
+
+        /// <summary>
+        /// Mailbox threads and their messages (Store.MailBox.cs).
+        /// </summary>
+        public List<MailBoxThread> MailBoxes { get; set; } = new List<MailBoxThread>();
     }
 
     public sealed class SeedAppVersion

@@ -41,6 +41,8 @@ namespace BraroVan.Pages
                 CreateSunSignsUIPre();
             }
 
+            ViewModel.ReadCountUnreadMailBoxThreads();
+
             if (App.member != null && App.member.UserType != "" && App.member.UserType != null)
             {
                 if ((App.member.UserType == "2" || App.member.UserType.ToLower() == "expert"))

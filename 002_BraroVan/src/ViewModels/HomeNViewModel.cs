@@ -382,6 +382,22 @@ namespace BraroVan.ViewModels
                 ReadImagesFromWebForHomePageBanner();
         }
 
+        /// <summary>
+        /// The envelope's badge: the number of mailbox threads with a message the member has not read.
+        /// </summary>
+        public async void ReadCountUnreadMailBoxThreads()
+        {
+            try
+            {
+                MBInfoOth info = await _DataService.GetCountUnreadMailBoxThreads(App.member.Id, App.member.AccessToken);
+                BadgeValueMailBox = info == null ? 0 : Convert.ToInt32(info.CountUnreadMailBoxThreads);
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
         public async void CheckSystemAlertWindowPermission()
         {
             clsMyPermissions clsMyPermissions = new clsMyPermissions();

@@ -5,6 +5,7 @@ using BraroVan.Enums;
 using BraroVan.Models;
 using BraroVan.Pages;
 using BraroVan.Services;
+using BraroVan.Statics;
 using BraroVan.ViewModels.Base;
 using Xamarin.Forms;
 
@@ -16,8 +17,8 @@ namespace BraroVan.ViewModels
     /// </summary>
     public class MessagesViewModel : BaseViewModel
     {
-        private const int PageSize = 20;
-        private readonly IDataService _DataService;
+        private const byte PageSize = 20;
+        private readonly IDataServiceMailBox _DataServiceMailBox;
         private bool isMoreOldDataExist = true;
 
         /// <summary>
@@ -63,7 +64,7 @@ namespace BraroVan.ViewModels
             {
                 InboxHeading = "Replies to your question";
             }
-            _DataService = new DataService();
+            _DataServiceMailBox = new DataServiceMailBox();
             MBMessages = new ObservableCollection<MBMessage>();
             LoadMBsByRecentMsgsCommand.Execute(LoadMBdataType.None);
         }
@@ -88,14 +89,10 @@ namespace BraroVan.ViewModels
                 IsLoadingNewData = true;
             try
             {
-                string latestMsgId = "";
-                string lastMsgId = "";
-                if (loadType == LoadMBdataType.New && MBMessages.Count > 0)
-                    latestMsgId = MBMessages[0].MailBoxMsgId;
-                if (loadType == LoadMBdataType.Old)
-                    lastMsgId = MBMessages[MBMessages.Count - 1].MailBoxMsgId;
+                long latestMsgId = loadType == LoadMBdataType.New && MBMessages.Count > 0 ? MBMessages.Max(m => Convert.ToInt64(m.MailBoxMsgId)) : 0;
+                int rowsDone = loadType == LoadMBdataType.Old ? MBMessages.Count : 0;
 
-                var threads = await _DataService.GetMailBoxAllAsync(ReturnTargetOrOwnMemberId(), App.member.AccessToken, "", PageSize.ToString(), latestMsgId, lastMsgId, CatalogPostRequest?.PostRequestId ?? "");
+                var threads = await _DataServiceMailBox.ReadMailBoxesByRecentMsgs(ReturnTargetOrOwnMemberId(), "", CatalogPostRequest?.PostRequestId ?? "", PageSize, rowsDone, loadType == LoadMBdataType.New, latestMsgId, AppObject.IsAppForAdmin, App.member.UserGuid);
                 var list = threads == null ? new System.Collections.Generic.List<MBMessage>() : threads.ToList();
 
                 if (loadType == LoadMBdataType.New)

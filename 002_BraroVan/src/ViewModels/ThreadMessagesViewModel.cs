@@ -201,6 +201,8 @@ namespace BraroVan.ViewModels
                     {
                         if (loadType == LoadMBdataType.None)
                         {
+                            // Reading the newest messages marks the thread read (the server does so too).
+                            CatalogMessage.ReadStatusByMe1 = true;
                             ThreadMessages.Clear();
                             isMoreOldDataExist = list.Count >= PageSize;
                         }
