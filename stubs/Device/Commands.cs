@@ -30,7 +30,7 @@ namespace DeviceStandIn
             "commands: tap N | type N TEXT | pick N INDEX (or a choice's text, a date yyyy-MM-dd, a time hh:mm) | back | menu\n" +
             "          scroll [up|top] (long lists, 50 rows at a time)\n" +
             "          push KEY=VALUE ... (an FCM data message) | notify | action N [NAME] (a notification's action, else its tap)\n" +
-            "          open (the app's icon: starts it again) | wait SECONDS | show | help | quit";
+            "          open (the app's icon: starts it again) | open URL (a link tapped in another app) | wait SECONDS | show | help | quit";
 
         readonly Screen screen;
         StatusBarNotification[] notifications = new StatusBarNotification[0];
@@ -84,6 +84,8 @@ namespace DeviceStandIn
                 case "show":
                     return true;
                 case "open":
+                    if (rest.Length > 0)
+                        return Program.OpenLink(rest);
                     Program.Launch(new Dictionary<string, string>());
                     return true;
                 case "scroll":

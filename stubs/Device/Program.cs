@@ -171,6 +171,26 @@ namespace DeviceStandIn
         }
 
         /// <summary>
+        /// A link tapped in another app (a browser, a mail): a VIEW intent with the link as its data, which goes to the
+        /// activity whose intent filter takes it. Answers false when no activity does.
+        /// </summary>
+        internal static bool OpenLink(string url)
+        {
+            var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
+            intent.AddFlags(ActivityFlags.NewTask);
+            try
+            {
+                Application.Context.StartActivity(intent);
+                return true;
+            }
+            catch (ActivityNotFoundException)
+            {
+                Console.WriteLine("[device] no app opens " + url);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// This phone's data folder: DEVICE_DATA_DIR, else BRAROVAN_HOME, else "default" in a folder of the device
         /// stand-in's own. Both settings are set to it, so that every part of the app (the Android stand-in's files
         /// folder, the preferences) finds the same folder.

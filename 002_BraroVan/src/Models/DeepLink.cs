@@ -4,8 +4,9 @@ namespace BraroVan.Models
     {
         Messages,
         ExpertEarnings,
-        MailBox,
-        ThreadMessages,
-        HomeScreen
+        HomeScreen,
+        // The mailbox's links (a thread's link carries no thread id the app reads) open Messages.
+        MailBox = Messages,
+        ThreadMessages = Messages
     }
 }
