@@ -41,7 +41,10 @@ namespace BraroVan.Tests.Support
         /// Starts the phone, feeds it the commands (one a line) and returns all it printed. A command given as a
         /// function is sent once it answers non-null (e.g. a code the server has just "sent"; see SentTo).
         /// </summary>
-        public string Run(params object[] commands)
+        public string Run(params object[] commands) => RunWith("", commands);
+
+        /// <summary>Run, with the device's start options (e.g. "--deepLinkParam 0").</summary>
+        public string RunWith(string options, params object[] commands)
         {
             var here = AppContext.BaseDirectory;
             var root = here;
@@ -49,7 +52,7 @@ namespace BraroVan.Tests.Support
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             var configuration = new DirectoryInfo(here).Parent.Name;
             var device = Path.Combine(root, "stubs", "Device", "bin", configuration, "net10.0", "Device.dll");
-            var start = new ProcessStartInfo("dotnet", "\"" + device + "\"")
+            var start = new ProcessStartInfo("dotnet", "\"" + device + "\" " + options)
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
