@@ -79,6 +79,7 @@ namespace BraroVan.Server
             MessengerRoutes.Register(routes);
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
+            BrowseRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {

@@ -809,7 +809,7 @@ namespace BraroVan.ViewModels
                 SunSign = "Pisces",
                 ImageUrl = ImagePathOSWoName + "Pisces.png",
             });
-            CreateSunSignsUI();
+            CreateSunSignsUI?.Invoke();
         }
 
 

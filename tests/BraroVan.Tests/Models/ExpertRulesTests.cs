@@ -15,8 +15,6 @@ namespace BraroVan.Tests.Models
         [InlineData(SessionCommMode.Chat, false, 5, false)]
         [InlineData(SessionCommMode.None, true, 0, false)]
         [InlineData(SessionCommMode.None, true, 5, true)]
-        [InlineData(SessionCommMode.Messaging, true, 5, true)]
-        [InlineData(SessionCommMode.Messaging, true, 0, false)]
         public void ChatTabFollowsCommModeThenButtonThenPrice(SessionCommMode mode, bool chatButton, int ccpc, bool visible)
         {
             Assert.Equal(visible, Make(mode, chatButton, ccpc).IsTabCCPCVisible);

@@ -164,7 +164,7 @@ namespace BraroVan.Pages.Experts
         {
             var stackLayout = (StackLayout)sender;
             
-            if (stackLayout.ClassId== SessionCommMode.Chat.ToString())
+            if (stackLayout.ClassId== nameof(SessionCommMode.Chat))
             {
                 this.ViewModel.IsChatTabSelected = true;
                 this.ViewModel.IsCallTabSelected = false;
@@ -179,7 +179,7 @@ namespace BraroVan.Pages.Experts
 
                 this.ViewModel.LoadExpertsOnload();
             }
-            else if (stackLayout.ClassId == SessionCommMode.Call.ToString())
+            else if (stackLayout.ClassId == nameof(SessionCommMode.Call))
             {
                 this.ViewModel.IsChatTabSelected = false;
                 this.ViewModel.IsCallTabSelected = true;
@@ -193,7 +193,7 @@ namespace BraroVan.Pages.Experts
 
                 this.ViewModel.LoadExpertsOnload();
             }
-            else if (stackLayout.ClassId == SessionCommMode.Email.ToString())
+            else if (stackLayout.ClassId == nameof(SessionCommMode.Email))
             {
                 this.ViewModel.IsChatTabSelected = false;
                 this.ViewModel.IsCallTabSelected = false;
