@@ -6,39 +6,6 @@ namespace BraroVan
 {
     public partial class App : Application
     {
-        public App()
-        {
-            InitializeComponent();
-           
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                System.Diagnostics.Debug.WriteLine("IOS ");
-                BraroVan.ServiceLocator.Instance.TabHisto = "home";
-                BraroVan.ServiceLocator.Instance.TabHistoIndex = 1;
-                MainPage = new NavigationPage(new Views.RegOrLogPage(false))
-                {
-                    BarBackgroundColor = (Color)Application.Current.Resources["PrimaryColor"],
-                    BarTextColor = Color.White
-
-                };
-                NavigationPage.SetBackButtonTitle((NavigationPage)MainPage, "");
-                NavigationPage.SetHasBackButton((NavigationPage)MainPage, false);
-            }
-            else
-            {
-                System.Diagnostics.Debug.WriteLine("MapMrkers  Android"); BraroVan.ServiceLocator.Instance.TabHisto = "home";
-                BraroVan.ServiceLocator.Instance.TabHistoIndex = 1;
-                MainPage = new NavigationPage(new Views.RegOrLogPage(false))
-                {
-                    BarBackgroundColor = (Color)Application.Current.Resources["PrimaryColor"],
-                    BarTextColor = Color.White
-
-                };
-                NavigationPage.SetBackButtonTitle((NavigationPage)MainPage, "");
-                NavigationPage.SetHasBackButton((NavigationPage)MainPage, false);
-            }
-        }
-
         private static View CreateTopMenuTemplate()
         {
             var presenter = new ContentPresenter

@@ -186,6 +186,7 @@ namespace BraroVan
             Resources["PageTemplate"] = new ControlTemplate(CreatePageTemplateContent);
             Resources["ModalPageTemplate"] = CreatePageHeaderTemplate();
             Resources["ExpertProfileTemplate"] = new ControlTemplate(CreateExpertHeaderView);
+            Resources["TopMenuTemplate"] = new ControlTemplate(CreateTopMenuTemplate);
         }
 
         #endregion

@@ -80,6 +80,8 @@ namespace DeviceStandIn
         readonly List<Dialog> dialogs = new List<Dialog>();
         readonly ConditionalWeakTable<BindableObject, Dictionary<(int, int), (object, BindableObject)>> rows =
             new ConditionalWeakTable<BindableObject, Dictionary<(int, int), (object, BindableObject)>>();
+        readonly ConditionalWeakTable<ListView, HashSet<Cell>> rowsOnScreen = new ConditionalWeakTable<ListView, HashSet<Cell>>();
+        readonly List<(ListView List, Cell Cell, bool Appears)> rowsComingAndGoing = new List<(ListView, Cell, bool)>();
         Application application;
         List<Page> shown = new List<Page>();
         List<Target> targets = new List<Target>();
@@ -367,7 +369,16 @@ namespace DeviceStandIn
                 try
                 {
                     Sync();
+                    rowsComingAndGoing.Clear();
                     result = Render();
+                    foreach (var change in rowsComingAndGoing.ToList())
+                        MainLooper.Post(() =>
+                        {
+                            if (change.Appears)
+                                change.List.SendCellAppearing(change.Cell);
+                            else
+                                change.List.SendCellDisappearing(change.Cell);
+                        });
                 }
                 catch (Exception e)
                 {
@@ -707,16 +718,24 @@ namespace DeviceStandIn
         void PutRows(ListView list, ITemplatedItemsList<Cell> templated, int group, Writer w, RowWindow window)
         {
             var cache = rows.GetOrCreateValue(list);
+            var onScreen = rowsOnScreen.GetOrCreateValue(list);
             var items = templated.ListProxy;
             for (int i = 0; i < items.Count; i++)
             {
                 if (!window.Take())
+                {
+                    if (cache.TryGetValue((group, i), out var left) && onScreen.Remove((Cell)left.Item2))
+                        rowsComingAndGoing.Add((list, (Cell)left.Item2, false));
                     continue;
+                }
                 var item = items[i];
                 var key = (group, i);
                 if (!cache.TryGetValue(key, out var kept) || !Equals(kept.Item1, item))
                     cache[key] = kept = (item, templated[i]);
                 var cell = (Cell)kept.Item2;
+                // As Android's list does, a row that comes into view raises ItemAppearing (once, until it leaves).
+                if (onScreen.Add(cell))
+                    rowsComingAndGoing.Add((list, cell, true));
                 if (!cell.IsEnabled)
                     w.Put("- " + w.Collect(() => PutCell(cell, w)));
                 else
