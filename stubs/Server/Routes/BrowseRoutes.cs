@@ -16,7 +16,16 @@ namespace BraroVan.Server.Routes
                 long expertId = call.Arg<long>("ExpertId");
                 return Page(call, call.Store.Seed.Services.Where(s => s.ExpertUserId == expertId).Select(call.Store.ToItem));
             });
-            routes.Add("GetPujaCategoriesAsync", call => Page(call, call.Store.Seed.PujaCategories));
+            routes.Add("GetPujaCategoriesAsync", call => Page(call, call.Store.Seed.PujaCategories.Select(c => new Category
+            {
+                Id = c.Id,
+                Name = c.Name,
+                NameSmall = c.NameSmall,
+                NameTwisted = string.IsNullOrEmpty(c.NameTwisted) ? c.Name : c.NameTwisted,
+                Description = c.Description,
+                ImageUrl = c.ImageUrl,
+                ReturnStatus = ReturnStatus.Success
+            })));
             routes.Add("ReadServicesPujaAsync", call =>
             {
                 string categoryId = call.Arg<string>("pcid");
