@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity: the activity showing a Xamarin.Forms app.
 // LoadApplication makes the app current and hands it to the device screen (Forms.ApplicationLoaded); the activity's
-// lifecycle drives the app's (OnStart, OnSleep, OnResume) as on Android; Back goes to the current page first.
+// lifecycle drives the app's (OnStart, OnSleep, OnResume) as on Android; Back hides a shown menu (as the drawer
+// does), else goes to the current page first.
 using System;
 using AndroidX.AppCompat.App;
 using ABundle = global::Android.OS.Bundle;
@@ -30,10 +31,24 @@ namespace Xamarin.Forms.Platform.Android
 
         public override void OnBackPressed()
         {
+            // As the drawer does on Android: back while the menu is shown hides it.
+            if (HideMenu(application?.MainPage))
+                return;
             if (application?.MainPage?.SendBackButtonPressed() == true)
                 return;
             base.OnBackPressed();
         }
+
+#pragma warning disable CS0618 // the app's root is a MasterDetailPage
+        static bool HideMenu(Page page)
+        {
+            if (page is MasterDetailPage master && master.IsPresented)
+                return !(master.IsPresented = false);
+            if (page is FlyoutPage flyout && flyout.IsPresented)
+                return !(flyout.IsPresented = false);
+            return false;
+        }
+#pragma warning restore CS0618
 
         protected override void OnCreate(ABundle savedInstanceState)
         {

@@ -4,6 +4,8 @@ using System.Net;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Cookies.CookieWebView), typeof(Cookies.Android.CookieWebViewRenderer))]
+
 namespace Cookies.Android
 {
     public class CookieWebViewRenderer : WebViewRenderer

@@ -8,6 +8,8 @@ using SearchView = AndroidX.AppCompat.Widget.SearchView;
 using XToolbar = AndroidX.AppCompat.Widget.Toolbar;
 using Resource = TelveNex.Droid.Resource;
 
+[assembly: ExportRenderer(typeof(SearchPage), typeof(ObmeNix.Droid.Controls.SearchPageRenderer))]
+
 namespace ObmeNix.Droid.Controls
 {
 	/// <summary>
