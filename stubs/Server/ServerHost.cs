@@ -80,6 +80,7 @@ namespace BraroVan.Server
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
             MailBoxRoutes.Register(routes);
+            BrowseRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
