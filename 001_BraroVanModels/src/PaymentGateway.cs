@@ -4,6 +4,7 @@ namespace BraroVan.Models
     {
         None,
         RazorPay,
-        Razorpay
+        // The Android head's spelling of the same gateway.
+        Razorpay = RazorPay
     }
 }

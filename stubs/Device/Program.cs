@@ -79,6 +79,7 @@ namespace DeviceStandIn
 
             var screen = new Screen();
             Forms.ApplicationLoaded += screen.Attach;
+            Forms.ApplicationReshown += screen.Reshow;
             Forms.Quitting += () => MainLooper.Post(() =>
             {
                 foreach (var activity in ActivityThread.Activities.Reverse())

@@ -150,6 +150,20 @@ namespace DeviceStandIn
             ScheduleSync();
         }
 
+        /// <summary>
+        /// Forms.ApplicationReshown: the activity is back after being stopped; the pages shown get Disappearing (Forms
+        /// sends Appearing only to a page that has disappeared) and then Appearing again.
+        /// </summary>
+        public void Reshow(Application app)
+        {
+            if (application != app)
+                return;
+            foreach (var page in Enumerable.Reverse(shown))
+                Guard(page.SendDisappearing);
+            shown = new List<Page>();
+            Sync();
+        }
+
         void ScheduleSync()
         {
             if (Interlocked.Exchange(ref syncPending, 1) == 0)

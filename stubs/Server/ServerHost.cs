@@ -79,6 +79,7 @@ namespace BraroVan.Server
             MessengerRoutes.Register(routes);
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
+            CommerceRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
@@ -99,6 +100,7 @@ namespace BraroVan.Server
             app.MapGet("/images/{name}", http => CatalogueRoutes.ServeImage(http, store));
             app.MapGet("/account/resetpassword", http => PasswordResetPage.Show(http, store));
             app.MapPost("/account/resetpassword", http => PasswordResetPage.Submit(http, store));
+            GatewayPage.Map(app, store);
             app.MapFallback(http =>
             {
                 Log.Line("[404] " + http.Request.Method + " " + http.Request.Path + http.Request.QueryString);

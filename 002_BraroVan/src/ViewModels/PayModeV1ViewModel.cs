@@ -647,7 +647,7 @@ namespace BraroVan.ViewModels
                 obOrder objReturned = await _DataService.UpdateOrderStatusAndClientAccountAfterPG((obOrder)_obOrder);
                 if(objReturned.ReturnStatus == ReturnStatus.Successful || objReturned.ReturnStatus == ReturnStatus.WarningObjectStatus)
                 {
-                    obPaymentGatewayData ob = ((obOrder)_obOrder).PaymentGatewayDataList.FirstOrDefault(i => i.PaymentGateway == orderToBeSaved.PaymentGateway);
+                    obPaymentGatewayData ob = objReturned.PaymentGatewayDataList.FirstOrDefault(i => i.PaymentGateway == orderToBeSaved.PaymentGateway);
                     if (ob.PaymentStatus == PaymentStatus.Received)
                     {
                         if (AppObject.IAmBackFromPGWoActivityDestroy)

@@ -1,5 +1,5 @@
-// Stand-in for Java.Interop's JniArgumentValue: one argument of a JNI call, kept as its raw value (nothing reads it:
-// there is no JVM to call).
+// Stand-in for Java.Interop's JniArgumentValue: one argument of a JNI call, kept as its raw value (only the Java code
+// the stand-in carries out reads it: there is no JVM to call).
 using System;
 
 namespace Java.Interop
@@ -22,6 +22,8 @@ namespace Java.Interop
         {
             this.value = value ? 1 : 0;
         }
+
+        internal IntPtr Pointer => new IntPtr(value);
 
         public override string ToString() => value.ToString();
     }

@@ -1,6 +1,6 @@
 // Stand-in for Java.Interop's JniPeerMembers: the Java class a binding type is bound to and the calls made through
-// it. There is no JVM, so a call does nothing: a void method returns, a boolean method answers false and an object
-// method answers the null reference (which bindings turn into null).
+// it. There is no JVM, so a call does nothing (a void method returns, a boolean method answers false and an object
+// method answers the null reference, which bindings turn into null), except the few the stand-in carries out (JavaCode).
 using System;
 
 namespace Java.Interop
@@ -12,7 +12,7 @@ namespace Java.Interop
             JniPeerTypeName = jniPeerTypeName;
             ManagedPeerType = managedPeerType;
             JniPeerType = new JniType(jniPeerTypeName);
-            InstanceMethods = new JniInstanceMethods();
+            InstanceMethods = new JniInstanceMethods(jniPeerTypeName);
             StaticMethods = new JniStaticMethods();
         }
 
@@ -28,8 +28,11 @@ namespace Java.Interop
 
         public sealed unsafe class JniInstanceMethods
         {
-            internal JniInstanceMethods()
+            readonly string typeName;
+
+            internal JniInstanceMethods(string typeName)
             {
+                this.typeName = typeName;
             }
 
             public JniObjectReference StartCreateInstance(string constructorSignature, Type declaringType, JniArgumentValue* parameters) =>
@@ -51,6 +54,7 @@ namespace Java.Interop
 
             public void InvokeNonvirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
             {
+                JavaCode.Run(typeName, encodedMember, parameters);
             }
 
             public bool InvokeNonvirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) =>

@@ -32,6 +32,12 @@ namespace Xamarin.Forms
         /// <summary>Raised when an activity loads the app (FormsAppCompatActivity.LoadApplication): the device screen's hook.</summary>
         public static event Action<Application> ApplicationLoaded;
 
+        /// <summary>
+        /// Raised when the activity showing the app comes back after it was stopped (e.g. another activity covered it):
+        /// as on Xamarin.Forms for Android, the pages shown get Appearing again (the device screen's hook).
+        /// </summary>
+        public static event Action<Application> ApplicationReshown;
+
         /// <summary>Sets Xamarin.Forms' feature flags; only taken before Init, as on Android.</summary>
         public static void SetFlags(params string[] flags)
         {
@@ -62,6 +68,8 @@ namespace Xamarin.Forms
         internal static void Quit() => Quitting?.Invoke();
 
         internal static void OnApplicationLoaded(Application application) => ApplicationLoaded?.Invoke(application);
+
+        internal static void OnApplicationReshown(Application application) => ApplicationReshown?.Invoke(application);
 
         class PhoneInfo : DeviceInfo
         {

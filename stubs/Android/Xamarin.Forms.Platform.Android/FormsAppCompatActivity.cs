@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity: the activity showing a Xamarin.Forms app.
 // LoadApplication makes the app current and hands it to the device screen (Forms.ApplicationLoaded); the activity's
-// lifecycle drives the app's (OnStart, OnSleep, OnResume) as on Android; Back goes to the current page first.
+// lifecycle drives the app's (OnStart, OnSleep, OnResume) as on Android, and its pages appear again when it comes back
+// after being stopped; Back goes to the current page first.
 using System;
 using AndroidX.AppCompat.App;
 using ABundle = global::Android.OS.Bundle;
@@ -87,7 +88,10 @@ namespace Xamarin.Forms.Platform.Android
             if (previousState == LifecycleState.Created && currentState == LifecycleState.Started)
                 application.SendStart();
             else if (previousState == LifecycleState.Restarted && currentState == LifecycleState.Started)
+            {
                 application.SendResume();
+                Forms.OnApplicationReshown(application);
+            }
             else if (previousState == LifecycleState.Paused && currentState == LifecycleState.Stopped)
                 application.SendSleep();
         }

@@ -59,7 +59,9 @@ namespace BraroVan.Server.Routes
             string who = "";
             try
             {
-                JToken body = string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
+                // Numbers with a point are read as decimals: the app's money fields are decimals, up to decimal.MinValue.
+                JToken body = string.IsNullOrWhiteSpace(text) ? new JObject()
+                    : JToken.ReadFrom(new JsonTextReader(new StringReader(text)) { FloatParseHandling = FloatParseHandling.Decimal });
                 long? caller = null;
                 string authorization = http.Request.Headers.Authorization;
                 if (!string.IsNullOrEmpty(authorization) && authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
