@@ -143,7 +143,12 @@ namespace DeviceStandIn
                 if (e.PropertyName == nameof(Application.MainPage))
                     ScheduleSync();
             };
-            app.DescendantAdded += (s, e) => ScheduleSync();
+            app.DescendantAdded += (s, e) =>
+            {
+                if (e.Element is Picker picker)
+                    picker.FocusChangeRequested += OnPickerFocusRequested;
+                ScheduleSync();
+            };
             app.DescendantRemoved += (s, e) => ScheduleSync();
             app.ModalPushed += (s, e) => ScheduleSync();
             app.ModalPopped += (s, e) => ScheduleSync();
@@ -265,6 +270,20 @@ namespace DeviceStandIn
             dialog.Buttons.Add(a.Accept ?? "OK");
             dialog.Choose = i => a.SetResult(i == dialog.Buttons.Count - 1 ? dialog.Input : null);
             dialog.Cancel = () => a.SetResult(null);
+            Open(dialog);
+        }
+
+        /// <summary>A picker the app focuses (e.g. a hidden one behind a label) opens its choices, as its dialog does.</summary>
+        void OnPickerFocusRequested(object sender, VisualElement.FocusRequestArgs e)
+        {
+            var picker = (Picker)sender;
+            if (!e.Focus)
+                return;
+            e.Result = true;
+            var dialog = new Dialog { Kind = "Picker", Title = picker.Title };
+            dialog.Buttons.AddRange(picker.Items);
+            dialog.Choose = i => picker.SelectedIndex = i;
+            dialog.Cancel = () => { };
             Open(dialog);
         }
 

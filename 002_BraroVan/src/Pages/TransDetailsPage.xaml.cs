@@ -12,7 +12,10 @@ namespace BraroVan.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransDetailsPage : TransDetailsPageXaml
     {
-
+        public TransDetailsPage()
+        {
+            InitializeComponent();
+        }
     }
 
     public abstract class TransDetailsPageXaml : ModelBoundContentPage<TransDetailsViewModel>
