@@ -36,7 +36,8 @@ namespace BraroVan.Server
 
         public List<long> CartIds { get; } = new List<long>();
 
-        public bool Paid => Order.IsOrderPaymentSuccessfullyDone;
+        /// <summary>Paid orders are PaymentAccepted, the status the order pages read as successful.</summary>
+        public bool Paid => Order.PaymentStatus == PaymentStatus.PaymentAccepted;
     }
 
     /// <summary>The payment gateway's order (its token) for one attempt to collect an order's amount.</summary>
@@ -297,7 +298,7 @@ namespace BraroVan.Server
         /// </summary>
         public static void Describe(obOrder order)
         {
-            order.PaymentStatusDisplay = order.IsOrderPaymentSuccessfullyDone ? "Completed"
+            order.PaymentStatusDisplay = order.PaymentStatus == PaymentStatus.PaymentAccepted ? "Completed"
                 : order.PaymentStatus == PaymentStatus.PendingFailed ? "Failed" : "Pending";
             order.PaymentModeDisplay = order.PaymentModeId == "2" ? "Wallet" : order.PaymentMode == PaymentMode.None ? "" : order.PaymentMode.ToString();
         }
@@ -313,7 +314,7 @@ namespace BraroVan.Server
             {
                 return false;
             }
-            record.Order.PaymentStatus = PaymentStatus.FundsAllocatedSuccessfully;
+            record.Order.PaymentStatus = PaymentStatus.PaymentAccepted;
             record.Order.OrderStatus = request.OrderStatus;
             record.Order.PaymentModeId = request.PaymentModeId;
             record.Order.PaymentProcessedINR = record.Order.OrderValueINR;
@@ -402,7 +403,7 @@ namespace BraroVan.Server
                     RefType = BillingRefType.Order
                 });
             }
-            record.Order.PaymentStatus = PaymentStatus.FundsAllocatedSuccessfully;
+            record.Order.PaymentStatus = PaymentStatus.PaymentAccepted;
             record.Order.OrderStatus = OrderStatus.PaymentReceived;
             record.Order.ClientAccountUpdated = true;
             Booked(record);

@@ -680,14 +680,14 @@ namespace BraroVan.ViewModels
                 objOrder = mzShoppingCart.ReturnOrderObject(
                     App.member.Id,
                     App.SiteId,
-                    CatalogShoppingCartItem.Id,
-                    "",
+                    CatalogShoppingCartItem?.Id,
+                    ShoppingCartGroupId ?? "",
                     true,
                     2,
                     paymentStatus,
                     orderStatus,
-                    CatalogShoppingCartItem.TotalPriceINR,
-                    CatalogShoppingCartItem.TotalPriceUSD);
+                    CatalogShoppingCartItem?.TotalPriceINR ?? CartItemsIntermediateOfferPriceINR,
+                    CatalogShoppingCartItem?.TotalPriceUSD ?? CartItemsIntermediateOfferPriceUSD);
 
                 obOrder objAddOrderResult = new obOrder();
                 objAddOrderResult = await _DataService.AddOrder(objOrder);
