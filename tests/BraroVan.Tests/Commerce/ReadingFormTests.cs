@@ -1,0 +1,44 @@
+using System.Linq;
+using System.Threading.Tasks;
+using BraroVan.Models;
+using BraroVan.Tests.Support;
+using Xunit;
+
+namespace BraroVan.Tests.Commerce
+{
+    public class ReadingFormTests
+    {
+        [Fact]
+        public async Task AnEmailReadingFormIsPaidFromTheWalletAndListedInMyOrders()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Store();
+            var output = phone.Run(Shop.SignIn("asha.rao@example.com", "Asha1234").Then(Shop.EmailReadingForm).Then(
+                "tap 1", "wait 3", "show", "menu", "tap 2", "wait 3", "show", "quit"));
+            Assert.Contains("TransDetailsPage", output);
+            Assert.Contains("Pay from wallet", output);
+            Assert.Contains("ClientBillingPage", output);
+            var record = store.Orders.Single();
+            Assert.Equal(PaymentStatus.PaymentAccepted, record.Order.PaymentStatus);
+            Assert.True(record.Order.ClientAccountUpdated);
+            Assert.Equal("Pune", record.Details.Single().PlaceOfBirth);
+            Assert.Equal(500m, store.Find(1001).BalanceINR);
+            Assert.Equal(250m, store.Ledger.Single(e => e.RefId == record.Order.Id).DebitINR);
+            Assert.Contains(record.Order.OrderIdLong, Shop.LastScreen(output));
+        }
+
+        [Theory]
+        [InlineData(0, "Amount to pay Rs 250")]
+        [InlineData(100, "Rs 150")]
+        public async Task TooLittleBalanceIsNotOfferedTheWalletButThePayMode(int balance, string toPay)
+        {
+            await using var phone = await Phone.StartAsync();
+            phone.Store().Find(1003).BalanceINR = balance;
+            var output = phone.Run(Shop.SignIn("chitra.nair@example.com", "Chitra99").Then(Shop.EmailReadingForm).Then("tap 1", "wait 2", "show", "quit"));
+            var checkout = output.Substring(output.IndexOf("=== Transaction Details"));
+            Assert.DoesNotContain("Pay from wallet", checkout);
+            Assert.Contains(toPay, checkout);
+            Assert.Contains("PayModeV1Page", Shop.LastScreen(output));
+        }
+    }
+}
