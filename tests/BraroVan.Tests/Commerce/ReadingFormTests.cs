@@ -40,5 +40,29 @@ namespace BraroVan.Tests.Commerce
             Assert.Contains(toPay, checkout);
             Assert.Contains("PayModeV1Page", Shop.LastScreen(output));
         }
+
+        [Fact]
+        public async Task TheCartTakesTodaysPricesDropsARemovedLineAndPaysTheRestFromTheWallet()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Store();
+            var report = store.AddCartLine(new obShoppingCart { UserId = "1001", ItemId = "30001", ItemIdType = ShoppingCartItemIdType.ServiceId });
+            store.AddCartLine(new obShoppingCart { UserId = "1001", ItemId = "40002", ItemIdType = ShoppingCartItemIdType.ServiceId });
+            report.Item.OfferPriceINR = 1;
+            var output = phone.Run(Shop.SignIn("asha.rao@example.com", "Asha1234").Then(
+                "tap 2", "wait 3", "show", "tap 7", "wait 2", "tap 1", "wait 3", "show", "tap 4", "wait 3", "quit"));
+            var cart = output.Substring(output.IndexOf("> show"));
+            Assert.Contains("(2 items):", cart);
+            Assert.Contains("Rs 1250", cart);
+            var checkout = Shop.LastScreen(output);
+            Assert.Contains("Items in your cart: 1", checkout);
+            Assert.Contains("Total Rs 499", checkout);
+            Assert.True(store.Cart[1].Removed);
+            Assert.Equal(499m, store.Orders.Single().Order.OrderValueINR);
+            Assert.Equal(251m, store.Find(1001).BalanceINR);
+
+            var readings = phone.Run("wait 2", "tap 34", "wait 3", "show", "quit");
+            Assert.Contains("Love life report", Shop.LastScreen(readings));
+        }
     }
 }
