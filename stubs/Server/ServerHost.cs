@@ -81,6 +81,7 @@ namespace BraroVan.Server
             BillingRoutes.Register(routes);
             MailBoxRoutes.Register(routes);
             BrowseRoutes.Register(routes);
+            CommerceRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
@@ -101,6 +102,7 @@ namespace BraroVan.Server
             app.MapGet("/images/{name}", http => CatalogueRoutes.ServeImage(http, store));
             app.MapGet("/account/resetpassword", http => PasswordResetPage.Show(http, store));
             app.MapPost("/account/resetpassword", http => PasswordResetPage.Submit(http, store));
+            GatewayPage.Map(app, store);
             app.MapFallback(http =>
             {
                 Log.Line("[404] " + http.Request.Method + " " + http.Request.Path + http.Request.QueryString);
