@@ -79,6 +79,8 @@ namespace BraroVan.Server
             MessengerRoutes.Register(routes);
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
+            ExpertSettingsRoutes.Register(routes);
+            PhoneRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {

@@ -39,7 +39,7 @@ namespace BraroVan.Pages
                 }
                 else
                 {
-                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Chat, true);
+                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForMessaging, true);
                 }
             }
             else if (switchclass == "Call")
@@ -51,7 +51,7 @@ namespace BraroVan.Pages
                 }
                 else
                 {
-                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Call, true);
+                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForPhone, true);
                 }
             }
         }
@@ -75,11 +75,11 @@ namespace BraroVan.Pages
             DateTime FinalDateTime = new DateTime(date.Year, date.Month, date.Day, time.Hours, time.Minutes, time.Seconds);
             if (ClickedCommMode == SessionCommMode.Chat)
             {
-                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Chat, false, FinalDateTime);
+                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForMessaging, false, FinalDateTime);
             }
             else if (ClickedCommMode == SessionCommMode.Phone)
             {
-                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Call, false, FinalDateTime);
+                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForPhone, false, FinalDateTime);
             }
         }
     }

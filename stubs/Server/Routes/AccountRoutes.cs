@@ -502,7 +502,7 @@ namespace BraroVan.Server.Routes
             return reply;
         }
 
-        private static PhoneOb CopyPhone(PhoneOb p)
+        internal static PhoneOb CopyPhone(PhoneOb p)
         {
             PhoneOb copy = new PhoneOb
             {
