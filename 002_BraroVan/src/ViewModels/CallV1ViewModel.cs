@@ -701,6 +701,12 @@ namespace BraroVan.ViewModels
         Command onCloseButtonClickCommand;
         Command closePhoneSessionCommand;
         Command sendDataCommand;
+        Command openMessageCommand;
+
+        /// <summary>
+        /// The page's mail button: hands its address (as Call.xaml shows it) to the platform's mail app.
+        /// </summary>
+        public Command OpenMessageCommand => openMessageCommand ?? (openMessageCommand = new Command(() => Device.OpenUri(new Uri("mailto:info@store.example"))));
 
         /// <summary>
         /// Replaced in the constructor by 50 or 300, depending on the endpoint.
