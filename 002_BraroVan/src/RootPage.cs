@@ -959,7 +959,7 @@ namespace BraroVan
         {
             try
             {
-                IEnumerator enumerator = Detail.Navigation.NavigationStack.GetEnumerator();
+                IEnumerator enumerator = new List<Page>(Detail.Navigation.NavigationStack).GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     Page page = (Page)(enumerator.Current);

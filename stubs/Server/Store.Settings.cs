@@ -19,7 +19,7 @@ namespace BraroVan.Server
         /// <summary>
         /// The expert profile of the member, or null when the member is not an expert.
         /// </summary>
-        public SeedExpert FindExpert(long userId)
+        public SeedExpert SeedExpertOf(long userId)
         {
             return Seed.Experts.FirstOrDefault(e => e.UserId == userId);
         }

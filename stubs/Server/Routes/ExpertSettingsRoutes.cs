@@ -28,7 +28,7 @@ namespace BraroVan.Server.Routes
         private static object GetExpertSessionRates(ApiCall call)
         {
             Account member = call.Member(call.Arg<string>("euid"));
-            SeedExpert expert = member == null ? null : call.Store.FindExpert(member.Id);
+            SeedExpert expert = member == null ? null : call.Store.SeedExpertOf(member.Id);
             string accessToken = call.Arg<string>("accesstoken");
             if (expert == null || (!string.IsNullOrEmpty(accessToken) && call.Store.FindAccessToken(member.Id, null, accessToken) == null))
             {
@@ -46,7 +46,7 @@ namespace BraroVan.Server.Routes
         {
             Expert e = call.As<Expert>();
             Account member = call.Member(e.UserId);
-            SeedExpert expert = member == null ? null : call.Store.FindExpert(member.Id);
+            SeedExpert expert = member == null ? null : call.Store.SeedExpertOf(member.Id);
             if (expert == null || e.CCPC < 0 || e.CCPM < 0 || e.CCT < 0)
             {
                 Log.Line("[expert] rate of " + e.UserId + " not saved");
@@ -95,7 +95,7 @@ namespace BraroVan.Server.Routes
         {
             AvailabilityStatus a = call.As<AvailabilityStatus>();
             Account member = call.Member(a.UserId);
-            SeedExpert expert = member == null ? null : call.Store.FindExpert(member.Id);
+            SeedExpert expert = member == null ? null : call.Store.SeedExpertOf(member.Id);
             if (expert == null)
             {
                 return new AvailabilityStatus { UserId = a.UserId, ReturnStatus = ReturnStatus.NotFound };
@@ -112,7 +112,7 @@ namespace BraroVan.Server.Routes
         {
             AvailabilityStatus a = call.As<AvailabilityStatus>();
             Account member = call.Member(a.UserId);
-            SeedExpert expert = member == null ? null : call.Store.FindExpert(member.Id);
+            SeedExpert expert = member == null ? null : call.Store.SeedExpertOf(member.Id);
             bool chat = a.AvailabilityStatusFor == AvailabilityStatusFor.ForMessaging || a.AvailabilityStatusFor == AvailabilityStatusFor.CHAT || a.AvailabilityStatusFor == AvailabilityStatusFor.Chat;
             bool phone = a.AvailabilityStatusFor == AvailabilityStatusFor.ForPhone || a.AvailabilityStatusFor == AvailabilityStatusFor.PHONE || a.AvailabilityStatusFor == AvailabilityStatusFor.Call;
             if (expert == null || !(chat || phone))

@@ -16,7 +16,7 @@ namespace BraroVan.Tests.Settings
             var store = phone.Server.Services.GetRequiredService<Store>();
             lock (store.Gate)
             {
-                store.FindExpert(2001).AvailableForChat = false;
+                store.SeedExpertOf(2001).AvailableForChat = false;
                 store.SettingsOf(2001).NextAvailableForChatOn = new DateTime(2031, 5, 4, 18, 30, 0);
             }
             var output = phone.Run("tap 7", "type 1 meera.joshi@example.com", "type 2 Meera2024", "tap 4", "wait 2",
@@ -30,7 +30,7 @@ namespace BraroVan.Tests.Settings
             Assert.Contains("2031", off);
             var on = output.Substring(output.LastIndexOf("> show"));
             Assert.Contains("switch: on", on.Substring(0, on.IndexOf("CALL")));
-            Assert.True(store.FindExpert(2001).AvailableForChat);
+            Assert.True(store.SeedExpertOf(2001).AvailableForChat);
             Assert.Null(store.SettingsOf(2001).NextAvailableForChatOn);
         }
     }

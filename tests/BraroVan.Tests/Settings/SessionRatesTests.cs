@@ -29,8 +29,8 @@ namespace BraroVan.Tests.Settings
             var store = phone.Server.Services.GetRequiredService<Store>();
             Assert.Equal(120m, store.SettingsOf(2001).CCPC);
             Assert.Equal(1800, store.SettingsOf(2001).CCT);
-            Assert.Equal(40m, store.FindExpert(2001).ChatPerMinuteINR);
-            Assert.Equal(40m, store.FindExpert(2001).PhonePerMinuteINR);
+            Assert.Equal(40m, store.SeedExpertOf(2001).ChatPerMinuteINR);
+            Assert.Equal(40m, store.SeedExpertOf(2001).PhonePerMinuteINR);
         }
 
         [Theory]

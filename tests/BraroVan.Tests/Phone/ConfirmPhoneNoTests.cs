@@ -1,0 +1,114 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BraroVan.Models;
+using BraroVan.Pages;
+using BraroVan.Pages.Call;
+using BraroVan.Server;
+using BraroVan.Statics;
+using BraroVan.Tests.Support;
+using BraroVan.ViewModels;
+using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace BraroVan.Tests.PhoneNumbers
+{
+    /// <summary>
+    /// A client's call request as an expert's Call button starts it (SessionProviderPage for a phone session, as
+    /// ExpertsAViewModel pushes it), in this process: the expert lists that hold the button come from another area.
+    /// </summary>
+    public class ConfirmPhoneNoTests
+    {
+        [Fact]
+        public async Task ACallerAddsAndVerifiesANumberWithBackOnTheWayAndChoosesItToBeCalledOn()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Server.Services.GetRequiredService<Store>();
+            Environment.SetEnvironmentVariable(AppObject.ApiUrlVariable, ServerHost.BoundUrl(phone.Server));
+            AppObject.SetAppUrls();
+            try
+            {
+                var app = Launcher.Launch(a => (a.MainPage as NavigationPage)?.CurrentPage is IntroShowPage);
+                OnMain(() =>
+                {
+                    BraroVan.App.member = store.Find(1001).ToMember();
+                    BraroVan.App.GoToRootSolo();
+                    var navigation = ((MasterDetailPage)app.MainPage).Detail.Navigation;
+                    // SessionRequestObject is named by the server stand-in too: the app's is the view model's parameter.
+                    dynamic request = Activator.CreateInstance(typeof(SessionProviderViewModel).GetConstructors()[0].GetParameters()[1].ParameterType);
+                    request.InitiatorUserId = "1001";
+                    request.ContactUserId = "2001";
+                    request.SessionCommMode = SessionCommMode.Phone;
+                    navigation.PushAsync(new SessionProviderPage { BindingContext = new SessionProviderViewModel(navigation, request) });
+                });
+                var confirm = WaitFor<ConfirmPhoneNoViewModel>(app, vm => !vm.IsBusy && vm.IsUserPhoneNosFetched);
+                Assert.Equal("+919800000001", confirm.UserPhones.Single().PhoneNo);
+
+                OnMain(() => confirm.UseDifferentNumberCommand.Execute(null));
+                var verify = WaitFor<VerifyPhoneNoNViewModel>(app, vm => !vm.IsBusy);
+                OnMain(() =>
+                {
+                    verify.CatalogPhone.PhoneNoWoC = "9876500088";
+                    verify.ProceedAfterEnterPhoneNoCommand.Execute("1");
+                });
+                Assert.True(verify.IsConfirmOTPModePartVisible);
+                OnMain(() => Android.App.ActivityThread.CurrentActivity.OnBackPressed());
+                Assert.True(verify.IsEnterPhoneNoPartVisible);
+                Assert.Contains(Stack(app), p => p is VerifyPhoneNoNPage);
+                OnMain(() => verify.ProceedAfterEnterPhoneNoCommand.Execute("1"));
+                OnMain(() => verify.SendOTPCommand.Execute("1"));
+                Until(() => verify.IsEnterOTPPartVisible);
+                OnMain(() =>
+                {
+                    verify.VerificationCode = phone.SentTo("+91 9876500088");
+                    verify.VerifyOTPCommand.Execute(null);
+                });
+
+                var chosen = WaitFor<ConfirmPhoneNoViewModel>(app, vm => vm != confirm && !vm.IsBusy && vm.UserPhones.Count == 2);
+                Assert.DoesNotContain(Stack(app), p => p is VerifyPhoneNoNPage);
+                Assert.True(store.Find(1001).CallPhones.Single(p => p.PhoneNoWoC == "9876500088").IsVerified);
+                OnMain(() => chosen.OnPhoneNoSelectedCommand.Execute(chosen.UserPhones.Single(p => p.PhoneNoWoC == "9876500088")));
+                var provider = WaitFor<SessionProviderViewModel>(app, vm => true);
+                Assert.Equal("+919876500088", provider.SessionRequestObject.InitiatorPhone.PhoneNo);
+                Until(() => !Stack(app).Any(p => p is ConfirmPhoneNoPage));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(AppObject.ApiUrlVariable, "http://127.0.0.1:9/");
+                AppObject.SetAppUrls();
+            }
+        }
+
+        static Page[] Stack(Application app) => ((MasterDetailPage)app.MainPage).Detail.Navigation.NavigationStack.ToArray();
+
+        /// <summary>The view model of the page on top of the detail stack once it is a T that holds.</summary>
+        static T WaitFor<T>(Application app, Func<T, bool> holds) where T : class
+        {
+            T found = null;
+            Until(() => app.MainPage is MasterDetailPage && (found = Stack(app).LastOrDefault()?.BindingContext as T) != null && holds(found));
+            return found;
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out; errors: " + string.Join(" | ", Launcher.Errors));
+                Thread.Sleep(50);
+            }
+        }
+
+        static void OnMain(Action action)
+        {
+            using var done = new ManualResetEventSlim();
+            MainLooper.Post(() => { try { action(); } finally { done.Set(); } });
+            Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+            Thread.Sleep(300);
+        }
+    }
+}
