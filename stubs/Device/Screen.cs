@@ -1,5 +1,6 @@
 // The device stand-in's screen: it plays the platform's part for the app's pages (makes them platform-enabled, sends
-// Appearing and Disappearing as pages come and go, shows the app's alerts, action sheets and prompts) and prints what
+// Appearing and Disappearing as pages come and go, gives date and time pickers the renderer the app registers for
+// them, shows the app's alerts, action sheets and prompts and the native date and time dialogs) and prints what
 // the top activity shows as text: the page's title and toolbar, its content (labels, entries, buttons, pickers,
 // switches, list rows through their templates), the menu when it is presented, modal pages and dialogs on top. Each
 // element that can be touched gets a number, which the commands name. All reading and touching of pages happens on
@@ -18,6 +19,9 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using AActivity = Android.App.Activity;
 using AActivityThread = Android.App.ActivityThread;
+using ADatePickerDialog = Android.App.DatePickerDialog;
+using ADialog = Android.App.Dialog;
+using ATimePickerDialog = Android.App.TimePickerDialog;
 using AButton = Android.Widget.Button;
 using ACompoundButton = Android.Widget.CompoundButton;
 using AEditText = Android.Widget.EditText;
@@ -78,6 +82,7 @@ namespace DeviceStandIn
 
         readonly object gate = new object();
         readonly List<Dialog> dialogs = new List<Dialog>();
+        readonly ConditionalWeakTable<Element, object> pickerRenderers = new ConditionalWeakTable<Element, object>();
         readonly ConditionalWeakTable<BindableObject, Dictionary<(int, int), (object, BindableObject)>> rows =
             new ConditionalWeakTable<BindableObject, Dictionary<(int, int), (object, BindableObject)>>();
         Application application;
@@ -136,6 +141,7 @@ namespace DeviceStandIn
                 MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => ShowAlert(a));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, a) => ShowActionSheet(a));
                 MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, a) => ShowPrompt(a));
+                ADialog.Shown += ShowNative;
             }
             application = app;
             app.PropertyChanged += (s, e) =>
@@ -177,7 +183,55 @@ namespace DeviceStandIn
                 if (!page.IsPlatformEnabled)
                     page.IsPlatformEnabled = true;
                 Guard(page.SendAppearing);
+                Guard(() => AddPickerRenderers(page));
             }
+        }
+
+        /// <summary>Date and time pickers of a type the app registers a renderer for (ExportRenderer) get one, once: it
+        /// opens their dialog when they are focused.</summary>
+        void AddPickerRenderers(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if ((child is DatePicker || child is TimePicker) && !pickerRenderers.TryGetValue(child, out _)
+                    && Registrar.Registered.GetHandlerType(child.GetType()) is Type type)
+                {
+                    dynamic renderer = Activator.CreateInstance(type, global::Android.App.Application.Context);
+                    renderer.SetElement((dynamic)child);
+                    pickerRenderers.Add(child, renderer);
+                }
+                AddPickerRenderers(child);
+            }
+        }
+
+        /// <summary>A native date or time dialog: its value is typed into its entry (yyyy-MM-dd, HH:mm), OK sets it.</summary>
+        void ShowNative(ADialog native)
+        {
+            var date = native as ADatePickerDialog;
+            var time = native as ATimePickerDialog;
+            if (date == null && time == null)
+                return;
+            var dialog = new Dialog
+            {
+                Kind = date != null ? "Date" : "Time",
+                Input = date != null ? new DateTime(date.Year, date.Month + 1, date.DayOfMonth).ToString("yyyy-MM-dd") : time.HourOfDay.ToString("00") + ":" + time.Minute.ToString("00"),
+                Placeholder = date != null ? "yyyy-MM-dd" : "HH:mm"
+            };
+            dialog.Buttons.Add("Cancel");
+            dialog.Buttons.Add("OK");
+            dialog.Choose = i =>
+            {
+                if (i == 0)
+                    native.Cancel();
+                else if (date != null && DateTime.TryParse(dialog.Input, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day))
+                    date.SetDate(day.Year, day.Month - 1, day.Day);
+                else if (time != null && TimeSpan.TryParse(dialog.Input, System.Globalization.CultureInfo.InvariantCulture, out var at))
+                    time.SetTime(at.Hours, at.Minutes);
+                else
+                    Console.WriteLine("[device] not a " + dialog.Placeholder + ": " + dialog.Input);
+            };
+            dialog.Cancel = native.Cancel;
+            Open(dialog);
         }
 
         static void Guard(Action action)

@@ -1,5 +1,5 @@
 // Stand-in for Android.App.Dialog: a dialog window; Cancel and Dismiss raise its events as on Android (cancelling
-// also dismisses).
+// also dismisses). A shown dialog is announced (Shown) to the device stand-in, which puts it on the screen.
 using System;
 using Android.Content;
 
@@ -20,7 +20,16 @@ namespace Android.App
 
         public event EventHandler DismissEvent;
 
-        public virtual void Show() => IsShowing = true;
+        /// <summary>
+        /// Raised for every dialog that is shown.
+        /// </summary>
+        public static event Action<Dialog> Shown;
+
+        public virtual void Show()
+        {
+            IsShowing = true;
+            Shown?.Invoke(this);
+        }
 
         public virtual void Cancel()
         {

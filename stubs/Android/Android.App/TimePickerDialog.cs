@@ -1,4 +1,6 @@
-// Stand-in for Android.App.TimePickerDialog: a dialog picking a time of day.
+// Stand-in for Android.App.TimePickerDialog: a dialog picking a time of day; its OK button (SetTime) reports the
+// time (TimeSet), then dismisses the dialog.
+using System;
 using Android.Content;
 
 namespace Android.App
@@ -15,5 +17,15 @@ namespace Android.App
         public int HourOfDay { get; set; }
 
         public int Minute { get; set; }
+
+        public event EventHandler TimeSet;
+
+        public void SetTime(int hourOfDay, int minute)
+        {
+            HourOfDay = hourOfDay;
+            Minute = minute;
+            TimeSet?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's VisualElementRenderer: the native view group standing for a
-// Xamarin.Forms element. SetElement hands it its element and raises OnElementChanged. (This stand-in draws nothing,
-// so no renderer is made by the platform.)
+// Xamarin.Forms element. SetElement hands it its element and raises OnElementChanged; the element's requests for
+// focus go to OnFocusChangeRequested. (This stand-in draws nothing, so the platform makes no renderer; the device
+// stand-in makes the ones of date and time pickers, whose dialogs it shows.)
 using System;
 using AContext = global::Android.Content.Context;
 using AViewGroup = global::Android.Views.ViewGroup;
@@ -23,9 +24,17 @@ namespace Xamarin.Forms.Platform.Android
         {
             var oldElement = Element;
             Element = element;
+            if (oldElement != null)
+                oldElement.FocusChangeRequested -= OnFocusChangeRequested;
+            if (element != null)
+                element.FocusChangeRequested += OnFocusChangeRequested;
             OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) => ElementChanged?.Invoke(this, e);
+
+        protected virtual void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
+        {
+        }
     }
 }
