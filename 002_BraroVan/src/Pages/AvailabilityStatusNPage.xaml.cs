@@ -39,7 +39,7 @@ namespace BraroVan.Pages
                 }
                 else
                 {
-                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForMessaging, true);
+                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Chat, true);
                 }
             }
             else if (switchclass == "Call")
@@ -51,7 +51,7 @@ namespace BraroVan.Pages
                 }
                 else
                 {
-                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForPhone, true);
+                    ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Call, true);
                 }
             }
         }
@@ -75,11 +75,11 @@ namespace BraroVan.Pages
             DateTime FinalDateTime = new DateTime(date.Year, date.Month, date.Day, time.Hours, time.Minutes, time.Seconds);
             if (ClickedCommMode == SessionCommMode.Chat)
             {
-                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForMessaging, false, FinalDateTime);
+                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Chat, false, FinalDateTime);
             }
             else if (ClickedCommMode == SessionCommMode.Phone)
             {
-                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.ForPhone, false, FinalDateTime);
+                ViewModel.StartProcessingAvailabilityStatus(AvailabilityStatusFor.Call, false, FinalDateTime);
             }
         }
     }

@@ -104,17 +104,17 @@ namespace BraroVan.Server.Routes
         }
 
         /// <summary>
-        /// Turns chat (AvailabilityStatusFor ForMessaging, CHAT or Chat) or phone (ForPhone, PHONE or Call) ON or
-        /// OFF; OFF keeps the next time online that came with it, ON clears it. The reply has the new status for
-        /// both the older page (Status Success) and the newer (ReturnStatus Successful).
+        /// Turns chat (AvailabilityStatusFor ForMessaging) or phone (ForPhone) ON or OFF; OFF keeps the next time online
+        /// that came with it, ON clears it. The reply has the new status for both the older page (Status Success) and
+        /// the newer (ReturnStatus Successful).
         /// </summary>
         private static object SetMyAvailabilityStatus(ApiCall call)
         {
             AvailabilityStatus a = call.As<AvailabilityStatus>();
             Account member = call.Member(a.UserId);
             SeedExpert expert = member == null ? null : call.Store.SeedExpertOf(member.Id);
-            bool chat = a.AvailabilityStatusFor == AvailabilityStatusFor.ForMessaging || a.AvailabilityStatusFor == AvailabilityStatusFor.CHAT || a.AvailabilityStatusFor == AvailabilityStatusFor.Chat;
-            bool phone = a.AvailabilityStatusFor == AvailabilityStatusFor.ForPhone || a.AvailabilityStatusFor == AvailabilityStatusFor.PHONE || a.AvailabilityStatusFor == AvailabilityStatusFor.Call;
+            bool chat = a.AvailabilityStatusFor == AvailabilityStatusFor.ForMessaging;
+            bool phone = a.AvailabilityStatusFor == AvailabilityStatusFor.ForPhone;
             if (expert == null || !(chat || phone))
             {
                 return new AvailabilityStatus { UserId = a.UserId, AvailabilityStatusFor = a.AvailabilityStatusFor, ReturnStatus = ReturnStatus.Failed };

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -7,13 +6,12 @@ using BraroVan.Models;
 using BraroVan.Pages;
 using BraroVan.Pages.Call;
 using BraroVan.Server;
-using BraroVan.Statics;
 using BraroVan.Tests.Support;
 using BraroVan.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
+using static BraroVan.Tests.Support.InProcess;
 
 namespace BraroVan.Tests.PhoneNumbers
 {
@@ -28,9 +26,7 @@ namespace BraroVan.Tests.PhoneNumbers
         {
             await using var phone = await Phone.StartAsync();
             var store = phone.Server.Services.GetRequiredService<Store>();
-            Environment.SetEnvironmentVariable(AppObject.ApiUrlVariable, ServerHost.BoundUrl(phone.Server));
-            AppObject.SetAppUrls();
-            try
+            using (InProcess.UseServerOf(phone))
             {
                 var app = Launcher.Launch(a => (a.MainPage as NavigationPage)?.CurrentPage is IntroShowPage);
                 OnMain(() =>
@@ -76,11 +72,6 @@ namespace BraroVan.Tests.PhoneNumbers
                 Assert.Equal("+919876500088", provider.SessionRequestObject.InitiatorPhone.PhoneNo);
                 Until(() => !Stack(app).Any(p => p is ConfirmPhoneNoPage));
             }
-            finally
-            {
-                Environment.SetEnvironmentVariable(AppObject.ApiUrlVariable, "http://127.0.0.1:9/");
-                AppObject.SetAppUrls();
-            }
         }
 
         static Page[] Stack(Application app) => ((MasterDetailPage)app.MainPage).Detail.Navigation.NavigationStack.ToArray();
@@ -91,24 +82,6 @@ namespace BraroVan.Tests.PhoneNumbers
             T found = null;
             Until(() => app.MainPage is MasterDetailPage && (found = Stack(app).LastOrDefault()?.BindingContext as T) != null && holds(found));
             return found;
-        }
-
-        static void Until(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out; errors: " + string.Join(" | ", Launcher.Errors));
-                Thread.Sleep(50);
-            }
-        }
-
-        static void OnMain(Action action)
-        {
-            using var done = new ManualResetEventSlim();
-            MainLooper.Post(() => { try { action(); } finally { done.Set(); } });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
-            Thread.Sleep(300);
         }
     }
 }
