@@ -82,6 +82,8 @@ namespace BraroVan.Server
             MailBoxRoutes.Register(routes);
             BrowseRoutes.Register(routes);
             CommerceRoutes.Register(routes);
+            ExpertSettingsRoutes.Register(routes);
+            PhoneRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
