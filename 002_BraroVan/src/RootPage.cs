@@ -29,6 +29,7 @@ using BraroVan.Pages.Splash;
 using BraroVan.Pages.CustomControl;
 using BraroVan.Pages.Empty;
 using BraroVan.ViewModels.Experts;
+using BraroVan.Statics;
 
 namespace BraroVan
 {
@@ -59,6 +60,7 @@ namespace BraroVan
             Detail = new CRMNavigationPage(new DetailPage());
 
             SubscribeForMessagingCentre();
+            ListenToSignalR();
             if (mn == MenuType.None)
             {
                 NavigateAsync(MenuType.Home);
@@ -77,6 +79,29 @@ namespace BraroVan
                 this.IsPresented = true;
             });
 
+        }
+
+        /// <summary>
+        /// The root page that takes the data of the hub (the newest one).
+        /// </summary>
+        static RootPage listeningRootPage;
+
+        /// <summary>
+        /// Takes the hub's data (in place of an earlier root page) and connects the signed-in
+        /// member to the hub.
+        /// </summary>
+        void ListenToSignalR()
+        {
+            if (listeningRootPage != null)
+            {
+                SignalRCore.Current.OnDataReceived -= listeningRootPage.HandleDataReceived;
+            }
+            listeningRootPage = this;
+            SignalRCore.Current.OnDataReceived += HandleDataReceived;
+            if (!App.DonotStartSignalRForTesting)
+            {
+                SignalRCore.Current.CheckSignalRConnectionStatusOneStep("", "RootPage");
+            }
         }
 
         public async void AddPageInPagesDictionaryIfNotExists(MenuType menuType, NavigationPage page)

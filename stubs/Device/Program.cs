@@ -88,6 +88,7 @@ namespace DeviceStandIn
             Install();
             Console.WriteLine("[device] " + ActivityThread.PackageName + " " + ActivityThread.VersionName + ", data folder " + dataFolder + ", web API " + apiUrl);
             Launch(extras);
+            PushFetcher.Start(apiUrl);
             screen.PrintSettled(1000, 8000);
 
             var commands = new Commands(screen);

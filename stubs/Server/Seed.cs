@@ -43,6 +43,20 @@ namespace BraroVan.Server
         /// Banner images; served at images/{ImageFileName}.
         /// </summary>
         public List<SeedImage> Images { get; set; } = new List<SeedImage>();
+
+        /// <summary>
+        /// Sessions members had before the store started (a client who had one gets no free minutes).
+        /// </summary>
+        public List<SeedSession> PastSessions { get; set; } = new List<SeedSession>();
+    }
+
+    public sealed class SeedSession
+    {
+        public long ClientId { get; set; }
+
+        public long ExpertId { get; set; }
+
+        public SessionCommMode SessionCommMode { get; set; }
     }
 
     public sealed class SeedAppVersion

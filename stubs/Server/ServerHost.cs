@@ -80,6 +80,7 @@ namespace BraroVan.Server
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
             BrowseRoutes.Register(routes);
+            SessionRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
@@ -100,6 +101,8 @@ namespace BraroVan.Server
             app.MapGet("/images/{name}", http => CatalogueRoutes.ServeImage(http, store));
             app.MapGet("/account/resetpassword", http => PasswordResetPage.Show(http, store));
             app.MapPost("/account/resetpassword", http => PasswordResetPage.Submit(http, store));
+            SignalREndpoint.Map(app, store);
+            SessionRoutes.MapPushFetch(app, store);
             app.MapFallback(http =>
             {
                 Log.Line("[404] " + http.Request.Method + " " + http.Request.Path + http.Request.QueryString);

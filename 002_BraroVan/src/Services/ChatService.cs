@@ -26,7 +26,7 @@ namespace BraroVan.Services
         }
 
         /// <summary>
-        /// Hands data received from the hub to the open call or chat screen (see
+        /// Hands data received from the hub to the open call and chat screens (see
         /// SignalRCore.DispatchToScreens).
         /// </summary>
         public void HandleDataReceived(string data)

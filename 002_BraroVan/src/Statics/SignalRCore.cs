@@ -24,8 +24,8 @@ namespace BraroVan.Statics
     /// <item>Server to client: ReceiveData(string data), raised here as OnDataReceived.</item>
     /// </list>
     /// OnConnectionStateChanged gets the new state in lower case ("connecting", "connected",
-    /// "reconnecting", "disconnected"). Pages take incoming data through ChatService.HandleDataReceived,
-    /// which passes it to the call and chat handlers registered here.
+    /// "reconnecting", "disconnected"). RootPage takes incoming data and passes it through
+    /// ChatService.HandleDataReceived to the call and chat screens registered here.
     /// </summary>
     public class SignalRCore
     {
@@ -78,13 +78,12 @@ namespace BraroVan.Statics
         public event Action<string> OnConnectionStateChanged;
 
         /// <summary>
-        /// Session data ("@sessd:", "@invitereq:") handed on by ChatService.HandleDataReceived to the
-        /// open call screen.
+        /// Data handed on by ChatService.HandleDataReceived to the open call screen.
         /// </summary>
         public event Action<string> OnCallDataReceived;
 
         /// <summary>
-        /// Other data handed on by ChatService.HandleDataReceived to the open chat screen.
+        /// Data handed on by ChatService.HandleDataReceived to the open chat screen.
         /// </summary>
         public event Action<string> OnChatDataReceived;
 
@@ -250,7 +249,8 @@ namespace BraroVan.Statics
         #region Screen handlers
 
         /// <summary>
-        /// Passes session data to the call handlers and anything else to the chat handlers.
+        /// Passes the data to the open call and chat screens; each takes what belongs to its
+        /// session.
         /// </summary>
         public void DispatchToScreens(string data)
         {
@@ -258,14 +258,8 @@ namespace BraroVan.Statics
             {
                 return;
             }
-            if (data.StartsWith("@sessd:") || data.StartsWith("@invitereq:"))
-            {
-                OnCallDataReceived?.Invoke(data);
-            }
-            else
-            {
-                OnChatDataReceived?.Invoke(data);
-            }
+            OnCallDataReceived?.Invoke(data);
+            OnChatDataReceived?.Invoke(data);
         }
 
         public void ClearAllCallDelegatesOfTheEventHandler()

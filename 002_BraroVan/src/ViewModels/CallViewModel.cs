@@ -129,7 +129,7 @@ namespace BraroVan.ViewModels
         private string phoneCallToClientStatusDisplay;
         private readonly IAudio _soundService;
 
-        private bool stopTimer;
+        protected bool stopTimer;
 
         private bool isIconCloseVisible;
 
@@ -334,7 +334,7 @@ namespace BraroVan.ViewModels
             }
         }
 
-        async Task RedirectToRatingBarPage()
+        protected async Task RedirectToRatingBarPage(RatingSessionType ratingSessionType = RatingSessionType.Phone)
         {
             obRating  _rpo = new obRating();
 
@@ -343,7 +343,7 @@ namespace BraroVan.ViewModels
             _rpo.RefId = Convert.ToInt64(this.SessionRequestObject.SessionId);
             _rpo.RefType = RatingRefType.Session;
             _rpo.SessionId = Convert.ToInt64(this.SessionRequestObject.SessionId);
-            _rpo.RatingSessionType = RatingSessionType.Phone;
+            _rpo.RatingSessionType = ratingSessionType;
             _rpo.UserId = Convert.ToInt64(this.SessionRequestObject.InitiatorUserId);
             _rpo.ExpertUserId = Convert.ToInt64(this.SessionRequestObject.ContactUserId);
             _rpo.SiteId = App.SiteId;
@@ -519,6 +519,13 @@ namespace BraroVan.ViewModels
                 TotalSessionDurationDisplay = ReturnTimeDisplay(TotalSessionDuration);
             }
 
+            HireExpertAsTimerMoves(induration);
+            EndChatAsTimerMoves(induration);
+            PopUpExtendDurationAsTimerMoves(induration);
+            ManageExtendDurationPopUpVisibility(induration);
+            ManageFreeTimeExtensionAsTimerMoves(induration);
+            ManageCloseSessionAsTimerMoves(induration);
+
         }
 
         void ManageFreeTimeExtensionAsTimerMoves(int induration)
@@ -547,6 +554,30 @@ namespace BraroVan.ViewModels
             }
 
 
+        }
+
+        /// <summary>
+        /// The expert is offered to give free time (at most ExtensionAllowedNoOfTimes times) when the
+        /// free duration is over and the client will not hire: the session is not paid after the free
+        /// duration, or the client's balance allows no paid time. A next offer comes when the extension
+        /// given before has run out.
+        /// </summary>
+        void PopUpExtendDurationAsTimerMoves(int induration)
+        {
+            if (this.SessionRequestObject.ContactUserId != App.member.Id || !this.SessionRequestObject.IsExpertJoined
+                || this.SessionRequestObject.IsExpertHired || this.SessionRequestObject.IsSessionEnded || this.SessionRequestObject.IsSessionClosed
+                || IsExtendDurationPopUpVisibile || this.IsExtensionProcessing || this.ExtensionPoppedUpNoOfTimes >= this.ExtensionAllowedNoOfTimes
+                || (this.SessionRequestObject.SessionPaidType == SessionPaidType.Paid_StartsAfterFreeDurationIsOver && this.PaidDurationAllowed > 0)
+                || (induration - this.ExpertEnteredOnDuration) < this.SessionRequestObject.PreDefinedFreeDuration)
+            {
+                return;
+            }
+            if (this.ExtensionPoppedUpNoOfTimes == 0 || this.FreeTimeExtendedDuration >= this.ExtensionAllowedInSecs * this.ExtensionPoppedUpNoOfTimes)
+            {
+                this.ExtensionPoppedUpNoOfTimes++;
+                this.ExtendDurationPopUpVisibleOnDuration = induration;
+                IsExtendDurationPopUpVisibile = true;
+            }
         }
 
         void ManageExtendDurationPopUpVisibility(int induration)
@@ -993,7 +1024,7 @@ namespace BraroVan.ViewModels
         /// Call delegates are cleared and the timer stopped before navigating, so no more session
         /// messages or ticks reach this screen.
         /// </summary>
-        public async void ClosePage()
+        public virtual async void ClosePage()
         {
             SignalRCore.Current.ClearAllCallDelegatesOfTheEventHandler();
             stopTimer = true;

@@ -1,204 +1,135 @@
 using System;
-using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using BraroVan.DataServices;
 using BraroVan.Models;
-using BraroVan.Pages.Billing;
 using BraroVan.Services;
 using BraroVan.Statics;
-using BraroVan.ViewModels.Base;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 
 namespace BraroVan.ViewModels
 {
     /// <summary>
-    /// A chat session between a client (initiator) and an advisor (contact), ChatPage. The other
-    /// party is told about session changes with "@sessd:" + the session object over the chat hub,
-    /// as the phone session (CallViewModel) does.
+    /// A chat session between a client (initiator) and an advisor (contact), ChatPage. The session
+    /// runs as the phone session does (CallViewModel: invite, free and paid time, hire, extension,
+    /// end, close and billing); here come the typed messages and the strings of the chat hub, which
+    /// carry the other party's session changes ("@sessd:" + the session object) and messages (the
+    /// JSON of a ChatMsg).
     /// </summary>
-    public class ChatViewModel : BaseViewModel
+    public class ChatViewModel : CallViewModel
     {
         private readonly IDataService _DataService;
-        private readonly IDataServiceSession _DataServiceSession;
-        private readonly DateTime _startDate;
-        private bool stopTimer;
 
-        #region Properties
-        SessionRequestObject sessionRequestObject;
-        public SessionRequestObject SessionRequestObject
-        {
-            get { return sessionRequestObject; }
-            set { sessionRequestObject = value; OnPropertyChanged(nameof(SessionRequestObject)); }
-        }
-
-        ObservableCollection<ChatMsg> chatMsgs;
-        public ObservableCollection<ChatMsg> ChatMsgs
-        {
-            get { return chatMsgs; }
-            set { chatMsgs = value; OnPropertyChanged(nameof(ChatMsgs)); }
-        }
-
-        string otherPersonScreenName;
-        public string OtherPersonScreenName
-        {
-            get { return otherPersonScreenName; }
-            set { otherPersonScreenName = value; OnPropertyChanged(nameof(OtherPersonScreenName)); }
-        }
-
-        string otherPersonImageUrl;
-        public string OtherPersonImageUrl
-        {
-            get { return otherPersonImageUrl; }
-            set { otherPersonImageUrl = value; OnPropertyChanged(nameof(OtherPersonImageUrl)); }
-        }
-
-        string inviteRequestStatusDisplay;
-        public string InviteRequestStatusDisplay
-        {
-            get { return inviteRequestStatusDisplay; }
-            set { inviteRequestStatusDisplay = value; OnPropertyChanged(nameof(InviteRequestStatusDisplay)); }
-        }
-
-        string sessionStatusDisplay;
-        public string SessionStatusDisplay
-        {
-            get { return sessionStatusDisplay; }
-            set { sessionStatusDisplay = value; OnPropertyChanged(nameof(SessionStatusDisplay)); }
-        }
-
-        string freeTimeDisplay;
-        public string FreeTimeDisplay
-        {
-            get { return freeTimeDisplay; }
-            set { freeTimeDisplay = value; OnPropertyChanged(nameof(FreeTimeDisplay)); }
-        }
-
-        string paidTimeDisplay;
-        public string PaidTimeDisplay
-        {
-            get { return paidTimeDisplay; }
-            set { paidTimeDisplay = value; OnPropertyChanged(nameof(PaidTimeDisplay)); }
-        }
-
-        string extensionTimeDisplay;
-        public string ExtensionTimeDisplay
-        {
-            get { return extensionTimeDisplay; }
-            set { extensionTimeDisplay = value; OnPropertyChanged(nameof(ExtensionTimeDisplay)); }
-        }
-
-        string totalSessionDurationDisplay;
-        public string TotalSessionDurationDisplay
-        {
-            get { return totalSessionDurationDisplay; }
-            set { totalSessionDurationDisplay = value; OnPropertyChanged(nameof(TotalSessionDurationDisplay)); }
-        }
-
-        bool isFreeDurationVisible;
-        public bool IsFreeDurationVisible
-        {
-            get { return isFreeDurationVisible; }
-            set { isFreeDurationVisible = value; OnPropertyChanged(nameof(IsFreeDurationVisible)); }
-        }
-
-        bool isPaidDurationVisible;
-        public bool IsPaidDurationVisible
-        {
-            get { return isPaidDurationVisible; }
-            set { isPaidDurationVisible = value; OnPropertyChanged(nameof(IsPaidDurationVisible)); }
-        }
-
-        bool isExtensionTimeVisibile;
-        public bool IsExtensionTimeVisibile
-        {
-            get { return isExtensionTimeVisibile; }
-            set { isExtensionTimeVisibile = value; OnPropertyChanged(nameof(IsExtensionTimeVisibile)); }
-        }
-
-        bool isTotalSessionDurationVisible;
-        public bool IsTotalSessionDurationVisible
-        {
-            get { return isTotalSessionDurationVisible; }
-            set { isTotalSessionDurationVisible = value; OnPropertyChanged(nameof(IsTotalSessionDurationVisible)); }
-        }
-
-        bool isExtendDurationPopUpVisibile;
-        public bool IsExtendDurationPopUpVisibile
-        {
-            get { return isExtendDurationPopUpVisibile; }
-            set { isExtendDurationPopUpVisibile = value; OnPropertyChanged(nameof(IsExtendDurationPopUpVisibile)); }
-        }
-
-        bool isEndingSession;
-        public bool IsEndingSession
-        {
-            get { return isEndingSession; }
-            set { isEndingSession = value; OnPropertyChanged(nameof(IsEndingSession)); }
-        }
-
-        bool isClosingSession;
-        public bool IsClosingSession
-        {
-            get { return isClosingSession; }
-            set { isClosingSession = value; OnPropertyChanged(nameof(IsClosingSession)); }
-        }
-
-        bool isSendingChatMessage;
-        public bool IsSendingChatMessage
-        {
-            get { return isSendingChatMessage; }
-            set { isSendingChatMessage = value; OnPropertyChanged(nameof(IsSendingChatMessage)); }
-        }
-
-        /// <summary>
-        /// Set when the page is to close as soon as the session is closed.
-        /// </summary>
-        public bool ShouldCloseScreen { get; set; }
-
-        /// <summary>
-        /// Seconds since the chat screen opened.
-        /// </summary>
-        public int Duration { get; private set; }
-        #endregion
+        private bool isRatingShown;
 
         #region Constructor
-        public ChatViewModel(INavigation navigation, SessionRequestObject sessionreqobj) : base(navigation)
+        public ChatViewModel(INavigation navigation, SessionRequestObject sessionreqobj) : base(navigation, sessionreqobj)
         {
-            Navigation = navigation;
             Title = "Chat";
             IsIconHamburgerVisible = false;
             IsHomeMenuVisible = false;
             _DataService = new DataService();
-            _DataServiceSession = new DataServiceSession();
-            SessionRequestObject = sessionreqobj;
-            ChatMsgs = new ObservableCollection<ChatMsg>();
-
-            if (SessionRequestObject.InitiatorUserId == App.member.Id)
-            {
-                OtherPersonImageUrl = SessionRequestObject.ContactImageUrl;
-                OtherPersonScreenName = SessionRequestObject.ContactScreenName;
-                InviteRequestStatusDisplay = "Connecting with " + SessionRequestObject.ContactScreenName + "...";
-            }
-            else
-            {
-                OtherPersonImageUrl = SessionRequestObject.InitiatorImageUrl;
-                OtherPersonScreenName = SessionRequestObject.InitiatorScreenName;
-                InviteRequestStatusDisplay = "You are chatting with " + SessionRequestObject.InitiatorScreenName;
-            }
-            SessionStatusDisplay = SessionRequestObject.PreDefinedFreeDuration > 0 ? "Free Duration" : "Connected";
-
-            // The elapsed time is shown once a second until the page closes.
-            _startDate = DateTime.Now;
             IsTotalSessionDurationVisible = true;
-            Device.StartTimer(TimeSpan.FromSeconds(1), () =>
+
+            SignalRCore.Current.ClearAllChatDelegatesOfTheEventHandler();
+            SignalRCore.Current.OnChatDataReceived += data => Device.BeginInvokeOnMainThread(async () => await HandleDataReceived(data));
+        }
+        #endregion
+
+        #region Receiving
+        /// <summary>
+        /// A string of the chat hub: a session change of this session goes to the handler of its
+        /// action or answer, a message of this session is shown and its receipt reported.
+        /// </summary>
+        public async Task HandleDataReceived(string data)
+        {
+            try
             {
-                if (stopTimer)
-                    return false;
-                Duration = (int)(DateTime.Now - _startDate).TotalSeconds;
-                TotalSessionDurationDisplay = TimeSpan.FromSeconds(Duration).ToString(@"mm\:ss");
-                return !SessionRequestObject.IsSessionClosed;
-            });
+                if (data.StartsWith("@sessd:") || data.StartsWith("@invitereq:"))
+                {
+                    SessionRequestObject obj = JsonConvert.DeserializeObject<SessionRequestObject>(data.Substring(data.IndexOf(':') + 1));
+                    if (obj != null && obj.SessionId == SessionRequestObject.SessionId)
+                    {
+                        await HandleSessionData(obj);
+                    }
+                }
+                else if (data.StartsWith("{"))
+                {
+                    ReceiveChatMessage(JsonConvert.DeserializeObject<ChatMsg>(data));
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
+        private async Task HandleSessionData(SessionRequestObject obj)
+        {
+            bool amInitiator = SessionRequestObject.InitiatorUserId == App.member.Id;
+            if (obj.SessionRequestResponse == SessionRequestResponseStatus.Declined || obj.SessionRequestResponse == SessionRequestResponseStatus.Reject)
+            {
+                await HandleInviteRequestResponseDeclined(obj);
+                return;
+            }
+            if (obj.SessionRequestResponse == SessionRequestResponseStatus.No_Response || obj.SessionRequestResponse == SessionRequestResponseStatus.NoResponse)
+            {
+                await HandleInviteRequestResponseNoResponseProcessed(obj);
+                return;
+            }
+            switch (obj.SessionRequestObjectActionType)
+            {
+                case SessionRequestObjectActionType.InviteRequestRecieveNotify:
+                case SessionRequestObjectActionType.ReceivingInvitationFromClient:
+                    if (amInitiator && !SessionRequestObject.IsExpertJoined)
+                        await HandleInviteRequestReceivedByExpert(obj);
+                    break;
+                case SessionRequestObjectActionType.HandShakeConfirmingFromConsultantToClient:
+                    if (amInitiator)
+                        await HandleInviteRequestResponseAccepted(obj);
+                    break;
+                case SessionRequestObjectActionType.SessionExpertHired:
+                    await HandleExpertHired(obj);
+                    break;
+                case SessionRequestObjectActionType.SessiondEndedProcessed:
+                    await HandleSessionEnded(obj);
+                    break;
+                case SessionRequestObjectActionType.CloseSessionProcessed:
+                    await HandleCloseSessionProcessed(obj);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// A message of the other party: shown once (a receipt of the user's own message only marks
+        /// it), and its receipt reported to the server.
+        /// </summary>
+        public async void ReceiveChatMessage(ChatMsg msg)
+        {
+            if (msg == null || msg.SessionId != SessionRequestObject.SessionId)
+                return;
+            if (msg.FromUserId == App.member.Id)
+            {
+                foreach (ChatMsg mine in ChatMsgs)
+                {
+                    if (mine.MessageId == msg.MessageId)
+                        mine.ReceivedByOtherUser = msg.ReceivedByOtherUser;
+                }
+                return;
+            }
+            foreach (ChatMsg shown in ChatMsgs)
+            {
+                if (shown.MessageId == msg.MessageId)
+                    return;
+            }
+            ChatMsgs.Add(msg);
+            try
+            {
+                await _DataService.UpdateChatMessageRecdStatus(msg);
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
         }
         #endregion
 
@@ -207,7 +138,7 @@ namespace BraroVan.ViewModels
         public Command SendChatMessageCommand => sendChatMessageCommand ?? (sendChatMessageCommand = new Command<string>(async text => await SendChatMessage(text)));
 
         /// <summary>
-        /// Stores the message on the server (which notifies the other party) and shows it.
+        /// Stores the message on the server (which hands it to the other party) and shows it.
         /// Returns false when nothing was sent (empty text, session ended, or an error).
         /// </summary>
         public async Task<bool> SendChatMessage(string text)
@@ -227,15 +158,15 @@ namespace BraroVan.ViewModels
                     FromUserId = App.member.Id,
                     FromScreenName = App.member.ScreenName,
                     ToUserId = amInitiator ? SessionRequestObject.ContactUserId : SessionRequestObject.InitiatorUserId,
-                    UniqueNumberOnClient = CurrentMillis.Millis.ToString(),
+                    UniqueNumberOnClient = generateUniqueNumber(),
                 };
-                ChatMsgs.Add(msg);
                 ChatMsg stored = await _DataService.AddChatMessage(msg, true);
-                if (stored != null && !string.IsNullOrEmpty(stored.MessageId))
-                {
-                    msg.MessageId = stored.MessageId;
-                    msg.ReceivedByServer = true;
-                }
+                if (stored == null || string.IsNullOrEmpty(stored.MessageId))
+                    return false;
+                msg.MessageId = stored.MessageId;
+                msg.CreatedOn = stored.CreatedOn;
+                msg.ReceivedByServer = true;
+                ChatMsgs.Add(msg);
                 return true;
             }
             catch (Exception ex)
@@ -248,175 +179,85 @@ namespace BraroVan.ViewModels
                 IsSendingChatMessage = false;
             }
         }
-
-        /// <summary>
-        /// A message of the other party (delivered by the chat hub).
-        /// </summary>
-        public void ReceiveChatMessage(ChatMsg msg)
-        {
-            if (msg == null || msg.SessionId != SessionRequestObject.SessionId)
-                return;
-            ChatMsgs.Add(msg);
-        }
         #endregion
 
         #region Extension pop-up
         Command extendDurationCommand;
         /// <summary>
-        /// The advisor gives free extra time: the server extends the session.
+        /// The advisor gives free extra time: the server extends the session and the extension is
+        /// counted from now.
         /// </summary>
         public Command ExtendDurationCommand => extendDurationCommand ?? (extendDurationCommand = new Command(ExecuteExtendDurationCommand));
 
         async void ExecuteExtendDurationCommand()
         {
-            IsExtendDurationPopUpVisibile = false;
+            if (IsExtensionProcessing)
+                return;
+            IsExtensionProcessing = true;
             try
             {
                 SessionRequestObject.ObjectById = App.member.Id;
                 SessionRequestObject _resp = await _DataService.ExtendSession(SessionRequestObject);
                 if (_resp != null && _resp.ReturnStatus == ReturnStatus.Passed)
                 {
-                    IsExtensionTimeVisibile = true;
-                    ExtensionTimeDisplay = "Free time extended";
+                    IsExtendDurationPopUpVisibile = false;
+                    if (FreeTimeExtendedOnDuration == 0)
+                        FreeTimeExtendedOnDuration = Duration;
                 }
             }
             catch (Exception ex)
             {
                 ex.Message.ToString();
+            }
+            finally
+            {
+                IsExtensionProcessing = false;
             }
         }
 
         Command doNotExtendDurationCommand;
-        public Command DoNotExtendDurationCommand => doNotExtendDurationCommand ?? (doNotExtendDurationCommand = new Command(() => IsExtendDurationPopUpVisibile = false));
+        /// <summary>
+        /// The advisor gives no extra time: the session is closed.
+        /// </summary>
+        public Command DoNotExtendDurationCommand => doNotExtendDurationCommand ?? (doNotExtendDurationCommand = new Command(ExecuteDoNotExtendDurationCommand));
+
+        void ExecuteDoNotExtendDurationCommand()
+        {
+            IsExtendDurationPopUpVisibile = false;
+            if (!SessionRequestObject.SessionCloseMode.HasValue || SessionRequestObject.SessionCloseMode == SessionCloseMode.TimerMoving)
+                SessionRequestObject.SessionCloseMode = SessionCloseMode.ExpertExtendNoConfirm;
+            CloseSession();
+        }
         #endregion
 
-        #region End, close
+        #region Close
         /// <summary>
-        /// Ends the session on the server and tells the other party (SessiondEndedProcessed).
+        /// Leaves the chat (once): the chat delegates and the clock stop; a client whose advisor joined
+        /// rates the session first (the rating page then leads on to the billing statement); else
+        /// the paid session leads to billing or earnings as in the phone session. The chat pages are
+        /// removed.
         /// </summary>
-        public async void EndChat()
+        public override async void ClosePage()
         {
-            if (SessionRequestObject.IsSessionEnded || IsEndingSession)
+            if (stopTimer)
                 return;
-            IsEndingSession = true;
-            try
-            {
-                SessionRequestObject.ObjectById = App.member.Id;
-                SessionRequestObject.EndSessionReqTimeDelay = "0";
-                SessionRequestObject _resp = await _DataServiceSession.EndSession(SessionRequestObject);
-                if (_resp != null && _resp.ReturnStatus == ReturnStatus.Passed)
-                {
-                    SessionRequestObject.IsSessionEnded = true;
-                    ShowSessionResult(_resp, "ended");
-                    OnPropertyChanged(nameof(SessionRequestObject));
-
-                    SessionRequestObject.SessionRequestObjectActionType = SessionRequestObjectActionType.SessiondEndedProcessed;
-                    await SendDataToChatHub("@sessd:" + JsonConvert.SerializeObject(SessionRequestObject));
-                }
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-            }
-            finally
-            {
-                IsEndingSession = false;
-            }
-        }
-
-        /// <summary>
-        /// Closes the ended session on the server (final fees) and tells the other party
-        /// (CloseSessionProcessed); then the page closes when ShouldCloseScreen is set.
-        /// </summary>
-        public async void CloseSession()
-        {
-            if (SessionRequestObject.IsSessionClosed || IsClosingSession)
-                return;
-            IsClosingSession = true;
-            try
-            {
-                SessionRequestObject _sro = new SessionRequestObject();
-                _sro.InitiatorUserId = SessionRequestObject.InitiatorUserId;
-                _sro.ContactUserId = SessionRequestObject.ContactUserId;
-                _sro.SessionId = SessionRequestObject.SessionId;
-                _sro.ObjectById = App.member.Id;
-                _sro.SessionCloseMode = SessionRequestObject.SessionCloseMode;
-
-                SessionRequestObject _resp = await _DataService.CloseSession(_sro);
-                if (_resp != null && _resp.ReturnStatus == ReturnStatus.Passed)
-                {
-                    SessionRequestObject.IsSessionClosed = true;
-                    ShowSessionResult(_resp, "closed");
-
-                    _sro.SessionRequestObjectActionType = SessionRequestObjectActionType.CloseSessionProcessed;
-                    _sro.SessionFeesINRFinal = SessionRequestObject.SessionFeesINRFinal;
-                    _sro.SessionFeesUSDFinal = SessionRequestObject.SessionFeesUSDFinal;
-                    await SendDataToChatHub("@sessd:" + JsonConvert.SerializeObject(_sro));
-                }
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-            }
-            finally
-            {
-                IsClosingSession = false;
-                if (ShouldCloseScreen)
-                {
-                    ClosePage();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Stops the clock and the chat delegates; after a paid session the client goes to his
-        /// billing statement and the advisor to his earnings; the chat pages are removed.
-        /// </summary>
-        public async void ClosePage()
-        {
+            SignalRCore.Current.ClearAllChatDelegatesOfTheEventHandler();
             stopTimer = true;
+            var rootPage = Application.Current.MainPage as RootPage;
+            if (rootPage == null)
+                return;
             try
             {
-                SignalRCore.Current.ClearAllChatDelegatesOfTheEventHandler();
-                var rootPage = Application.Current.MainPage as RootPage;
-                if (rootPage == null)
-                    return;
-                if (SessionRequestObject.IsExpertHired)
+                if (SessionRequestObject.InitiatorUserId == App.member.Id && SessionRequestObject.IsExpertJoined && !isRatingShown)
                 {
-                    if (App.member.Id == SessionRequestObject.InitiatorUserId)
-                    {
-                        await rootPage.Detail.Navigation.PushAsync(new ClientBillingPage() { BindingContext = new ClientBillingViewModel(Navigation, false, null) { Navigation = Navigation } });
-                    }
-                    else if (App.member.Id == SessionRequestObject.ContactUserId)
-                    {
-                        await rootPage.Detail.Navigation.PushAsync(new ExpertEarningsPage() { BindingContext = new ExpertEarningsViewModel(Navigation, false, null) { Navigation = Navigation } });
-                    }
+                    isRatingShown = true;
+                    await RedirectToRatingBarPage(RatingSessionType.Chat);
+                }
+                else
+                {
+                    base.ClosePage();
                 }
                 await rootPage.RemoveChatPagesIfExist();
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-            }
-        }
-
-        /// <summary>
-        /// Takes the final fees from the server's answer and shows that the session ended / closed.
-        /// </summary>
-        private void ShowSessionResult(SessionRequestObject _resp, string endedOrClosed)
-        {
-            SessionRequestObject.SessionFeesINRFinal = _resp.SessionFeesINRFinal;
-            SessionRequestObject.SessionFeesUSDFinal = _resp.SessionFeesUSDFinal;
-            SessionStatusDisplay = (SessionRequestObject.IsExpertHired ? "Paid session " : "Session ") + endedOrClosed + ".";
-            InviteRequestStatusDisplay = "Your Session with " + OtherPersonScreenName + " has " + endedOrClosed + ".";
-        }
-
-        private async Task SendDataToChatHub(string data)
-        {
-            try
-            {
-                ChatService cs = new ChatService();
-                await cs.SendDataAsync(data);
             }
             catch (Exception ex)
             {

@@ -13,7 +13,7 @@ namespace BraroVan.Pages.Chat
 
         /// <summary>
         /// Hang up / End Chat: after a confirmation the session is ended, and then closed (the
-        /// view model closes a session ended from the popup straight away).
+        /// view model closes a session ended from the popup straight away) and the page left.
         /// </summary>
         async void EndChat_Click(object sender, EventArgs e)
         {
@@ -31,6 +31,7 @@ namespace BraroVan.Pages.Chat
                 }
 
                 ViewModel.SessionRequestObject.SessionEndMode = SessionEndMode.InitiatedFromPopup;
+                ViewModel.ShouldCloseScreen = true;
                 ViewModel.EndChat();
             }
             catch (Exception)
@@ -39,7 +40,7 @@ namespace BraroVan.Pages.Chat
         }
 
         /// <summary>
-        /// Close: a closed session leaves the page; an ended one is closed first.
+        /// Close: a closed session leaves the page; an ended one is closed first, then left.
         /// </summary>
         void CloseScreen_Click(object sender, EventArgs e)
         {
@@ -51,6 +52,7 @@ namespace BraroVan.Pages.Chat
                     return;
                 }
 
+                ViewModel.ShouldCloseScreen = true;
                 ViewModel.CloseSession();
             }
             catch (Exception)
