@@ -65,10 +65,24 @@ namespace BraroVan.Tests.Support
                 foreach (var command in commands)
                     process.StandardInput.WriteLine(command as string ?? WaitFor((Func<string>)command));
                 process.StandardInput.Close();
-                if (!process.WaitForExit(120000))
+                if (!process.WaitForExit(180000))
                     process.Kill();
                 return output.Result + errors.Result;
             }
+        }
+
+        /// <summary>Run on a thread of its own, so that two phones (a client and an expert) go on side by side.</summary>
+        public Task<string> RunAsync(params object[] commands) => Task.Run(() => Run(commands));
+
+        /// <summary>A command sent once the server's store shows <paramref name="done"/> (see Run).</summary>
+        public Func<string> When(Func<Store, bool> done, string command)
+        {
+            var store = Server.Services.GetRequiredService<Store>();
+            return () =>
+            {
+                lock (store.Gate)
+                    return done(store) ? command : null;
+            };
         }
 
         /// <summary>The code (OTP, reset-link code) of the newest message the server sent to the address; null if none.</summary>
