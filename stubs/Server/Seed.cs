@@ -48,6 +48,20 @@ namespace BraroVan.Server
         /// Mailbox threads and their messages (Store.MailBox.cs).
         /// </summary>
         public List<MailBoxThread> MailBoxes { get; set; } = new List<MailBoxThread>();
+
+        /// <summary>
+        /// Sessions members had before the store started (a client who had one gets no free minutes).
+        /// </summary>
+        public List<SeedSession> PastSessions { get; set; } = new List<SeedSession>();
+    }
+
+    public sealed class SeedSession
+    {
+        public long ClientId { get; set; }
+
+        public long ExpertId { get; set; }
+
+        public SessionCommMode SessionCommMode { get; set; }
     }
 
     public sealed class SeedAppVersion

@@ -84,6 +84,7 @@ namespace BraroVan.Server
             CommerceRoutes.Register(routes);
             ExpertSettingsRoutes.Register(routes);
             PhoneRoutes.Register(routes);
+            SessionRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
@@ -105,6 +106,8 @@ namespace BraroVan.Server
             app.MapGet("/account/resetpassword", http => PasswordResetPage.Show(http, store));
             app.MapPost("/account/resetpassword", http => PasswordResetPage.Submit(http, store));
             GatewayPage.Map(app, store);
+            SignalREndpoint.Map(app, store);
+            SessionRoutes.MapPushFetch(app, store);
             app.MapFallback(http =>
             {
                 Log.Line("[404] " + http.Request.Method + " " + http.Request.Path + http.Request.QueryString);
