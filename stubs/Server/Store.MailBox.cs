@@ -44,14 +44,12 @@ namespace BraroVan.Server
 
         /// <summary>
         /// Called with "@mb:" + the thread row (MBMessage JSON, as the receiver sees it) for the member a new mailbox
-        /// message is for; the real-time relay takes it to that member's devices. Until it is joined, it only logs.
+        /// message is for; the real-time relay takes it to that member's devices (SendToUser).
         /// </summary>
-        public event Action<long, string> MailBoxNotified;
-
         public void NotifyMailBox(long userId, string text)
         {
             Log.Line("[mailbox] to " + userId + ": " + (text.Length > 80 ? text.Substring(0, 80) + "..." : text));
-            MailBoxNotified?.Invoke(userId, text);
+            SendToUser(userId, text);
         }
 
         /// <summary>The thread of the two members (about the posted question, or about none), or null.</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using BraroVan.Tests.Support;
 using Xunit;
@@ -29,6 +30,21 @@ namespace BraroVan.Tests.MailBox
             var offered = asha.Run("wait 2", "show", "tap 3", "tap 1", "wait 1", "show", "quit");
             Assert.Contains("(FAEnvelope) | 1", offered.Shown(2));
             Assert.Contains("Rs 750.0 | ($ 9.01) | [7] <Buy now>", offered.Shown());
+        }
+
+        [Fact]
+        public async Task ANewMessageComesLiveToTheTopOfTheOtherSidesOpenMailBox()
+        {
+            await using var asha = await Phone.StartAsync();
+            var meera = asha.Another();
+            asha.Send("1002", "2001", "Hello from Ben");
+            var expertRun = meera.RunAsync(MailBoxSteps.Meera.Then("tap 3", "wait 1", "show").Concat(new object[]
+                { meera.When(s => s.MailBoxes[0].Lines.Count == 3, "wait 2"), "show", "quit" }).ToArray());
+            asha.Run(new object[] { asha.When(s => s.HubClients.Values.Any(c => c.UserId == 2001), "wait 3") }.Concat(
+                MailBoxSteps.Asha.Then("tap 3", "tap 1", "wait 1", "type 5 Is Friday fine?", "tap 6", "wait 1", "quit")).ToArray());
+            var expert = await expertRun;
+            Assert.Contains("[1] - Ben Carter | Hello from Ben", expert.Shown(2));
+            Assert.Contains("[1] - Asha Rao | Is Friday fine?", expert.Shown());
         }
 
         [Fact]
