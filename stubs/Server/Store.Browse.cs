@@ -40,7 +40,7 @@ namespace BraroVan.Server
 
         /// <summary>
         /// An expert as the app reads it, in INR: CCPM is the per-minute rate of the mode (phone for
-        /// Phone, else chat), CCPE the e-mail report.
+        /// Phone, else chat), CCPE the e-mail report, CCPC/CCT the per-session charge and length the expert set.
         /// </summary>
         private Expert ToExpert(SeedExpert e, SessionCommMode mode, DateTime now)
         {
@@ -64,6 +64,8 @@ namespace BraroVan.Server
                 PrimaryCurrency = "INR",
                 CCPM = mode == SessionCommMode.Phone ? e.PhonePerMinuteINR : e.ChatPerMinuteINR,
                 CCPE = e.EmailReportINR,
+                CCPC = SettingsOf(e.UserId).CCPC,
+                CCT = SettingsOf(e.UserId).CCT,
                 IsCCPEOn = e.EmailReportINR > 0,
                 ExchangeRateUSDToINRSingle = ExchangeRate,
                 DollarLoad = Seed.DollarLoad,

@@ -29,6 +29,7 @@ namespace BraroVan.Tests.PhoneNumbers
             using (InProcess.UseServerOf(phone))
             {
                 var app = Launcher.Launch(a => (a.MainPage as NavigationPage)?.CurrentPage is IntroShowPage);
+                SessionProviderViewModel provider = null;
                 OnMain(() =>
                 {
                     BraroVan.App.member = store.Find(1001).ToMember();
@@ -39,7 +40,8 @@ namespace BraroVan.Tests.PhoneNumbers
                     request.InitiatorUserId = "1001";
                     request.ContactUserId = "2001";
                     request.SessionCommMode = SessionCommMode.Phone;
-                    navigation.PushAsync(new SessionProviderPage { BindingContext = new SessionProviderViewModel(navigation, request) });
+                    provider = new SessionProviderViewModel(navigation, request);
+                    navigation.PushAsync(new SessionProviderPage { BindingContext = provider });
                 });
                 var confirm = WaitFor<ConfirmPhoneNoViewModel>(app, vm => !vm.IsBusy && vm.IsUserPhoneNosFetched);
                 Assert.Equal("+919800000001", confirm.UserPhones.Single().PhoneNo);
@@ -68,8 +70,7 @@ namespace BraroVan.Tests.PhoneNumbers
                 Assert.DoesNotContain(Stack(app), p => p is VerifyPhoneNoNPage);
                 Assert.True(store.Find(1001).CallPhones.Single(p => p.PhoneNoWoC == "9876500088").IsVerified);
                 OnMain(() => chosen.OnPhoneNoSelectedCommand.Execute(chosen.UserPhones.Single(p => p.PhoneNoWoC == "9876500088")));
-                var provider = WaitFor<SessionProviderViewModel>(app, vm => true);
-                Assert.Equal("+919876500088", provider.SessionRequestObject.InitiatorPhone.PhoneNo);
+                Until(() => provider.SessionRequestObject.InitiatorPhone?.PhoneNo == "+919876500088");
                 Until(() => !Stack(app).Any(p => p is ConfirmPhoneNoPage));
             }
         }
