@@ -209,11 +209,13 @@ namespace DeviceStandIn
         }
 
         /// <summary>Date and time pickers of a type the app registers a renderer for (ExportRenderer) get one, once: it
-        /// opens their dialog when they are focused.</summary>
+        /// opens their dialog when they are focused. Web views load their pages (Browser).</summary>
         void AddPickerRenderers(Element element)
         {
             foreach (var child in ((IElementController)element).LogicalChildren)
             {
+                if (child is WebView web)
+                    Browser.Attach(web);
                 if ((child is DatePicker || child is TimePicker) && !pickerRenderers.TryGetValue(child, out _)
                     && Registrar.Registered.GetHandlerType(child.GetType()) is Type type)
                 {
@@ -711,6 +713,8 @@ namespace DeviceStandIn
                     return;
                 case WebView web:
                     w.Put("web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? Clean(StripHtml(html.Html)) : ""));
+                    if (Browser.TextOf(web) is string page)
+                        w.Put(Clean(StripHtml(page)));
                     return;
                 case ListView list:
                     PutList(list, w);
