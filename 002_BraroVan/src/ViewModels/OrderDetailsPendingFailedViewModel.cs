@@ -371,9 +371,9 @@ namespace BraroVan.ViewModels
 
             if (IsOrderFetched)
             {
-                if (CatalogOrder.PaymentStatus == PaymentStatus.PendingFailed
-                    || CatalogOrder.PaymentStatus == PaymentStatus.PendingFailed2
-                    || CatalogOrder.PaymentStatus == PaymentStatus.PendingFailed3
+                if (CatalogOrder.PaymentStatus == PaymentStatus.PaymentAccepted
+                    || CatalogOrder.PaymentStatus == PaymentStatus.OverdueReadingOrder
+                    || CatalogOrder.PaymentStatus == PaymentStatus.Offline
                     )
                 {
                     RedirectToOrderDetailsSuccessfulPage(true);
@@ -559,7 +559,7 @@ namespace BraroVan.ViewModels
             await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new OrderDetailsSuccessfulPage
             {
                 BindingContext = new OrderDetailsSuccessfulViewModel(this.Navigation, CatalogOrder, this.RemovePagesBelowTop
-                , _RemoveOrderDetailsPendingFailedPage, this.IsComingFromPayGate, this.CatalogTargetMemberDetails.TargetMember, null)
+                , _RemoveOrderDetailsPendingFailedPage, this.IsComingFromPayGate, this.CatalogTargetMemberDetails?.TargetMember, null)
                 {
                     Navigation = this.Navigation
                 }

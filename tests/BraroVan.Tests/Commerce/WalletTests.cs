@@ -31,7 +31,7 @@ namespace BraroVan.Tests.Commerce
         }
 
         [Fact]
-        public async Task ThePayPalPageInTheWebViewLeavesTheOrderPendingAndOpensTheOrderStatusWhenItPays()
+        public async Task ThePayPalPageInTheWebViewLeavesTheOrderPendingAndItsRetryFromMyOrdersPaysIt()
         {
             await using var phone = await Phone.StartAsync();
             var store = phone.Store();
@@ -45,9 +45,11 @@ namespace BraroVan.Tests.Commerce
             Assert.Equal(750m, store.Find(1001).BalanceINR);
 
             store.GatewayPays = true;
-            var paid = phone.Run("wait 2", "menu", "tap 4", "wait 1", "tap 5", "wait 2", "tap 1", "wait 3", "show", "quit");
-            Assert.Contains("OrderDetailsSuccessfulPage", Shop.LastScreen(paid));
+            var retried = phone.Run("wait 2", "menu", "tap 2", "wait 2", "tap 2", "wait 3", "show", "tap 1", "wait 2", "tap 1", "wait 3", "show", "quit");
+            Assert.Contains("Retry to pay", retried.Substring(retried.IndexOf("=== Payment Unsuccessful")));
+            Assert.Contains("OrderDetailsSuccessfulPage", Shop.LastScreen(retried));
             Assert.Equal(1250m, store.Find(1001).BalanceINR);
+            Assert.Equal(PaymentStatus.PaymentAccepted, store.Orders.Single().Order.PaymentStatus);
         }
 
         [Theory]
