@@ -421,11 +421,11 @@ namespace BraroVan.ViewModels
             try
             {
 
-                if (obj.ItemIdType == ShoppingCartItemIdType.firstsorder)
+                if (obj.ItemIdType == ShoppingCartItemIdType.Expert)
                 {
                     RedirectToCartOrderItemPage(obj);
                 }
-                else if (obj.ItemIdType == ShoppingCartItemIdType.categorywise)
+                else if (obj.ItemIdType == ShoppingCartItemIdType.Service)
                 {
                     RedirectToCartOrderItemPage(obj);
                 }
