@@ -620,6 +620,11 @@ namespace BraroVan.ViewModels
 
         public async void GoToOrderItemStatusPage(obShoppingCart _orderItem)
         {
+            await ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.PushAsync(
+                            new OrderItemStatusPage()
+                            {
+                                BindingContext = new OrderItemStatusViewModel(Navigation, _orderItem) { CatalogTargetMemberDetails = CatalogTargetMemberDetails, Navigation = Navigation }
+                            });
         }
 
 
