@@ -1,4 +1,5 @@
 using System.Linq;
+using BraroVan.Models;
 using BraroVan.Server;
 using BraroVan.Tests.Support;
 using Microsoft.Extensions.DependencyInjection;
@@ -18,6 +19,13 @@ namespace BraroVan.Tests.Commerce
             "type 4 Will my marriage happen this year and what should I know about my partner's family and career?", "tap 5", "wait 1",
             "type 4 Asha", "type 5 Rao", "tap 7", "tap 2", "type 8 12", "type 9 08", "type 10 1992", "type 11 10", "type 12 30", "tap 13",
             "type 15 Pune", "tap 17", "tap 2", "type 18 Maharashtra", "tap 19", "wait 3", "show"
+        };
+
+        /// <summary>A reading's details as the form saves them: born 12 Aug 1992, 10:30, in Pune, with an 80-character message.</summary>
+        public static ShoppingPersonBasicDetails Details(string firstName, string lastName) => new ShoppingPersonBasicDetails
+        {
+            FirstName = firstName, LastName = lastName, Gender = "F", DateOfBirth = new System.DateTime(1992, 8, 12, 10, 30, 0), TimeOfBirth = "10:30",
+            PlaceOfBirth = "Pune", CountryId = "India", StateOther = "Maharashtra", Message = new string('x', 80)
         };
 
         public static object[] Then(this object[] first, params object[] more) => first.Concat(more).ToArray();
