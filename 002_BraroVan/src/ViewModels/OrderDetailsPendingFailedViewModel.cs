@@ -669,6 +669,69 @@ namespace BraroVan.ViewModels
         #endregion
 
 
+        #region AllocateFundsCommand
+
+        Command allocateFundsCommand;
+        public Command AllocateFundsCommand => allocateFundsCommand ??
+            (allocateFundsCommand = new Command<object>(ExecuteAllocateFundsCommand));
+
+        /// <summary>
+        /// The wallet now covers the unpaid order: the order is booked against it and the wallet debited, as the
+        /// checkout's "Pay from wallet" does; then the order's page opens.
+        /// </summary>
+        async void ExecuteAllocateFundsCommand(object parameter)
+        {
+            bool IsFundsAllocated = false;
+
+            if (IsBusy)
+                return;
+
+            IsBusy = true;
+
+            AllocateFundsCommand.ChangeCanExecute();
+
+            try
+            {
+                obOrder objOrder = this.CatalogOrder;
+                objOrder.PaymentModeId = "2";
+                objOrder.PaymentStatus = PaymentStatus.InternalSettlementSuccess;
+                objOrder.OrderStatus = OrderStatus.OrderBooked;
+
+                if (await _DataService.UpdateOrderStatusOnFundsAllocation(objOrder))
+                {
+                    BillingAccount objBillingAccount = new BillingAccount();
+                    objBillingAccount.UserId = Convert.ToInt64(memberId);
+                    objBillingAccount.DebitINR = objOrder.OrderValueINR;
+                    objBillingAccount.DebitUSD = objOrder.OrderValueUSD;
+                    objBillingAccount.DebitTypeId = DebitType.OrderPayment;
+                    objBillingAccount.RefId = objOrder.Id;
+                    objBillingAccount.RefTypeId = BillingRefType.Order;
+                    var objInsertStatus = await _DataService.InsertClientAccountDebit(objBillingAccount);
+
+                    if (objInsertStatus.ReturnStatus == Models.ReturnStatus.Success)
+                    {
+                        await _DataService.UpdateOrderClientMISUpdatedStatus(new obOrder { Id = objOrder.Id, ClientAccountUpdated = true });
+                        IsFundsAllocated = true;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            IsBusy = false;
+
+            AllocateFundsCommand.ChangeCanExecute();
+
+            if (IsFundsAllocated)
+            {
+                RedirectToOrderDetailsSuccessfulPage(true);
+            }
+        }
+
+        #endregion
+
+
         #region RedirectToReadingDetailsCommand
 
         Command redirectToReadingDetailsCommand;

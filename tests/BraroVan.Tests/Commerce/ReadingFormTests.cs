@@ -42,6 +42,25 @@ namespace BraroVan.Tests.Commerce
         }
 
         [Fact]
+        public async Task AnOrderTheGatewayLeftUnpaidIsPaidFromTheWalletOnceItCovers()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Store();
+            store.Find(1003).BalanceINR = 0;
+            phone.Run(Shop.SignIn("chitra.nair@example.com", "Chitra99").Then(Shop.EmailReadingForm).Then("tap 1", "wait 2", "tap 2", "wait 3", "quit"));
+            var order = store.Orders.Single().Order;
+            Assert.Equal(PaymentStatus.PendingFailed, order.PaymentStatus);
+
+            store.Find(1003).BalanceINR = 300;
+            var output = phone.Run("wait 2", "menu", "tap 2", "wait 3", "tap 2", "wait 3", "show", "tap 1", "wait 3", "show", "quit");
+            Assert.Contains("Allocate Funds", output.Substring(output.IndexOf("=== Payment Unsuccessful")));
+            Assert.Contains("OrderDetailsSuccessfulPage", Shop.LastScreen(output));
+            Assert.Equal(PaymentStatus.PaymentAccepted, order.PaymentStatus);
+            Assert.True(order.ClientAccountUpdated);
+            Assert.Equal(50m, store.Find(1003).BalanceINR);
+        }
+
+        [Fact]
         public async Task TheCartTakesTodaysPricesDropsARemovedLineAndPaysTheRestFromTheWallet()
         {
             await using var phone = await Phone.StartAsync();
