@@ -371,9 +371,9 @@ namespace BraroVan.ViewModels
 
             if (IsOrderFetched)
             {
-                if (CatalogOrder.PaymentStatus == PaymentStatus.PendingFailed
-                    || CatalogOrder.PaymentStatus == PaymentStatus.PendingFailed2
-                    || CatalogOrder.PaymentStatus == PaymentStatus.PendingFailed3
+                if (CatalogOrder.PaymentStatus == PaymentStatus.PaymentAccepted
+                    || CatalogOrder.PaymentStatus == PaymentStatus.OverdueReadingOrder
+                    || CatalogOrder.PaymentStatus == PaymentStatus.Offline
                     )
                 {
                     RedirectToOrderDetailsSuccessfulPage(true);
@@ -559,7 +559,7 @@ namespace BraroVan.ViewModels
             await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new OrderDetailsSuccessfulPage
             {
                 BindingContext = new OrderDetailsSuccessfulViewModel(this.Navigation, CatalogOrder, this.RemovePagesBelowTop
-                , _RemoveOrderDetailsPendingFailedPage, this.IsComingFromPayGate, this.CatalogTargetMemberDetails.TargetMember, null)
+                , _RemoveOrderDetailsPendingFailedPage, this.IsComingFromPayGate, this.CatalogTargetMemberDetails?.TargetMember, null)
                 {
                     Navigation = this.Navigation
                 }
@@ -663,6 +663,69 @@ namespace BraroVan.ViewModels
                         Navigation = this.Navigation
                     }
                 });
+            }
+        }
+
+        #endregion
+
+
+        #region AllocateFundsCommand
+
+        Command allocateFundsCommand;
+        public Command AllocateFundsCommand => allocateFundsCommand ??
+            (allocateFundsCommand = new Command<object>(ExecuteAllocateFundsCommand));
+
+        /// <summary>
+        /// The wallet now covers the unpaid order: the order is booked against it and the wallet debited, as the
+        /// checkout's "Pay from wallet" does; then the order's page opens.
+        /// </summary>
+        async void ExecuteAllocateFundsCommand(object parameter)
+        {
+            bool IsFundsAllocated = false;
+
+            if (IsBusy)
+                return;
+
+            IsBusy = true;
+
+            AllocateFundsCommand.ChangeCanExecute();
+
+            try
+            {
+                obOrder objOrder = this.CatalogOrder;
+                objOrder.PaymentModeId = "2";
+                objOrder.PaymentStatus = PaymentStatus.InternalSettlementSuccess;
+                objOrder.OrderStatus = OrderStatus.OrderBooked;
+
+                if (await _DataService.UpdateOrderStatusOnFundsAllocation(objOrder))
+                {
+                    BillingAccount objBillingAccount = new BillingAccount();
+                    objBillingAccount.UserId = Convert.ToInt64(memberId);
+                    objBillingAccount.DebitINR = objOrder.OrderValueINR;
+                    objBillingAccount.DebitUSD = objOrder.OrderValueUSD;
+                    objBillingAccount.DebitTypeId = DebitType.OrderPayment;
+                    objBillingAccount.RefId = objOrder.Id;
+                    objBillingAccount.RefTypeId = BillingRefType.Order;
+                    var objInsertStatus = await _DataService.InsertClientAccountDebit(objBillingAccount);
+
+                    if (objInsertStatus.ReturnStatus == Models.ReturnStatus.Success)
+                    {
+                        await _DataService.UpdateOrderClientMISUpdatedStatus(new obOrder { Id = objOrder.Id, ClientAccountUpdated = true });
+                        IsFundsAllocated = true;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            IsBusy = false;
+
+            AllocateFundsCommand.ChangeCanExecute();
+
+            if (IsFundsAllocated)
+            {
+                RedirectToOrderDetailsSuccessfulPage(true);
             }
         }
 
