@@ -85,6 +85,7 @@ namespace BraroVan.Server
             ExpertSettingsRoutes.Register(routes);
             PhoneRoutes.Register(routes);
             SessionRoutes.Register(routes);
+            TelephonyRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {

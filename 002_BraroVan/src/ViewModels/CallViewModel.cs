@@ -238,6 +238,9 @@ namespace BraroVan.ViewModels
 
             IsTotalSessionDurationVisible = false;
 
+            SignalRCore.Current.ClearAllCallDelegatesOfTheEventHandler();
+            SignalRCore.Current.OnCallDataReceived += data => Device.BeginInvokeOnMainThread(async () => await HandleCallDataReceived(data));
+
             // Device.StartTimer keeps calling back while the callback returns true. Returning
             // false once stopTimer is set by ClosePage ends the timer for good.
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
@@ -1123,6 +1126,73 @@ namespace BraroVan.ViewModels
 
         #endregion
         #region handlers for receiving
+        /// <summary>
+        /// A string of the hub: a change of this session ("@sessd:" + the session object from the
+        /// other party or the server) goes to the handler of its answer or action.
+        /// </summary>
+        protected async Task HandleCallDataReceived(string data)
+        {
+            try
+            {
+                if (data.StartsWith("@sessd:") || data.StartsWith("@invitereq:"))
+                {
+                    SessionRequestObject obj = JsonConvert.DeserializeObject<SessionRequestObject>(data.Substring(data.IndexOf(':') + 1));
+                    if (obj != null && obj.SessionId == SessionRequestObject.SessionId)
+                    {
+                        await HandleSessionData(obj);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
+        protected async Task HandleSessionData(SessionRequestObject obj)
+        {
+            bool amInitiator = SessionRequestObject.InitiatorUserId == App.member.Id;
+            if (obj.SessionRequestResponse == SessionRequestResponseStatus.Declined || obj.SessionRequestResponse == SessionRequestResponseStatus.Reject)
+            {
+                await HandleInviteRequestResponseDeclined(obj);
+                return;
+            }
+            if (obj.SessionRequestResponse == SessionRequestResponseStatus.No_Response || obj.SessionRequestResponse == SessionRequestResponseStatus.NoResponse)
+            {
+                await HandleInviteRequestResponseNoResponseProcessed(obj);
+                return;
+            }
+            switch (obj.SessionRequestObjectActionType)
+            {
+                case SessionRequestObjectActionType.InviteRequestRecieveNotify:
+                case SessionRequestObjectActionType.ReceivingInvitationFromClient:
+                    if (amInitiator && !SessionRequestObject.IsExpertJoined)
+                        await HandleInviteRequestReceivedByExpert(obj);
+                    break;
+                case SessionRequestObjectActionType.HandShakeConfirmingFromConsultantToClient:
+                    if (amInitiator)
+                        await HandleInviteRequestResponseAccepted(obj);
+                    break;
+                case SessionRequestObjectActionType.IndicateRequestResponseToContact:
+                    if (amInitiator && obj.SessionRequestResponse == SessionRequestResponseStatus.SessionRequestAccepted)
+                        await HandleInviteRequestResponseAccepted(obj);
+                    break;
+                case SessionRequestObjectActionType.InformCourierStatus:
+                    if (amInitiator)
+                        await HandlePhoneCallFirstLegInitiated(obj);
+                    break;
+                case SessionRequestObjectActionType.SessionExpertHired:
+                    await HandleExpertHired(obj);
+                    break;
+                case SessionRequestObjectActionType.SessiondEndedProcessed:
+                    await HandleSessionEnded(obj);
+                    break;
+                case SessionRequestObjectActionType.CloseSessionProcessed:
+                    await HandleCloseSessionProcessed(obj);
+                    break;
+            }
+        }
+
         public async Task HandleInviteRequestGeneratedByServer(SessionRequestObject obj)
         {
             var displaymsg = "Connected";

@@ -30,6 +30,7 @@ namespace BraroVan.ViewModels
             _DataService = new DataService();
             IsTotalSessionDurationVisible = true;
 
+            SignalRCore.Current.ClearAllCallDelegatesOfTheEventHandler();
             SignalRCore.Current.ClearAllChatDelegatesOfTheEventHandler();
             SignalRCore.Current.OnChatDataReceived += data => Device.BeginInvokeOnMainThread(async () => await HandleDataReceived(data));
         }
@@ -46,11 +47,7 @@ namespace BraroVan.ViewModels
             {
                 if (data.StartsWith("@sessd:") || data.StartsWith("@invitereq:"))
                 {
-                    SessionRequestObject obj = JsonConvert.DeserializeObject<SessionRequestObject>(data.Substring(data.IndexOf(':') + 1));
-                    if (obj != null && obj.SessionId == SessionRequestObject.SessionId)
-                    {
-                        await HandleSessionData(obj);
-                    }
+                    await HandleCallDataReceived(data);
                 }
                 else if (data.StartsWith("{"))
                 {
@@ -60,42 +57,6 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
-            }
-        }
-
-        private async Task HandleSessionData(SessionRequestObject obj)
-        {
-            bool amInitiator = SessionRequestObject.InitiatorUserId == App.member.Id;
-            if (obj.SessionRequestResponse == SessionRequestResponseStatus.Declined || obj.SessionRequestResponse == SessionRequestResponseStatus.Reject)
-            {
-                await HandleInviteRequestResponseDeclined(obj);
-                return;
-            }
-            if (obj.SessionRequestResponse == SessionRequestResponseStatus.No_Response || obj.SessionRequestResponse == SessionRequestResponseStatus.NoResponse)
-            {
-                await HandleInviteRequestResponseNoResponseProcessed(obj);
-                return;
-            }
-            switch (obj.SessionRequestObjectActionType)
-            {
-                case SessionRequestObjectActionType.InviteRequestRecieveNotify:
-                case SessionRequestObjectActionType.ReceivingInvitationFromClient:
-                    if (amInitiator && !SessionRequestObject.IsExpertJoined)
-                        await HandleInviteRequestReceivedByExpert(obj);
-                    break;
-                case SessionRequestObjectActionType.HandShakeConfirmingFromConsultantToClient:
-                    if (amInitiator)
-                        await HandleInviteRequestResponseAccepted(obj);
-                    break;
-                case SessionRequestObjectActionType.SessionExpertHired:
-                    await HandleExpertHired(obj);
-                    break;
-                case SessionRequestObjectActionType.SessiondEndedProcessed:
-                    await HandleSessionEnded(obj);
-                    break;
-                case SessionRequestObjectActionType.CloseSessionProcessed:
-                    await HandleCloseSessionProcessed(obj);
-                    break;
             }
         }
 
@@ -241,6 +202,7 @@ namespace BraroVan.ViewModels
         {
             if (stopTimer)
                 return;
+            SignalRCore.Current.ClearAllCallDelegatesOfTheEventHandler();
             SignalRCore.Current.ClearAllChatDelegatesOfTheEventHandler();
             stopTimer = true;
             var rootPage = Application.Current.MainPage as RootPage;
