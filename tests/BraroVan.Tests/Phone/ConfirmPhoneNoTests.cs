@@ -28,19 +28,7 @@ namespace BraroVan.Tests.PhoneNumbers
             var store = phone.Server.Services.GetRequiredService<Store>();
             using (InProcess.UseServerOf(phone))
             {
-                var app = Launcher.Launch(a => (a.MainPage as NavigationPage)?.CurrentPage is IntroShowPage);
-                OnMain(() =>
-                {
-                    BraroVan.App.member = store.Find(1001).ToMember();
-                    BraroVan.App.GoToRootSolo();
-                    var navigation = ((MasterDetailPage)app.MainPage).Detail.Navigation;
-                    // SessionRequestObject is named by the server stand-in too: the app's is the view model's parameter.
-                    dynamic request = Activator.CreateInstance(typeof(SessionProviderViewModel).GetConstructors()[0].GetParameters()[1].ParameterType);
-                    request.InitiatorUserId = "1001";
-                    request.ContactUserId = "2001";
-                    request.SessionCommMode = SessionCommMode.Phone;
-                    navigation.PushAsync(new SessionProviderPage { BindingContext = new SessionProviderViewModel(navigation, request) });
-                });
+                var app = AsksForACall(store);
                 var confirm = WaitFor<ConfirmPhoneNoViewModel>(app, vm => !vm.IsBusy && vm.IsUserPhoneNosFetched);
                 Assert.Equal("+919800000001", confirm.UserPhones.Single().PhoneNo);
 
@@ -72,6 +60,26 @@ namespace BraroVan.Tests.PhoneNumbers
                 Assert.Equal("+919876500088", provider.SessionRequestObject.InitiatorPhone.PhoneNo);
                 Until(() => !Stack(app).Any(p => p is ConfirmPhoneNoPage));
             }
+        }
+
+        /// <summary>Asha (1001), signed in, asks Astro Meera (2001) for a phone session (the request filled further by with).</summary>
+        internal static Application AsksForACall(Store store, Action<dynamic> with = null)
+        {
+            var app = Launcher.Launch(a => (a.MainPage as NavigationPage)?.CurrentPage is IntroShowPage);
+            OnMain(() =>
+            {
+                BraroVan.App.member = store.Find(1001).ToMember();
+                BraroVan.App.GoToRootSolo();
+                var navigation = ((MasterDetailPage)app.MainPage).Detail.Navigation;
+                // SessionRequestObject is named by the server stand-in too: the app's is the view model's parameter.
+                dynamic request = Activator.CreateInstance(typeof(SessionProviderViewModel).GetConstructors()[0].GetParameters()[1].ParameterType);
+                request.InitiatorUserId = "1001";
+                request.ContactUserId = "2001";
+                request.SessionCommMode = SessionCommMode.Phone;
+                with?.Invoke(request);
+                navigation.PushAsync(new SessionProviderPage { BindingContext = new SessionProviderViewModel(navigation, request) });
+            });
+            return app;
         }
 
         static Page[] Stack(Application app) => ((MasterDetailPage)app.MainPage).Detail.Navigation.NavigationStack.ToArray();
