@@ -88,16 +88,19 @@ namespace BraroVan
         protected override void OnStart()
         {
             // Handle when your app starts
+            AppWentToBg(false);
         }
 
         protected override void OnSleep()
         {
             // Handle when your app sleeps
+            AppWentToBg(true);
         }
 
         protected override void OnResume()
         {
             // Handle when your app resumes
+            AppWentToBg(false);
             
         }
     }

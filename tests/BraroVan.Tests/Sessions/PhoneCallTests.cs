@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using BraroVan.Models;
-using BraroVan.Pages.Billing;
 using BraroVan.Pages.Call;
 using BraroVan.Pages.CustomControl;
 using BraroVan.Server;
@@ -19,8 +18,8 @@ namespace BraroVan.Tests.Sessions
 {
     /// <summary>
     /// Phone sessions: Ben Carter (client, 1002, had a phone session before, so his call is paid from the first
-    /// second) calls Astro Meera (expert, 2001) from the advisors list ("Talk now"); the telephony stand-in
-    /// connects the two numbers.
+    /// second) calls Astro Meera (expert, 2001) from the advisors list ("Talk now"); her app is in the background,
+    /// so her phone rings with the incoming-call screen; the telephony stand-in connects the two numbers.
     /// </summary>
     public class PhoneCallTests
     {
@@ -29,15 +28,16 @@ namespace BraroVan.Tests.Sessions
         {
             await using var client = await Phone.StartAsync();
             var expert = client.Another();
-            var expertRun = expert.RunAsync(Then(ExpertSignsIn,
-                expert.When(s => s.PushesSent.Any(p => p.Key == 2001), "wait 3"), "notify", "action 1 Accept",
+            var expertRun = expert.RunAsync(Then(ExpertSignsIn, "wait 2", "back",
+                expert.When(s => s.PushesSent.Any(p => p.Key == 2001), "wait 3"), "show", "tap 2",
                 expert.When(s => Session(s)?.Ended == true, "wait 3"), "show", "tap 1", "wait 3", "show", "quit"));
             var output = client.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 3", "tap 8", "wait 2",
                 "tap 5", "tap 7", "wait 2", "tap 2", client.When(s => s.PhoneCalls.Count == 1, "wait 3"), "show", "tap 1", "wait 3", "show",
                 "tap 6", "tap 8", "wait 3", "show", "quit");
             var expertOutput = await expertRun;
 
-            Assert.Contains("[1] Phone Request: Ben Carter [Decline] [Accept]", expertOutput);
+            var ringing = expertOutput.Substring(expertOutput.IndexOf("=== IncomingCallSpecialActivity"));
+            Assert.Contains("Ben Carter", ringing.Substring(0, ringing.IndexOf("[2] <Accept>")));
             Assert.Contains("You will be receving the call shortly", expertOutput);
             Assert.Contains("The advisor has accepted the phone request.", output);
             Assert.Contains("You will be receiving the call shortly.", output);
@@ -106,24 +106,22 @@ namespace BraroVan.Tests.Sessions
         [Fact]
         public async Task EndingACallTheExpertHasNotAnsweredClosesTheCallScreenWithoutRatingOrBill()
         {
-            await using var phone = await Phone.StartAsync();
-            var store = phone.Server.Services.GetRequiredService<Store>();
-            using (InProcess.UseServerOf(phone))
+            await using var client = await Phone.StartAsync();
+            var output = client.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 3", "tap 8", "wait 2",
+                "tap 5", "tap 7", "wait 2", "tap 2", client.When(s => s.PushesSent.Any(p => p.Key == 2001), "wait 2"), "show", "tap 1", "wait 3", "show", "quit");
+
+            Assert.Contains("Connecting with Expert...", output.Substring(output.LastIndexOf("> wait 2")));
+            var last = output.Substring(output.LastIndexOf("> show"));
+            Assert.Contains("ExpertListAPage", last);
+            Assert.DoesNotContain("RatingBarPage", output);
+            Assert.DoesNotContain("ClientBillingPage", output);
+            var store = client.Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
             {
-                var app = ConfirmPhoneNoTests.AsksForACall(store, request => request.InitiatorPhone = new PhoneOb { PhoneNo = "+919800000001" });
-                Until(() => Top(app) is CallViewModel call && call.InviteRequestStatusDisplay == "Connecting with Expert...");
-                Until(() => { lock (store.Gate) return store.PushesSent.Any(p => p.Key == 2001); });
-                OnMain(() => ((CallViewModel)Top(app)).ClosePhoneSessionCommand.Execute(null));
-                Until(() => !(Top(app) is CallViewModel));
-                Assert.Empty(((MasterDetailPage)app.MainPage).Detail.Navigation.ModalStack);
-                Assert.DoesNotContain(((MasterDetailPage)app.MainPage).Detail.Navigation.NavigationStack, p => p is ClientBillingPage);
-                lock (store.Gate)
-                {
-                    var session = store.Sessions.Values.Single();
-                    Assert.True(session.Ended && !session.Hired && !session.Request.InitiatorInSessionStatus);
-                    Assert.Empty(store.PhoneCalls);
-                    Assert.Empty(store.Ledger);
-                }
+                var session = Session(store);
+                Assert.True(session.Ended && !session.Hired && !session.Request.InitiatorInSessionStatus);
+                Assert.Empty(store.PhoneCalls);
+                Assert.Empty(store.Ledger);
             }
         }
 

@@ -124,6 +124,7 @@ namespace TelveNex.Droid
             {
 
                 LoadApplication(app);
+                app.CallInviteRequestViewModelFunctions(strFCMCustomData, customDataWBundle, IsShowFirebaseBackground, true);
             }
 
             // Resize shrinks the window when the soft keyboard opens, so entries near the bottom
