@@ -202,7 +202,6 @@ namespace BraroVan.ViewModels
         {
             if (stopTimer)
                 return;
-            SignalRCore.Current.ClearAllCallDelegatesOfTheEventHandler();
             SignalRCore.Current.ClearAllChatDelegatesOfTheEventHandler();
             stopTimer = true;
             var rootPage = Application.Current.MainPage as RootPage;

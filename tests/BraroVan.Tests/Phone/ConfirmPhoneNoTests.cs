@@ -56,8 +56,9 @@ namespace BraroVan.Tests.PhoneNumbers
                 Assert.DoesNotContain(Stack(app), p => p is VerifyPhoneNoNPage);
                 Assert.True(store.Find(1001).CallPhones.Single(p => p.PhoneNoWoC == "9876500088").IsVerified);
                 OnMain(() => chosen.OnPhoneNoSelectedCommand.Execute(chosen.UserPhones.Single(p => p.PhoneNoWoC == "9876500088")));
-                var provider = WaitFor<SessionProviderViewModel>(app, vm => true);
-                Assert.Equal("+919876500088", provider.SessionRequestObject.InitiatorPhone.PhoneNo);
+                // With the hub connected the provider goes straight on to the call page, which takes its request.
+                dynamic provider = WaitFor<ViewModels.Base.BaseViewModel>(app, vm => vm is SessionProviderViewModel || vm is CallViewModel);
+                Assert.Equal("+919876500088", (string)provider.SessionRequestObject.InitiatorPhone.PhoneNo);
                 Until(() => !Stack(app).Any(p => p is ConfirmPhoneNoPage));
             }
         }

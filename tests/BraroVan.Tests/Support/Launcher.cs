@@ -32,6 +32,7 @@ namespace BraroVan.Tests.Support
             DataFolder = Path.Combine(Path.GetTempPath(), "brarovan-start-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("BRAROVAN_HOME", DataFolder);
             Application.Current = null;
+            BraroVan.Statics.SignalRCore.Current.Stop().Wait();
             Application loaded = null;
             Action<Application> onLoaded = app => loaded = app;
             Forms.ApplicationLoaded += onLoaded;
