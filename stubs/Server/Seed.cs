@@ -48,6 +48,19 @@ namespace BraroVan.Server
         /// Mailbox threads and their messages (Store.MailBox.cs).
         /// </summary>
         public List<MailBoxThread> MailBoxes { get; set; } = new List<MailBoxThread>();
+
+        /// <summary>
+        /// Past ledger entries (BillingAccount, the app's keys), oldest first; they end at each member's seeded
+        /// balance and earnings (Store.Bills.cs).
+        /// </summary>
+        public List<BillingAccount> LedgerEntries { get; set; } = new List<BillingAccount>();
+
+        /// <summary>
+        /// Past sessions with their chat lines, and past orders with their items, that bills point at.
+        /// </summary>
+        public List<SessionRecord> PastSessions { get; set; } = new List<SessionRecord>();
+
+        public List<OrderRecord> PastOrders { get; set; } = new List<OrderRecord>();
     }
 
     public sealed class SeedAppVersion

@@ -80,6 +80,8 @@ namespace BraroVan.Server
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
             MailBoxRoutes.Register(routes);
+            QuestionRoutes.Register(routes);
+            BillRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {

@@ -59,6 +59,7 @@ namespace BraroVan.Server
                     a.OnlineChangedOn = DateTime.UtcNow;
                 }
             }
+            LoadLedgerHistory();
         }
 
         public static Store Load(string seedPath)

@@ -20,12 +20,11 @@ namespace BraroVan.Pages.Billing
         /// </summary>
         void OnViewChatTranscriptClicked(object sender, EventArgs e)
         {
-            // CatalogTargetMemberDetails must be set before the tap, because its TargetMember is
-            // read directly.
+            // CatalogTargetMemberDetails is set only when an admin acts for a member.
             Navigation.PushAsync(new ChatTranscriptPage
             {
                 BindingContext = new ChatTranscriptViewModel(Navigation, Convert.ToInt64(ViewModel.RefId), ViewModel.BillingAccount,
-                 ViewModel.CatalogTargetMemberDetails.TargetMember)
+                 ViewModel.CatalogTargetMemberDetails?.TargetMember)
                 {
                     CatalogTargetMemberDetails = ViewModel.CatalogTargetMemberDetails,
                     Navigation = Navigation
