@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using BraroVan.Models;
+using BraroVan.Server;
+using BraroVan.Tests.Support;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace BraroVan.Tests.Bills
+{
+    public class ClientBillTests
+    {
+        static readonly string[] SignIn = { "tap 7", "type 1 asha.rao@example.com", "type 2 Asha1234", "tap 4", "wait 2" };
+
+        static string Last(string output) => output.Substring(output.LastIndexOf("> show"));
+
+        /// <summary>What each "show" printed, in order (index 1 is the first).</summary>
+        internal static string[] Shows(string output) => output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
+
+        [Fact]
+        public async Task AClientReadsHerStatementAChatBillWithItsTranscriptAndAnOrderBill()
+        {
+            await using var phone = await Phone.StartAsync();
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 2", "show", "tap 2", "wait 2", "show",
+                "tap 1", "wait 2", "show", "back", "back", "wait 1", "tap 1", "wait 2", "show", "quit" }).ToArray());
+            var shows = Shows(output);
+            Assert.Contains("Rs 750.0", shows[1]);
+            Assert.Contains("[1] - Order Payment | Astro Meera | - | Rs | 499.0", shows[1]);
+            Assert.Contains("[3] - Funds Added | + | Rs | 1000.0", shows[1]);
+            Assert.Contains("Chat Session", shows[2]);
+            Assert.Contains("Rs 150.0", shows[2]);
+            Assert.Contains("=== Chat Transcript ===", shows[3]);
+            Assert.Contains("Venus is strong for you from October", shows[3]);
+            Assert.Contains("BillingDetailOrderPage", shows[4]);
+            Assert.Contains("Love life report | @ Rs 499.0", shows[4]);
+        }
+
+        [Fact]
+        public async Task AnEndedSessionIsBilledOnceAndItsBillCountsStartedMinutes()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Server.Services.GetRequiredService<Store>();
+            var hired = DateTime.Now.AddMinutes(-10);
+            lock (store.Gate)
+                store.PastSessions.Add(new SessionRecord { Id = 70002, ClientId = 1001, ExpertId = 2001, CommMode = SessionCommMode.Chat,
+                    RatePerMinuteINR = 25, HiredOn = hired, EndedOn = hired.AddSeconds(180), FreeSeconds = 150 });
+
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 2", "tap 1", "wait 2", "show", "back", "back",
+                "menu", "tap 3", "wait 2", "show", "quit" }).ToArray());
+            var bill = Shows(output)[1];
+            Assert.Contains("Total Duration", bill);
+            Assert.Matches(new Regex(@"3 Min\s+Paid Duration[^\n]*\n[^\n]*\n[^\n]*\n[^\n]*\n\s+1 Min\s"), bill);
+            Assert.Contains("Rs 25.0", bill);
+            var statement = Last(output);
+            Assert.Contains("Rs 725.0", statement);
+            Assert.Contains("[1] - Chat Session | Astro Meera | - | Rs | 25.0", statement);
+            lock (store.Gate)
+                Assert.Single(store.Ledger, e => e.UserId == 1001 && e.RefId == "70002");
+        }
+
+        [Fact]
+        public async Task TheStatementPagesBackToTheOldestEntry()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+                for (int i = 1; i <= 17; i++)
+                    store.DebitClient(new BillingAccount { UserId = 1002, RefType = BillingRefType.Order, RefId = (95000 + i).ToString(),
+                        DebitType = DebitType.OrderPayment, DebitINR = i });
+
+            var output = phone.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 2",
+                "menu", "tap 3", "wait 3", "show", "quit");
+            var statement = Last(output);
+            Assert.Equal(18, Regex.Matches(statement, @"\(FAAngleRight\)").Count);
+            Assert.Contains("[1] - Order Payment | - | Rs | 17.0", statement);
+            Assert.Contains("[17] - Order Payment | - | Rs | 1.0", statement);
+            Assert.Contains("[18] - Order Payment | Astro Meera | - | Rs | 899.0", statement);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using BraroVan.Models;
+using BraroVan.Server;
+using BraroVan.Tests.Support;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace BraroVan.Tests.Bills
+{
+    public class ExpertBillTests
+    {
+        static readonly string[] SignIn = { "tap 7", "type 1 meera.joshi@example.com", "type 2 Meera2024", "tap 4", "wait 2" };
+
+        [Fact]
+        public async Task AnExpertIsCreditedHalfOfAnEndedSessionOnceAndReadsAnOrderEarningsBill()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Server.Services.GetRequiredService<Store>();
+            var hired = DateTime.Now.AddMinutes(-20);
+            lock (store.Gate)
+                store.PastSessions.Add(new SessionRecord { Id = 70003, ClientId = 1002, ExpertId = 2001, CommMode = SessionCommMode.Chat,
+                    RatePerMinuteINR = 25, HiredOn = hired, EndedOn = hired.AddSeconds(570) });
+
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 6", "wait 2", "show", "back", "menu", "tap 6", "wait 2", "show",
+                "tap 2", "wait 2", "show", "quit" }).ToArray());
+            var shows = ClientBillTests.Shows(output);
+            Assert.Contains("Unpaid Earnings", shows[1]);
+            Assert.Contains("Rs 4325.0", shows[1]);
+            Assert.Contains("[1] - Chat Session | Ben Carter | + | Rs | 125.0", shows[1]);
+            Assert.Contains("Rs 4325.0", shows[2]);
+            Assert.Contains("Expert Earnings", shows[3]);
+            Assert.Contains("Love life report | @ Rs 499.0", shows[3]);
+            lock (store.Gate)
+                Assert.Single(store.Ledger, e => e.UserId == 2001 && e.RefId == "70003");
+        }
+
+        [Fact]
+        public async Task AnExpertSeesHisClientSessionsPendingAndCompleted()
+        {
+            await using var phone = await Phone.StartAsync();
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 5", "wait 2", "show", "tap 2", "wait 2", "show", "quit" }).ToArray());
+            var shows = ClientBillTests.Shows(output);
+            Assert.Contains("Marriage compatibility match | Ben Carter", shows[1]);
+            Assert.DoesNotContain("Love life report", shows[1]);
+            Assert.Contains("Love life report | Asha Rao", shows[2]);
+            Assert.DoesNotContain("Marriage compatibility match", shows[2]);
+        }
+    }
+}
