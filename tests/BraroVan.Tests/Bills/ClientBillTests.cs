@@ -19,6 +19,17 @@ namespace BraroVan.Tests.Bills
         /// <summary>What each "show" printed, in order (index 1 is the first).</summary>
         internal static string[] Shows(string output) => output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
 
+        /// <summary>A chat of the client with Meera (Rs 25 a minute) that ended a few minutes ago; the server's store.</summary>
+        internal static Store AddEndedChat(Phone phone, long id, long clientId, int seconds, int freeSeconds)
+        {
+            var store = phone.Server.Services.GetRequiredService<Store>();
+            var hired = DateTime.Now.AddMinutes(-20);
+            lock (store.Gate)
+                store.PastSessions.Add(new SessionRecord { Id = id, ClientId = clientId, ExpertId = 2001, CommMode = SessionCommMode.Chat,
+                    RatePerMinuteINR = 25, HiredOn = hired, EndedOn = hired.AddSeconds(seconds), FreeSeconds = freeSeconds });
+            return store;
+        }
+
         [Fact]
         public async Task AClientReadsHerStatementAChatBillWithItsTranscriptAndAnOrderBill()
         {
@@ -41,11 +52,7 @@ namespace BraroVan.Tests.Bills
         public async Task AnEndedSessionIsBilledOnceAndItsBillCountsStartedMinutes()
         {
             await using var phone = await Phone.StartAsync();
-            var store = phone.Server.Services.GetRequiredService<Store>();
-            var hired = DateTime.Now.AddMinutes(-10);
-            lock (store.Gate)
-                store.PastSessions.Add(new SessionRecord { Id = 70002, ClientId = 1001, ExpertId = 2001, CommMode = SessionCommMode.Chat,
-                    RatePerMinuteINR = 25, HiredOn = hired, EndedOn = hired.AddSeconds(180), FreeSeconds = 150 });
+            var store = AddEndedChat(phone, 70002, 1001, 180, 150);
 
             var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 2", "tap 1", "wait 2", "show", "back", "back",
                 "menu", "tap 3", "wait 2", "show", "quit" }).ToArray());

@@ -1,10 +1,6 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
-using BraroVan.Models;
-using BraroVan.Server;
 using BraroVan.Tests.Support;
-using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace BraroVan.Tests.Bills
@@ -17,11 +13,7 @@ namespace BraroVan.Tests.Bills
         public async Task AnExpertIsCreditedHalfOfAnEndedSessionOnceAndReadsAnOrderEarningsBill()
         {
             await using var phone = await Phone.StartAsync();
-            var store = phone.Server.Services.GetRequiredService<Store>();
-            var hired = DateTime.Now.AddMinutes(-20);
-            lock (store.Gate)
-                store.PastSessions.Add(new SessionRecord { Id = 70003, ClientId = 1002, ExpertId = 2001, CommMode = SessionCommMode.Chat,
-                    RatePerMinuteINR = 25, HiredOn = hired, EndedOn = hired.AddSeconds(570) });
+            var store = ClientBillTests.AddEndedChat(phone, 70003, 1002, 570, 0);
 
             var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 6", "wait 2", "show", "back", "menu", "tap 6", "wait 2", "show",
                 "tap 2", "wait 2", "show", "quit" }).ToArray());
