@@ -79,6 +79,7 @@ namespace DeviceStandIn
 
             var screen = new Screen();
             Forms.ApplicationLoaded += screen.Attach;
+            Forms.ApplicationReshown += screen.Reshow;
             Forms.Quitting += () => MainLooper.Post(() =>
             {
                 foreach (var activity in ActivityThread.Activities.Reverse())
@@ -88,6 +89,7 @@ namespace DeviceStandIn
             Install();
             Console.WriteLine("[device] " + ActivityThread.PackageName + " " + ActivityThread.VersionName + ", data folder " + dataFolder + ", web API " + apiUrl);
             Launch(extras);
+            PushFetcher.Start(apiUrl);
             screen.PrintSettled(1000, 8000);
 
             var commands = new Commands(screen);
@@ -168,6 +170,26 @@ namespace DeviceStandIn
                     intent.PutExtra(pair.Key, pair.Value);
             }
             context.StartActivity(intent);
+        }
+
+        /// <summary>
+        /// A link tapped in another app (a browser, a mail): a VIEW intent with the link as its data, which goes to the
+        /// activity whose intent filter takes it. Answers false when no activity does.
+        /// </summary>
+        internal static bool OpenLink(string url)
+        {
+            var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
+            intent.AddFlags(ActivityFlags.NewTask);
+            try
+            {
+                Application.Context.StartActivity(intent);
+                return true;
+            }
+            catch (ActivityNotFoundException)
+            {
+                Console.WriteLine("[device] no app opens " + url);
+                return false;
+            }
         }
 
         /// <summary>

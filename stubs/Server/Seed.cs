@@ -56,11 +56,26 @@ namespace BraroVan.Server
         public List<BillingAccount> LedgerEntries { get; set; } = new List<BillingAccount>();
 
         /// <summary>
-        /// Past sessions with their chat lines, and past orders with their items, that bills point at.
+        /// Past sessions with their messages, and past orders with their items, that bills point at (they join the
+        /// session and order tables).
         /// </summary>
-        public List<SessionRecord> PastSessions { get; set; } = new List<SessionRecord>();
+        public List<SessionRecord> SessionHistory { get; set; } = new List<SessionRecord>();
 
-        public List<OrderRecord> PastOrders { get; set; } = new List<OrderRecord>();
+        public List<OrderRecord> OrderHistory { get; set; } = new List<OrderRecord>();
+
+        /// <summary>
+        /// Sessions members had before the store started (a client who had one gets no free minutes).
+        /// </summary>
+        public List<SeedSession> PastSessions { get; set; } = new List<SeedSession>();
+    }
+
+    public sealed class SeedSession
+    {
+        public long ClientId { get; set; }
+
+        public long ExpertId { get; set; }
+
+        public SessionCommMode SessionCommMode { get; set; }
     }
 
     public sealed class SeedAppVersion

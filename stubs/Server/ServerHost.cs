@@ -80,6 +80,11 @@ namespace BraroVan.Server
             CatalogueRoutes.Register(routes);
             BillingRoutes.Register(routes);
             MailBoxRoutes.Register(routes);
+            BrowseRoutes.Register(routes);
+            CommerceRoutes.Register(routes);
+            ExpertSettingsRoutes.Register(routes);
+            PhoneRoutes.Register(routes);
+            SessionRoutes.Register(routes);
             QuestionRoutes.Register(routes);
             BillRoutes.Register(routes);
 
@@ -102,6 +107,9 @@ namespace BraroVan.Server
             app.MapGet("/images/{name}", http => CatalogueRoutes.ServeImage(http, store));
             app.MapGet("/account/resetpassword", http => PasswordResetPage.Show(http, store));
             app.MapPost("/account/resetpassword", http => PasswordResetPage.Submit(http, store));
+            GatewayPage.Map(app, store);
+            SignalREndpoint.Map(app, store);
+            SessionRoutes.MapPushFetch(app, store);
             app.MapFallback(http =>
             {
                 Log.Line("[404] " + http.Request.Method + " " + http.Request.Path + http.Request.QueryString);

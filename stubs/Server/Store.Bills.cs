@@ -1,7 +1,8 @@
-// Stand-in for the vendor's billing statements and the records bills point at: past chat/phone sessions (with their
-// chat lines) and past orders (with their items, delivered by experts). A statement is the member's ledger entries
-// (Store.Ledger.cs), client account or expert earnings, page by page; the catch-up runs bill ended sessions to the
-// client and credit experts their share of ended sessions and delivered order items, each once.
+// Stand-in for the vendor's billing statements: a member's ledger entries (Store.Ledger.cs), client account or expert
+// earnings, page by page; the catch-up runs that bill ended sessions the app left unbilled (Store.Sessions.cs) and
+// credit experts their share of such sessions and of the order items they delivered (Store.Commerce.cs), each once;
+// a session's bill; the order items an expert delivers. The seed's history (past entries, sessions, orders) joins
+// the ledger, session and order tables at start.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,79 +10,22 @@ using BraroVan.Models;
 
 namespace BraroVan.Server
 {
-    /// <summary>
-    /// A chat or phone session of a client (initiator) with an expert, charged per started minute after the free time.
-    /// </summary>
-    public sealed class SessionRecord
-    {
-        public long Id { get; set; }
-        public long ClientId { get; set; }
-        public long ExpertId { get; set; }
-        public SessionCommMode CommMode { get; set; }
-        public decimal RatePerMinuteINR { get; set; }
-        public DateTime HiredOn { get; set; }
-        /// <summary>Null while the session runs.</summary>
-        public DateTime? EndedOn { get; set; }
-        public int FreeSeconds { get; set; }
-        public List<SessionLine> Lines { get; set; } = new List<SessionLine>();
-
-        public int TotalSeconds => EndedOn.HasValue ? (int)(EndedOn.Value - HiredOn).TotalSeconds : 0;
-        public int PaidSeconds => Math.Max(0, TotalSeconds - FreeSeconds);
-        public decimal ChargesINR => PaidSeconds == 0 ? 0 : (PaidSeconds + 59) / 60 * RatePerMinuteINR;
-        public decimal ExpertEarningsINR => Math.Round(ChargesINR * Store.ExpertShare, 2);
-    }
-
-    public sealed class SessionLine
-    {
-        public long ByUserId { get; set; }
-        public string Text { get; set; }
-        public DateTime SentOn { get; set; }
-    }
-
-    public sealed class OrderRecord
-    {
-        public long Id { get; set; }
-        public long UserId { get; set; }
-        public DateTime OrderDate { get; set; }
-        public List<OrderItemRecord> Items { get; set; } = new List<OrderItemRecord>();
-    }
-
-    public sealed class OrderItemRecord
-    {
-        public long Id { get; set; }
-        public long ItemId { get; set; }
-        public ShoppingCartItemIdType ItemIdType { get; set; }
-        public string ItemName { get; set; }
-        /// <summary>The expert who delivers it; 0 for none (e.g. a puja).</summary>
-        public long ExpertId { get; set; }
-        public short Quantity { get; set; } = 1;
-        public decimal PriceINR { get; set; }
-        /// <summary>Null until delivered.</summary>
-        public DateTime? DeliveredOn { get; set; }
-
-        public decimal TotalINR => PriceINR * Quantity;
-        public decimal ExpertEarningsINR => Math.Round(TotalINR * Store.ExpertShare, 2);
-    }
-
     public sealed partial class Store
     {
-        /// <summary>
-        /// The part of a session's charges or an item's price the expert earns.
-        /// </summary>
-        public const decimal ExpertShare = 0.5m;
-
-        public List<SessionRecord> PastSessions => Seed.PastSessions;
-
-        public List<OrderRecord> PastOrders => Seed.PastOrders;
-
-        #region Statements
+        #region History and statements
 
         /// <summary>
-        /// The seeded entries (seed key LedgerEntries) go into the ledger oldest first, each with the balance after
-        /// it worked out from the member's seeded balance (or earnings), which they end at.
+        /// The seed's past sessions and orders join their tables; its past entries (seed key LedgerEntries) go into
+        /// the ledger oldest first, each with the balance after it worked out from the member's seeded balance (or
+        /// earnings), which they end at.
         /// </summary>
         private void LoadLedgerHistory()
         {
+            foreach (SessionRecord s in Seed.SessionHistory)
+            {
+                Sessions[s.Id] = s;
+            }
+            Orders.AddRange(Seed.OrderHistory);
             List<BillingAccount> entries = Seed.LedgerEntries.OrderBy(e => e.CreditDebitDate).ToList();
             foreach (BillingAccount e in entries)
             {
@@ -113,14 +57,15 @@ namespace BraroVan.Server
         /// The entry with its types also under the old keys (rtid, dtid, ctid) the bill pages read, and a caption.
         /// </summary>
 #pragma warning disable CS0618
-        private static BillingAccount StatementRow(BillingAccount e)
+        private BillingAccount StatementRow(BillingAccount e)
         {
             e.RefTypeId = e.RefType;
             e.DebitTypeId = e.DebitType;
             e.CreditTypeId = e.CreditType;
             if (string.IsNullOrEmpty(e.CreditDebitTypeDisplay))
             {
-                bool chat = e.DebitType == DebitType.ChatSession || e.CreditType == CreditType.ChatSession;
+                bool chat = e.DebitType == DebitType.ChatSession || e.CreditType == CreditType.ChatSession
+                    || FindSession(e.RefId)?.Request?.SessionCommMode == SessionCommMode.Chat;
                 e.CreditDebitTypeDisplay = e.RefType == BillingRefType.Session ? (chat ? "Chat Session" : "Phone Session")
                     : e.AccountType == "Expert" ? "Order Earnings"
                     : e.IsCredit ? "Funds Added" : "Order Payment";
@@ -134,7 +79,7 @@ namespace BraroVan.Server
         #region Catch-up runs
 
         /// <summary>
-        /// Debits the client for each ended session not yet billed to them (a running one is billed when it ends).
+        /// Debits the client for each ended session with a fee that is not yet billed to them.
         /// </summary>
         public void BillEndedSessions(long clientId)
         {
@@ -142,25 +87,26 @@ namespace BraroVan.Server
         }
 
         /// <summary>
-        /// Credits the expert their share of each ended session, and of each order's items they delivered, not yet
-        /// credited.
+        /// Credits the expert their share of each ended session, and of each paid order's items they delivered, not
+        /// yet credited.
         /// </summary>
         public void CreditExpertEarnings(long expertId)
         {
             PostEndedSessions(expertId, true);
-            foreach (OrderRecord o in PastOrders.Where(o => !Billed(expertId, "Expert", BillingRefType.Order, o.Id)).ToList())
+            foreach (OrderRecord o in Orders.Where(o => o.Paid && !Ledger.Any(e => e.UserId == expertId && e.AccountType == "Expert"
+                && e.RefType == BillingRefType.Order && e.RefId == o.Order.Id)).ToList())
             {
-                decimal earned = o.Items.Where(i => i.ExpertId == expertId && i.DeliveredOn.HasValue).Sum(i => i.ExpertEarningsINR);
+                decimal earned = Math.Round(DeliveredBy(o, expertId).Sum(i => i.TotalPriceINR) * ExpertSharePercent / 100m, 2);
                 if (earned > 0)
                 {
                     CreditExpert(new BillingAccount
                     {
                         UserId = expertId,
                         RefType = BillingRefType.Order,
-                        RefId = o.Id.ToString(),
+                        RefId = o.Order.Id,
                         CreditINR = earned,
                         EScreenName = Find(expertId)?.Profile.ScreenName,
-                        CScreenName = Find(o.UserId)?.Profile.ScreenName
+                        CScreenName = Find(ParseId(o.Order.UserId))?.Profile.ScreenName
                     });
                 }
             }
@@ -168,10 +114,10 @@ namespace BraroVan.Server
 
         private void PostEndedSessions(long userId, bool expert)
         {
-            string account = expert ? "Expert" : "Client";
-            foreach (SessionRecord s in PastSessions.Where(s => (expert ? s.ExpertId : s.ClientId) == userId && s.ChargesINR > 0 && !Billed(userId, account, BillingRefType.Session, s.Id)).ToList())
+            foreach (SessionRecord s in Sessions.Values.Where(s => (expert ? s.ExpertId : s.ClientId) == userId && s.Ended && s.FeesINR > 0
+                && !(expert ? s.ExpertAccountUpdated : s.ClientAccountUpdated)).ToList())
             {
-                bool chat = s.CommMode == SessionCommMode.Chat;
+                bool chat = s.Request.SessionCommMode == SessionCommMode.Chat;
                 BillingAccount entry = new BillingAccount
                 {
                     UserId = userId,
@@ -183,45 +129,37 @@ namespace BraroVan.Server
                 if (expert)
                 {
                     entry.CreditType = chat ? CreditType.ChatSession : CreditType.Session;
-                    entry.CreditINR = s.ExpertEarningsINR;
+                    entry.CreditINR = s.EarningsINR;
                     CreditExpert(entry);
+                    s.ExpertAccountUpdated = true;
                 }
                 else
                 {
                     entry.DebitType = chat ? DebitType.ChatSession : DebitType.Session;
-                    entry.DebitINR = s.ChargesINR;
+                    entry.DebitINR = s.FeesINR;
                     DebitClient(entry);
+                    s.ClientAccountUpdated = true;
                 }
             }
         }
 
-        private bool Billed(long userId, string accountType, BillingRefType refType, long refId)
-        {
-            string id = refId.ToString();
-            return Ledger.Any(e => e.UserId == userId && e.AccountType == accountType && e.RefType == refType && e.RefId == id);
-        }
-
         #endregion
 
-        #region Sessions and orders
+        #region Bills and client orders
 
         /// <summary>
-        /// The session if the member took part in it, else null.
+        /// The session's bill as one of its parties sees it (an expert also sees their earnings); null for anyone else.
         /// </summary>
-        public SessionRecord FindPastSession(long userId, string sessionId)
+        public BillingDetail BillDetail(string sessionId, long userId)
         {
-            long id = ParseId(sessionId);
-            return PastSessions.FirstOrDefault(s => s.Id == id && (s.ClientId == userId || s.ExpertId == userId));
-        }
-
-        /// <summary>
-        /// The session's bill as the member sees it (an expert also sees their earnings).
-        /// </summary>
-        public BillingDetail BillDetail(SessionRecord s, long userId)
-        {
-            decimal rate = ExchangeRate;
+            SessionRecord s = FindSession(sessionId);
+            if (s == null || (s.ClientId != userId && s.ExpertId != userId))
+            {
+                return null;
+            }
             Member client = Find(s.ClientId)?.Profile ?? new Member(), expert = Find(s.ExpertId)?.Profile ?? new Member();
             bool forExpert = userId == s.ExpertId;
+            DateTime hired = s.HiredOn ?? s.CreatedOn, ended = s.EndedOn ?? hired;
             return new BillingDetail
             {
                 RefId = s.Id.ToString(),
@@ -231,113 +169,72 @@ namespace BraroVan.Server
                 ContactUserId = expert.Id,
                 InitiatorScreenName = client.ScreenName,
                 ContactScreenName = expert.ScreenName,
-                SessionCommMode = s.CommMode,
-                SessionChargeType = SessionChargeType.PerMinute,
+                SessionCommMode = s.Request.SessionCommMode,
+                SessionChargeType = s.Request.SessionChargeType == SessionChargeType.Per_Minute ? SessionChargeType.PerMinute : s.Request.SessionChargeType,
                 SessionPaidType = s.FreeSeconds > 0 ? SessionPaidType.Paid_StartsAfterFreeDurationIsOver : SessionPaidType.Paid,
-                ExchangeRateUSDToINRSingle = rate,
-                SessionRateINR = s.RatePerMinuteINR,
-                SessionRateUSD = Math.Round(s.RatePerMinuteINR / rate, 2),
-                SessionChargesINR = s.ChargesINR,
-                SessionChargesUSD = Math.Round(s.ChargesINR / rate, 2),
-                ExpertEarningsINR = forExpert ? s.ExpertEarningsINR : 0,
-                ExpertEarningsUSD = forExpert ? Math.Round(s.ExpertEarningsINR / rate, 2) : 0,
-                FreeDuration = Math.Min(s.FreeSeconds, s.TotalSeconds),
+                ExchangeRateUSDToINRSingle = ExchangeRate,
+                SessionRateINR = s.Request.SessionFeesINR,
+                SessionRateUSD = Math.Round(s.Request.SessionFeesINR / ExchangeRate, 2),
+                SessionChargesINR = s.FeesINR,
+                SessionChargesUSD = s.FeesUSD,
+                ExpertEarningsINR = forExpert ? s.EarningsINR : 0,
+                ExpertEarningsUSD = forExpert ? s.EarningsUSD : 0,
+                FreeDuration = s.FreeSeconds,
                 PaidDuration = s.PaidSeconds,
-                TotalSessionDuration = s.TotalSeconds,
-                ExpertEnteredOn = s.HiredOn,
-                ExpertHiredOn = s.HiredOn,
-                SessionEndedOn = s.EndedOn ?? DateTime.MinValue,
-                SessionClosedOn = s.EndedOn ?? DateTime.MinValue,
+                TotalSessionDuration = (int)(ended - hired).TotalSeconds,
+                ExpertEnteredOn = hired,
+                ExpertHiredOn = hired,
+                SessionEndedOn = ended,
+                SessionClosedOn = ended,
                 ReturnStatus = ReturnStatus.Success
             };
         }
 
         /// <summary>
-        /// The order if the member placed it or delivers one of its items, else null.
+        /// The expert who delivers the item: a service's expert, or the expert an e-mail reading is bought from; 0.
         /// </summary>
-        public OrderRecord FindPastOrder(long userId, string orderId)
+        private long ExpertOf(obShoppingCart item)
         {
-            long id = ParseId(orderId);
-            return PastOrders.FirstOrDefault(o => o.Id == id && (o.UserId == userId || o.Items.Any(i => i.ExpertId == userId)));
+            return item.ItemIdType == ShoppingCartItemIdType.ServiceId ? FindCatalogueItem(item.ItemId)?.ExpertUserId ?? 0
+                : IsExpertItem(item) ? ParseId(item.ItemId) : 0;
+        }
+
+        private IEnumerable<obShoppingCart> DeliveredBy(OrderRecord o, long expertId)
+        {
+            return o.Items.Where(i => i.ItemDeliveryStatus == ItemDeliveryStatus.Completed && ExpertOf(i) == expertId);
         }
 
         /// <summary>
-        /// The order's items the member sees: all of them for the client, their own for an expert.
+        /// The items of the order the expert delivers (what an expert's earnings bill for the order lists).
         /// </summary>
-        public IEnumerable<OrderItemRecord> VisibleItems(OrderRecord o, long userId)
+        public List<obShoppingCart> ItemsOfExpert(Account expert, string orderId)
         {
-            return o.Items.Where(i => o.UserId == userId || i.ExpertId == userId);
-        }
-
-        public obOrder OrderRow(OrderRecord o)
-        {
-            decimal value = o.Items.Sum(i => i.TotalINR);
-            return new obOrder
-            {
-                Id = o.Id.ToString(),
-                OrderIdLong = o.Id.ToString(),
-                UserId = o.UserId.ToString(),
-                OrderDate = o.OrderDate,
-                PaymentDate = o.OrderDate,
-                PaymentStatus = PaymentStatus.FundsAllocatedSuccessfully,
-                OrderValueINR = value,
-                OrderValueUSD = Math.Round(value / ExchangeRate, 2),
-                ItemsValueINR = value,
-                ItemsValueUSD = Math.Round(value / ExchangeRate, 2),
-                PaymentProcessedINR = value,
-                ReturnStatus = ReturnStatus.Success
-            };
+            OrderRecord o = Orders.FirstOrDefault(r => r.Order.Id == orderId);
+            return expert == null || o == null ? new List<obShoppingCart>() : o.Items.Where(i => ExpertOf(i) == expert.Id).ToList();
         }
 
         /// <summary>
-        /// The item as a cart line; an expert's delivered item names the credit that paid them for it.
-        /// </summary>
-        public obShoppingCart OrderItemRow(OrderRecord o, OrderItemRecord i)
-        {
-            decimal rate = ExchangeRate;
-            BillingAccount credit = Ledger.FirstOrDefault(e => e.UserId == i.ExpertId && e.AccountType == "Expert" && e.RefType == BillingRefType.Order && e.RefId == o.Id.ToString());
-            return new obShoppingCart
-            {
-                Id = i.Id.ToString(),
-                OrderItemId = i.Id.ToString(),
-                OrderId = o.Id,
-                OrderIdLong = o.Id.ToString(),
-                OrderDate = o.OrderDate,
-                CreatedOn = o.OrderDate,
-                UserId = o.UserId.ToString(),
-                CScreenName = Find(o.UserId)?.Profile.ScreenName,
-                ScreenNameSupplier = Find(i.ExpertId)?.Profile.ScreenName,
-                ItemId = i.ItemId.ToString(),
-                ItemIdType = i.ItemIdType,
-                ItemName = i.ItemName,
-                Quantity = i.Quantity,
-                PriceINR = i.PriceINR,
-                OfferPriceINR = i.PriceINR,
-                PriceUSD = Math.Round(i.PriceINR / rate, 2),
-                OfferPriceUSD = Math.Round(i.PriceINR / rate, 2),
-                TotalPriceINR = i.TotalINR,
-                TotalPriceUSD = Math.Round(i.TotalINR / rate, 2),
-                ExchangeRateUSDToINRSingle = rate,
-                IsOrderItemExists = true,
-                IsItemBilled = credit != null,
-                ItemDeliveryStatus = i.DeliveredOn.HasValue ? ItemDeliveryStatus.Completed : ItemDeliveryStatus.NotDelivered,
-                ItemDeliveredOn = i.DeliveredOn,
-                BillingRefId = credit?.RefId,
-                BillingRefIdType = credit?.RefType ?? BillingRefType.None,
-                BillingCreditINR = credit?.CreditINR ?? 0,
-                BillingCreditUSD = credit?.CreditUSD ?? 0,
-                BillingCreditDebitDate = credit?.CreditDebitDate,
-                ExpertAccountId = credit?.AccountId.ToString()
-            };
-        }
-
-        /// <summary>
-        /// The items the expert delivers, newest order first: those still to deliver, or those delivered.
+        /// The paid order items the expert delivers, newest order first: those still to deliver, or those delivered,
+        /// each with the client's name and the credit that paid the expert for it.
         /// </summary>
         public IEnumerable<obShoppingCart> ClientSessions(long expertId, bool delivered)
         {
-            return PastOrders.OrderByDescending(o => o.OrderDate)
-                .SelectMany(o => o.Items.Where(i => i.ExpertId == expertId && i.DeliveredOn.HasValue == delivered).Select(i => OrderItemRow(o, i)));
+            return Orders.Where(o => o.Paid).OrderByDescending(o => o.Order.OrderDate).SelectMany(o => o.Items
+                .Where(i => ExpertOf(i) == expertId && (i.ItemDeliveryStatus == ItemDeliveryStatus.Completed) == delivered)
+                .Select(i =>
+                {
+                    BillingAccount credit = Ledger.FirstOrDefault(e => e.UserId == expertId && e.AccountType == "Expert" && e.RefType == BillingRefType.Order && e.RefId == o.Order.Id);
+                    obShoppingCart row = Copy(i);
+                    row.CreatedOn = o.Order.OrderDate;
+                    row.CScreenName = Find(ParseId(o.Order.UserId))?.Profile.ScreenName;
+                    row.BillingRefId = credit?.RefId;
+                    row.BillingRefIdType = credit?.RefType ?? BillingRefType.None;
+                    row.BillingCreditINR = credit?.CreditINR ?? 0;
+                    row.BillingCreditUSD = credit?.CreditUSD ?? 0;
+                    row.BillingCreditDebitDate = credit?.CreditDebitDate;
+                    row.ExpertAccountId = credit?.AccountId.ToString();
+                    return row;
+                }));
         }
 
         #endregion

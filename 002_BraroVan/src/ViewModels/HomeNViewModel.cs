@@ -825,7 +825,7 @@ namespace BraroVan.ViewModels
                 SunSign = "Pisces",
                 ImageUrl = ImagePathOSWoName + "Pisces.png",
             });
-            CreateSunSignsUI();
+            CreateSunSignsUI?.Invoke();
         }
 
 
@@ -1312,7 +1312,7 @@ namespace BraroVan.ViewModels
 
                 obPostRequest.MessengerId = AppObject.MessengerId;
                 obPostRequest = await _DataService.AddPostRequest(obPostRequest);
-                if (obPostRequest.ReturnStatus == ReturnStatus.SUCCESS)
+                if (obPostRequest.ReturnStatus == ReturnStatus.Success)
                 {
                     // Clearing through the property also resets the length counter and the error
                     // text. On a non-success status the message stays for a retry.

@@ -1,7 +1,6 @@
-// Stand-in for the vendor's posted-request API: asking the advisors a question, the member's own questions, and the
-// open questions of all clients an advisor may answer (paged, newest first). Replies go through the mailbox routes.
+// Stand-in for the vendor's posted-request API: the member's own questions, and the open questions of all clients an
+// advisor may answer (paged, newest first). Asking is AddPostRequest (CommerceRoutes); replies go through the mailbox.
 using System.Linq;
-using BraroVan.Models;
 
 namespace BraroVan.Server.Routes
 {
@@ -9,7 +8,6 @@ namespace BraroVan.Server.Routes
     {
         public static void Register(ApiRoutes routes)
         {
-            routes.Add("AddPostRequest", Add, forMember: true);
             routes.Add("ReadMyPostedRequests", call =>
             {
                 long me = Store.ParseId(call.Arg<string>("uid"));
@@ -26,23 +24,6 @@ namespace BraroVan.Server.Routes
                     .Skip(call.Arg<int>("rowsDone")).Take(call.Arg<int>("pagesize"))
                     .Select(q => call.Store.QuestionRow(q, me, true)).ToList();
             }, forMember: true);
-        }
-
-        /// <summary>
-        /// The question as posted (SUCCESS, with its id); NotFound for an unknown member, Failed for an empty message.
-        /// A member asks only as themself.
-        /// </summary>
-        private static object Add(ApiCall call)
-        {
-            obPostRequest request = call.As<obPostRequest>();
-            Account asker = call.Member(string.IsNullOrEmpty(request.InitiatorUserId) ? request.UserId : request.InitiatorUserId);
-            QuestionRecord question = call.Store.AddQuestion(request);
-            if (question == null)
-            {
-                request.ReturnStatus = asker == null ? ReturnStatus.NotFound : ReturnStatus.Failed;
-                return request;
-            }
-            return call.Store.QuestionRow(question, asker.Id, false);
         }
     }
 }

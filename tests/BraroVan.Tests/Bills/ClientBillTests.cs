@@ -14,19 +14,28 @@ namespace BraroVan.Tests.Bills
     {
         static readonly string[] SignIn = { "tap 7", "type 1 asha.rao@example.com", "type 2 Asha1234", "tap 4", "wait 2" };
 
+        static readonly string[] BenSignsIn = { "tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 2" };
+
         static string Last(string output) => output.Substring(output.LastIndexOf("> show"));
 
         /// <summary>What each "show" printed, in order (index 1 is the first).</summary>
         internal static string[] Shows(string output) => output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
 
-        /// <summary>A chat of the client with Meera (Rs 25 a minute) that ended a few minutes ago; the server's store.</summary>
-        internal static Store AddEndedChat(Phone phone, long id, long clientId, int seconds, int freeSeconds)
+        /// <summary>
+        /// A chat of the client with Meera like the seeded one (Rs 25 a started minute), hired 20 minutes ago, that
+        /// lasted seconds, of which paidSeconds were paid, ended as the session store ends it (unbilled); the store.
+        /// </summary>
+        internal static Store AddEndedChat(Phone phone, long id, long clientId, int seconds, int paidSeconds)
         {
             var store = phone.Server.Services.GetRequiredService<Store>();
-            var hired = DateTime.Now.AddMinutes(-20);
             lock (store.Gate)
-                store.PastSessions.Add(new SessionRecord { Id = id, ClientId = clientId, ExpertId = 2001, CommMode = SessionCommMode.Chat,
-                    RatePerMinuteINR = 25, HiredOn = hired, EndedOn = hired.AddSeconds(seconds), FreeSeconds = freeSeconds });
+            {
+                var s = new SessionRecord { Id = id, ClientId = clientId, ExpertId = 2001, Request = store.FindSession("70001").Request,
+                    Accepted = true, Hired = true, HiredOn = DateTime.UtcNow.AddMinutes(-20), FreeSeconds = seconds - paidSeconds };
+                store.Sessions[id] = s;
+                store.EndSession(s, paidSeconds);
+                s.EndedOn = s.HiredOn.Value.AddSeconds(seconds);
+            }
             return store;
         }
 
@@ -34,13 +43,14 @@ namespace BraroVan.Tests.Bills
         public async Task AClientReadsHerStatementAChatBillWithItsTranscriptAndAnOrderBill()
         {
             await using var phone = await Phone.StartAsync();
-            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 2", "show", "tap 2", "wait 2", "show",
-                "tap 1", "wait 2", "show", "back", "back", "wait 1", "tap 1", "wait 2", "show", "quit" }).ToArray());
+            var output = phone.Run(BenSignsIn.Concat(new[] { "menu", "tap 3", "wait 2", "show", "tap 3", "wait 2", "show",
+                "tap 1", "wait 2", "show", "back", "back", "wait 1", "tap 2", "wait 2", "show", "quit" }).ToArray());
             var shows = Shows(output);
-            Assert.Contains("Rs 750.0", shows[1]);
-            Assert.Contains("[1] - Order Payment | Astro Meera | - | Rs | 499.0", shows[1]);
-            Assert.Contains("[3] - Funds Added | + | Rs | 1000.0", shows[1]);
+            Assert.Contains("Rs 1665.0", shows[1]);
+            Assert.Contains("[1] - Order Payment | Astro Meera | - | Rs | 899.0", shows[1]);
+            Assert.Contains("[4] - Funds Added | + | Rs | 2500.0", shows[1]);
             Assert.Contains("Chat Session", shows[2]);
+            Assert.Contains("9 Min", shows[2]);
             Assert.Contains("Rs 150.0", shows[2]);
             Assert.Contains("=== Chat Transcript ===", shows[3]);
             Assert.Contains("Venus is strong for you from October", shows[3]);
@@ -52,7 +62,7 @@ namespace BraroVan.Tests.Bills
         public async Task AnEndedSessionIsBilledOnceAndItsBillCountsStartedMinutes()
         {
             await using var phone = await Phone.StartAsync();
-            var store = AddEndedChat(phone, 70002, 1001, 180, 150);
+            var store = AddEndedChat(phone, 70002, 1001, 180, 30);
 
             var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 2", "tap 1", "wait 2", "show", "back", "back",
                 "menu", "tap 3", "wait 2", "show", "quit" }).ToArray());
@@ -64,7 +74,7 @@ namespace BraroVan.Tests.Bills
             Assert.Contains("Rs 725.0", statement);
             Assert.Contains("[1] - Chat Session | Astro Meera | - | Rs | 25.0", statement);
             lock (store.Gate)
-                Assert.Single(store.Ledger, e => e.UserId == 1001 && e.RefId == "70002");
+                Assert.Single(store.Ledger, e => e.UserId == 1001 && e.RefType == BillingRefType.Session);
         }
 
         [Fact]
@@ -74,16 +84,15 @@ namespace BraroVan.Tests.Bills
             var store = phone.Server.Services.GetRequiredService<Store>();
             lock (store.Gate)
                 for (int i = 1; i <= 17; i++)
-                    store.DebitClient(new BillingAccount { UserId = 1002, RefType = BillingRefType.Order, RefId = (95000 + i).ToString(),
+                    store.DebitClient(new BillingAccount { UserId = 1001, RefType = BillingRefType.Order, RefId = (95000 + i).ToString(),
                         DebitType = DebitType.OrderPayment, DebitINR = i });
 
-            var output = phone.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 2",
-                "menu", "tap 3", "wait 3", "show", "quit");
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 3", "show", "quit" }).ToArray());
             var statement = Last(output);
-            Assert.Equal(18, Regex.Matches(statement, @"\(FAAngleRight\)").Count);
+            Assert.Equal(17, Regex.Matches(statement, @"\(FAAngleRight\)").Count);
+            Assert.Contains("Rs 597.0", statement);
             Assert.Contains("[1] - Order Payment | - | Rs | 17.0", statement);
             Assert.Contains("[17] - Order Payment | - | Rs | 1.0", statement);
-            Assert.Contains("[18] - Order Payment | Astro Meera | - | Rs | 899.0", statement);
         }
     }
 }

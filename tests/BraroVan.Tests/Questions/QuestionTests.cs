@@ -49,7 +49,7 @@ namespace BraroVan.Tests.Questions
             Assert.Contains("\"Write your question...\": Will I get the job?", longOne);
             Assert.Contains("19/500", longOne);
             var store = phone.Server.Services.GetRequiredService<Store>();
-            Assert.Empty(store.Questions);
+            Assert.Empty(store.PostRequests);
         }
     }
 }

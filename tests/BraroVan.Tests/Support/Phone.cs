@@ -41,7 +41,10 @@ namespace BraroVan.Tests.Support
         /// Starts the phone, feeds it the commands (one a line) and returns all it printed. A command given as a
         /// function is sent once it answers non-null (e.g. a code the server has just "sent"; see SentTo).
         /// </summary>
-        public string Run(params object[] commands)
+        public string Run(params object[] commands) => RunWith("", commands);
+
+        /// <summary>Run, with the device's start options (e.g. "--deepLinkParam 0").</summary>
+        public string RunWith(string options, params object[] commands)
         {
             var here = AppContext.BaseDirectory;
             var root = here;
@@ -49,7 +52,7 @@ namespace BraroVan.Tests.Support
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             var configuration = new DirectoryInfo(here).Parent.Name;
             var device = Path.Combine(root, "stubs", "Device", "bin", configuration, "net10.0", "Device.dll");
-            var start = new ProcessStartInfo("dotnet", "\"" + device + "\"")
+            var start = new ProcessStartInfo("dotnet", "\"" + device + "\" " + options)
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -65,10 +68,24 @@ namespace BraroVan.Tests.Support
                 foreach (var command in commands)
                     process.StandardInput.WriteLine(command as string ?? WaitFor((Func<string>)command));
                 process.StandardInput.Close();
-                if (!process.WaitForExit(120000))
+                if (!process.WaitForExit(180000))
                     process.Kill();
                 return output.Result + errors.Result;
             }
+        }
+
+        /// <summary>Run on a thread of its own, so that two phones (a client and an expert) go on side by side.</summary>
+        public Task<string> RunAsync(params object[] commands) => Task.Run(() => Run(commands));
+
+        /// <summary>A command sent once the server's store shows <paramref name="done"/> (see Run).</summary>
+        public Func<string> When(Func<Store, bool> done, string command)
+        {
+            var store = Server.Services.GetRequiredService<Store>();
+            return () =>
+            {
+                lock (store.Gate)
+                    return done(store) ? command : null;
+            };
         }
 
         /// <summary>The code (OTP, reset-link code) of the newest message the server sent to the address; null if none.</summary>
