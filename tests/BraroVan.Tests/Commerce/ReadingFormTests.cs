@@ -18,7 +18,7 @@ namespace BraroVan.Tests.Commerce
             Assert.Contains("TransDetailsPage", output);
             Assert.Contains("Pay from wallet", output);
             Assert.Contains("ClientBillingPage", output);
-            var record = store.Orders.Single(o => !store.Seed.OrderHistory.Contains(o));
+            var record = store.NewOrder();
             Assert.Equal(PaymentStatus.PaymentAccepted, record.Order.PaymentStatus);
             Assert.True(record.Order.ClientAccountUpdated);
             Assert.Equal("Pune", record.Details.Single().PlaceOfBirth);
@@ -48,7 +48,7 @@ namespace BraroVan.Tests.Commerce
             var store = phone.Store();
             store.Find(1003).BalanceINR = 0;
             phone.Run(Shop.SignIn("chitra.nair@example.com", "Chitra99").Then(Shop.EmailReadingForm).Then("tap 1", "wait 2", "tap 2", "wait 3", "quit"));
-            var order = store.Orders.Single().Order;
+            var order = store.NewOrder().Order;
             Assert.Equal(PaymentStatus.PendingFailed, order.PaymentStatus);
 
             store.Find(1003).BalanceINR = 300;
@@ -77,7 +77,7 @@ namespace BraroVan.Tests.Commerce
             Assert.Contains("Items in your cart: 1", checkout);
             Assert.Contains("Total Rs 499", checkout);
             Assert.True(store.Cart[1].Removed);
-            Assert.Equal(499m, store.Orders.Single(o => !store.Seed.OrderHistory.Contains(o)).Order.OrderValueINR);
+            Assert.Equal(499m, store.NewOrder().Order.OrderValueINR);
             Assert.Equal(251m, store.Find(1001).BalanceINR);
 
             var readings = phone.Run("wait 2", "tap 34", "wait 3", "show", "quit");
@@ -122,7 +122,7 @@ namespace BraroVan.Tests.Commerce
             Assert.Contains("OrderReadingDetailsPage", paid);
             Assert.Contains("Nashik", paid);
             Assert.DoesNotContain("Edit Details", paid);
-            Assert.Equal(PaymentStatus.PaymentAccepted, store.Orders.Single().Order.PaymentStatus);
+            Assert.Equal(PaymentStatus.PaymentAccepted, store.NewOrder().Order.PaymentStatus);
         }
     }
 }

@@ -32,6 +32,9 @@ namespace BraroVan.Tests.Commerce
 
         public static Store Store(this Phone phone) => phone.Server.Services.GetRequiredService<Store>();
 
+        /// <summary>The one order made since the server started (the seed's past orders left aside).</summary>
+        public static OrderRecord NewOrder(this Store store) => store.Orders.Single(o => !store.Seed.OrderHistory.Contains(o));
+
         /// <summary>What the phone printed after the last "show".</summary>
         public static string LastScreen(string output) => output.Substring(output.LastIndexOf("> show"));
     }

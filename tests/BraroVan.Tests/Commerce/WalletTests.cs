@@ -17,7 +17,7 @@ namespace BraroVan.Tests.Commerce
                 "menu", "tap 4", "wait 1", "tap 5", "wait 2", "show", "tap 3", "wait 3", "menu", "tap 2", "wait 2", "show", "quit"));
             Assert.Contains("PayModeV1Page", unpaid);
             Assert.Contains("[toast] Payment unsuccessful", unpaid);
-            var order = store.Orders.Single(o => !store.Seed.OrderHistory.Contains(o)).Order;
+            var order = store.NewOrder().Order;
             Assert.Equal(PaymentStatus.PendingFailed, order.PaymentStatus);
             Assert.Equal(500m, order.OrderValueINR);
             Assert.Equal(750m, store.Find(1001).BalanceINR);
@@ -41,7 +41,7 @@ namespace BraroVan.Tests.Commerce
             Assert.Contains("PayPal: no payment was made for order", web);
             Assert.DoesNotContain("(loading...)", web.Substring(0, web.IndexOf("> show")));
             Assert.Contains("PayModeV1Page", Shop.LastScreen(unpaid));
-            Assert.Equal(PaymentStatus.PendingFailed, store.Orders.Single().Order.PaymentStatus);
+            Assert.Equal(PaymentStatus.PendingFailed, store.NewOrder().Order.PaymentStatus);
             Assert.Equal(750m, store.Find(1001).BalanceINR);
 
             store.GatewayPays = true;
@@ -49,7 +49,7 @@ namespace BraroVan.Tests.Commerce
             Assert.Contains("Retry to pay", retried.Substring(retried.IndexOf("=== Payment Unsuccessful")));
             Assert.Contains("OrderDetailsSuccessfulPage", Shop.LastScreen(retried));
             Assert.Equal(1250m, store.Find(1001).BalanceINR);
-            Assert.Equal(PaymentStatus.PaymentAccepted, store.Orders.Single().Order.PaymentStatus);
+            Assert.Equal(PaymentStatus.PaymentAccepted, store.NewOrder().Order.PaymentStatus);
         }
 
         [Theory]

@@ -22,7 +22,7 @@ namespace BraroVan.Tests.Sessions
             "tap 7", "type 1 " + emailAndPassword.Split(' ')[0], "type 2 " + emailAndPassword.Split(' ')[1], "tap 4", "wait 3", "tap 7", "wait 2", "tap 5", "tap 8"
         };
 
-        internal static SessionRecord Session(Store store) => store.Sessions.Values.LastOrDefault();
+        internal static SessionRecord Session(Store store) => store.Sessions.Values.LastOrDefault(s => !store.Seed.SessionHistory.Contains(s));
 
         internal static object[] Then(string[] first, params object[] rest) => first.Cast<object>().Concat(rest).ToArray();
 
