@@ -50,6 +50,20 @@ namespace BraroVan.Server
         public List<MailBoxThread> MailBoxes { get; set; } = new List<MailBoxThread>();
 
         /// <summary>
+        /// Past ledger entries (BillingAccount, the app's keys), oldest first; they end at each member's seeded
+        /// balance and earnings (Store.Bills.cs).
+        /// </summary>
+        public List<BillingAccount> LedgerEntries { get; set; } = new List<BillingAccount>();
+
+        /// <summary>
+        /// Past sessions with their messages, and past orders with their items, that bills point at (they join the
+        /// session and order tables).
+        /// </summary>
+        public List<SessionRecord> SessionHistory { get; set; } = new List<SessionRecord>();
+
+        public List<OrderRecord> OrderHistory { get; set; } = new List<OrderRecord>();
+
+        /// <summary>
         /// Sessions members had before the store started (a client who had one gets no free minutes).
         /// </summary>
         public List<SeedSession> PastSessions { get; set; } = new List<SeedSession>();

@@ -86,6 +86,8 @@ namespace BraroVan.Server
             PhoneRoutes.Register(routes);
             SessionRoutes.Register(routes);
             TelephonyRoutes.Register(routes);
+            QuestionRoutes.Register(routes);
+            BillRoutes.Register(routes);
 
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {

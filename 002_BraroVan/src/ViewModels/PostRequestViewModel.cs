@@ -85,7 +85,7 @@ namespace BraroVan.ViewModels
                 obPostRequest.MessengerId = AppObject.MessengerId;
 
                 obPostRequest result = await _DataService.AddPostRequest(obPostRequest);
-                if (result != null && result.ReturnStatus == ReturnStatus.SUCCESS)
+                if (result != null && result.ReturnStatus == ReturnStatus.Success)
                 {
                     Message = "";
                     isPosted = true;

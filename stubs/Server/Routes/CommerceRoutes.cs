@@ -38,7 +38,7 @@ namespace BraroVan.Server.Routes
             routes.Add("GetOrderTokenFromPG", GetOrderTokenFromPG, forMember: true);
             routes.Add("UpdateOrderStatusAndClientAccountAfterPG", UpdateOrderStatusAndClientAccountAfterPG, forMember: true);
             routes.Add("ReadOrder", call => Reply(call, call.Arg<string>("OrderId")), forMember: true);
-            routes.Add("ReadOrderItems", call => Order(call, call.Arg<string>("OrderId"))?.Items ?? new List<obShoppingCart>(), forMember: true);
+            routes.Add("ReadOrderItems", call => Order(call, call.Arg<string>("OrderId"))?.Items ?? call.Store.ItemsOfExpert(Member(call, "UserId"), call.Arg<string>("OrderId")), forMember: true);
             routes.Add("ReadOrderItem", call => OrderItem(call, out _) ?? new obShoppingCart { ReturnStatus = ReturnStatus.NotFound }, forMember: true);
             routes.Add("ReadOrderReadingDetails", call => OrderItem(call, out ShoppingPersonBasicDetails d) == null || d == null
                 ? new ShoppingPersonBasicDetails { ReturnStatus = ReturnStatus.NotFound } : d, forMember: true);
@@ -46,7 +46,6 @@ namespace BraroVan.Server.Routes
             routes.Add("ReadMyReadingsAndItemsBilled", call => Page(call, "pageSize", Member(call, "UserId") is Account a
                 ? call.Store.Orders.Where(o => o.Paid && o.Order.UserId == a.Profile.Id).SelectMany(o => o.Items).Where(IsReading).Reverse() : null), forMember: true);
             routes.Add("ReadPendingItems", call => Page(call, "pageSize", CartOf(call, "UserId").Select(l => l.Item).Where(IsReading).Reverse()), forMember: true);
-            routes.Add("SyncClientAccountForAllTypes", call => call.Member(call.As<BillingAccount>().UserId) != null, forMember: true);
 
             routes.Add("GetInfoTypeIdForService", GetInfoTypeIdForService);
             routes.Add("GetNearestPujaDate", GetNearestPujaDate);

@@ -22,7 +22,7 @@ namespace BraroVan.Tests.Sessions
             "tap 7", "type 1 " + emailAndPassword.Split(' ')[0], "type 2 " + emailAndPassword.Split(' ')[1], "tap 4", "wait 3", "tap 7", "wait 2", "tap 5", "tap 8"
         };
 
-        internal static SessionRecord Session(Store store) => store.Sessions.Values.LastOrDefault();
+        internal static SessionRecord Session(Store store) => store.Sessions.Values.LastOrDefault(s => !store.Seed.SessionHistory.Contains(s));
 
         internal static object[] Then(string[] first, params object[] rest) => first.Cast<object>().Concat(rest).ToArray();
 
@@ -55,8 +55,8 @@ namespace BraroVan.Tests.Sessions
                 var session = Session(store);
                 Assert.Equal(0, session.FreeSeconds);
                 Assert.True(session.Hired && session.Ended && session.ClientAccountUpdated && session.ExpertAccountUpdated);
-                var debit = store.Ledger.Single(e => e.UserId == 1002);
-                var credit = store.Ledger.Single(e => e.UserId == 2001);
+                var debit = store.Ledger.Single(e => e.UserId == 1002 && e.RefId == session.Id.ToString());
+                var credit = store.Ledger.Single(e => e.UserId == 2001 && e.RefId == session.Id.ToString());
                 Assert.Equal(25m * (session.PaidSeconds / 60 + 1), debit.DebitINR);
                 Assert.Equal(debit.DebitINR * 0.6m, credit.CreditINR);
                 Assert.Equal(1665m - debit.DebitINR, store.Find(1002).BalanceINR);
@@ -106,7 +106,7 @@ namespace BraroVan.Tests.Sessions
             Assert.Contains("SessionProviderPage", output.Substring(output.LastIndexOf("> show")));
             var store = client.Server.Services.GetService(typeof(Store)) as Store;
             lock (store.Gate)
-                Assert.Empty(store.Sessions);
+                Assert.DoesNotContain(store.Sessions.Values, s => s.ClientId == 1003);
         }
     }
 }
