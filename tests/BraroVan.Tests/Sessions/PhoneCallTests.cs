@@ -53,8 +53,8 @@ namespace BraroVan.Tests.Sessions
                 Assert.Equal("+1-2025550143", call.ClientNo);
                 Assert.Equal("+91-9800000101", call.ExpertNo);
                 Assert.Equal((int)(call.EndedOn.Value - call.ConnectedOn).TotalSeconds, session.PaidSeconds);
-                var debit = store.Ledger.Single(e => e.UserId == 1002 && e.RefId == session.Id);
-                var credit = store.Ledger.Single(e => e.UserId == 2001 && e.RefId == session.Id);
+                var debit = store.Ledger.Single(e => e.UserId == 1002 && e.RefId == session.Id.ToString());
+                var credit = store.Ledger.Single(e => e.UserId == 2001 && e.RefId == session.Id.ToString());
                 Assert.Equal(session.Request.SessionFeesINR * (session.PaidSeconds / 60 + 1), debit.DebitINR);
                 Assert.Equal(debit.DebitINR * 0.6m, credit.CreditINR);
                 Assert.Equal(1665m - debit.DebitINR, store.Find(1002).BalanceINR);
