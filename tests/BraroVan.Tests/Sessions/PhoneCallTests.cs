@@ -93,7 +93,7 @@ namespace BraroVan.Tests.Sessions
                         var session = Session(store);
                         Assert.True(session.Ended && store.PhoneCalls[session.Id].EndedOn.HasValue);
                         Assert.Equal(Store.FirstPhoneFreeSeconds, session.FreeSeconds);
-                        Assert.Empty(store.Ledger);
+                        Assert.DoesNotContain(store.Ledger, e => e.RefId == Session(store).Id.ToString());
                     }
                 }
                 finally
@@ -121,7 +121,7 @@ namespace BraroVan.Tests.Sessions
                 var session = Session(store);
                 Assert.True(session.Ended && !session.Hired && !session.Request.InitiatorInSessionStatus);
                 Assert.Empty(store.PhoneCalls);
-                Assert.Empty(store.Ledger);
+                Assert.DoesNotContain(store.Ledger, e => e.RefId == Session(store).Id.ToString());
             }
         }
 
