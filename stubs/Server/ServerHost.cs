@@ -1,6 +1,7 @@
 // Stand-in for the vendor's web API server: the ASP.NET Core host. It serves the app's wire convention
 // (POST {base}api/{MemberName} with Newtonsoft JSON, POST {base}token for the OAuth2 web-API token), the
-// images the app downloads and the password-reset page its e-mails link to, on the loopback address only.
+// images the app downloads, the app site's About pages (files under pages/) and the password-reset page its
+// e-mails link to, on the loopback address only.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Logging;
 using BraroVan.Server.Routes;
 
@@ -106,6 +108,7 @@ namespace BraroVan.Server
             app.MapPost("/api/{name}", http => routes.Dispatch(http, store));
             app.MapPost("/token", http => TokenEndpoint.Handle(http, store));
             app.MapGet("/images/{name}", http => CatalogueRoutes.ServeImage(http, store));
+            app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(AppContext.BaseDirectory, "pages")), RequestPath = "/pages" });
             app.MapGet("/account/resetpassword", http => PasswordResetPage.Show(http, store));
             app.MapPost("/account/resetpassword", http => PasswordResetPage.Submit(http, store));
             GatewayPage.Map(app, store);

@@ -52,6 +52,10 @@ namespace BraroVan.ViewModels
                 Title = "Notifications";
                 strAddress = "https://www.app-site.example/pages/usernotifications/usernotifications.aspx";
             }
+            if (AppObject.WebApiUrlOverride != null)
+            {
+                strAddress = strAddress.Replace("http://www.app-site.example/", AppObject.WebApiUrlOverride);
+            }
             WebAddress = strAddress;
         }
         #endregion Constructors

@@ -27,6 +27,14 @@ namespace BraroVan.Tests.Home
         }
 
         [Fact]
+        public async Task TheHamburgerOpensTheMenu()
+        {
+            await using var phone = await Phone.StartAsync();
+            var output = phone.Run("tap 7", "type 1 asha.rao@example.com", "type 2 Asha1234", "tap 4", "wait 2", "tap 1", "show", "quit");
+            Assert.Contains("=== XamarinCRM === MenuPage (menu shown over bratevio", output.Substring(output.LastIndexOf("> show")));
+        }
+
+        [Fact]
         public async Task ASunSignShowsItsDailyThenWeeklyForecast()
         {
             await using var phone = await Phone.StartAsync();

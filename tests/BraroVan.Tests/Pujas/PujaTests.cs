@@ -11,7 +11,7 @@ namespace BraroVan.Tests.Pujas
         {
             await using var phone = await Phone.StartAsync();
             var output = phone.Run("tap 7", "type 1 asha.rao@example.com", "type 2 Asha1234", "tap 4", "wait 2",
-                "tap 32", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "quit");
+                "tap 32", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "back", "show", "quit");
             var screens = output.Split("> show");
             Assert.Contains("PujaCategoryListPage", screens[1]);
             Assert.Contains("Prosperity", screens[1]);
@@ -22,6 +22,7 @@ namespace BraroVan.Tests.Pujas
             Assert.Contains("<Book Now>", screens[3]);
             Assert.Contains("MessageFormPage", screens[4]);
             Assert.Contains("Lakshmi Puja", screens[4]);
+            Assert.Contains("Your order is not completed. Are you sure you want to close?", screens[5]);
         }
     }
 }

@@ -17,8 +17,10 @@ namespace BraroVan.Tests.Settings
             var shows = output.Split("> show");
             Assert.Contains("=== About Bratevio === BrowseWebPage", shows[1]);
             Assert.Contains("aboutbratevio.htm", shows[1]);
+            Assert.Contains("Bratevio connects you with advisors", shows[1]);
             Assert.Contains("=== Privacy Policy === BrowseWebPage", shows[2]);
             Assert.Contains("privacypolicy.htm", shows[2]);
+            Assert.Contains("We keep your details to serve your orders", shows[2]);
             Assert.Contains("ContactUsPage", output);
             Assert.Contains("[open] mailto:customercare@support.example", output);
             Assert.Contains("[open] tel:+911005550100", output);

@@ -191,6 +191,18 @@ namespace BraroVan.ViewModels.Base
             }
         }
 
+        Command onMyHamburgerButtonClickCommand;
+        /// <summary>
+        /// The top bar's hamburger icon: RootPage opens the menu on OpenMasterPage.
+        /// </summary>
+        public Command OnMyHamburgerButtonClickCommand
+        {
+            get
+            {
+                return onMyHamburgerButtonClickCommand ?? (onMyHamburgerButtonClickCommand = new Command(() => MessagingCenter.Send(new MessageCentreClass(), Convert.ToString(MessagingKeys.OpenMasterPage))));
+            }
+        }
+
         #endregion
 
         #region Methods
