@@ -191,11 +191,13 @@ namespace BraroVan.Server
         }
 
         /// <summary>
-        /// The expert who delivers the item: a service's expert, or the expert an e-mail reading is bought from; 0.
+        /// The expert who delivers the item: a service's expert, the expert an e-mail reading is bought from, or the
+        /// expert whose offer in a message is bought; 0.
         /// </summary>
         private long ExpertOf(obShoppingCart item)
         {
             return item.ItemIdType == ShoppingCartItemIdType.ServiceId ? FindCatalogueItem(item.ItemId)?.ExpertUserId ?? 0
+                : OfferOf(item) is MailBoxLine offer ? offer.ByUserId
                 : IsExpertItem(item) ? ParseId(item.ItemId) : 0;
         }
 

@@ -101,10 +101,10 @@ namespace BraroVan.Server
                 OfferPriceUSD = s.OfferPriceUSD,
                 ExchangeRateUSDToINRSingle = ExchangeRate,
                 DollarLoad = Seed.DollarLoad,
-                InfoTypeId = s.InfoTypeId,
+                InfoTypeId = InfoTypeOf(s),
                 DeliveryTimeDays = s.DeliveryTimeDays,
                 EventDate = s.EventDate,
-                ItemIdType = ShoppingCartItemIdType.Service,
+                ItemIdType = ShoppingCartItemIdType.ServiceId,
                 Quantity = 1
             };
         }

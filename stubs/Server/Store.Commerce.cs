@@ -119,7 +119,8 @@ namespace BraroVan.Server
 
         /// <summary>
         /// Sets the line's prices as the catalogue has them today (a service or puja's offer, an expert's e-mail
-        /// reading fee, an added amount's dollars at today's rate) and its totals for its quantity.
+        /// reading fee, an added amount's dollars at today's rate; an offer bought from a message: its name and expert) and
+        /// its totals for its quantity.
         /// </summary>
         public void PriceLine(obShoppingCart item)
         {
@@ -139,6 +140,11 @@ namespace BraroVan.Server
                 item.PriceINR = item.OfferPriceINR = expert.EmailReportINR;
                 item.PriceUSD = item.OfferPriceUSD = expert.EmailReportUSD;
                 item.ScreenNameSupplier = Find(expert.UserId)?.Profile.ScreenName;
+            }
+            else if (OfferOf(item) is MailBoxLine offer)
+            {
+                item.ItemName = "Hiring Expert via MailBox Message";
+                item.ScreenNameSupplier = Find(offer.ByUserId)?.Profile.ScreenName;
             }
             else if (item.ItemIdType == ShoppingCartItemIdType.AddFunds)
             {

@@ -206,6 +206,17 @@ namespace BraroVan.Server
             return row;
         }
 
+        /// <summary>
+        /// The message holding the offer an item bought from the mailbox names (its ItemId; the item is of type
+        /// MBMessage or ExpertOfferPriceForService, as the thread's two message cells buy it), or null.
+        /// </summary>
+        public MailBoxLine OfferOf(obShoppingCart item)
+        {
+            long id = ParseId(item.ItemId);
+            return item.ItemIdType != ShoppingCartItemIdType.MBMessage && item.ItemIdType != ShoppingCartItemIdType.ExpertOfferPriceForService ? null
+                : MailBoxes.SelectMany(t => t.Lines).FirstOrDefault(l => l.Id == id && l.OfferPrice.HasValue);
+        }
+
         private static string Id(long id) => Convert.ToString(id, CultureInfo.InvariantCulture);
     }
 }

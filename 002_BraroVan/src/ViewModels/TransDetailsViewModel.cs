@@ -519,9 +519,42 @@ namespace BraroVan.ViewModels
         }
         #endregion
 
+        #region Cart Line Of An Item Bought Directly
+        /// <summary>
+        /// The cart line of an item bought directly (CatalogItem, e.g. an offer in a message), added once; the order
+        /// of either path (Pay from wallet or the pay modes) is made of it.
+        /// </summary>
+        private async System.Threading.Tasks.Task AddCatalogItemToCart()
+        {
+            clsShoppingCart mzShoppingCart = new clsShoppingCart();
+            if (CatalogShoppingCartItem == null && CatalogOrder == null && CatalogItem != null)
+            {
+                obShoppingCart _ShoppingCartItem = new obShoppingCart();
+
+                decimal _PriceINR = CatalogItem.PriceINR;
+                decimal _OfferPriceINR = CatalogItem.OfferPriceINR;
+                decimal _PriceUSD = CatalogItem.PriceUSD;
+                decimal _OfferPriceUSD = CatalogItem.OfferPriceUSD;
+                string _ItemId = CatalogItem.Id;
+                ShoppingCartItemIdType? _ShoppingCartItemIdType = CatalogItem.ItemIdType;
+                decimal _Weight = CatalogItem.Weight;
+                decimal _Quantity = CatalogItem.Quantity;
+
+                _ShoppingCartItem = mzShoppingCart.ReturnShoppingCartObjectForAddingItem(App.member.Id, _PriceINR, _OfferPriceINR, _PriceUSD, _OfferPriceUSD, _ItemId, _ShoppingCartItemIdType, _Weight, (short)_Quantity, "", ShoppingCartRefIdType.C2C);
+
+               obShoppingCart _ShoppingCartItemReturnValue = await _DataService.AddCartItem(_ShoppingCartItem);
+
+
+                _ShoppingCartItem.Id = _ShoppingCartItemReturnValue.Id;
+                CatalogShoppingCartItem = _ShoppingCartItem;
+            }
+        }
+        #endregion
+
         #region Redirect To Pay Modes Page
         private async void RedirectToPayModePage()
         {
+            await AddCatalogItemToCart();
             if (AppObject.UseNewPayModePage)
             {
                 await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new PayModeV1Page
@@ -646,27 +679,7 @@ namespace BraroVan.ViewModels
             {
                 clsShoppingCart mzShoppingCart = new clsShoppingCart();
 
-                if (CatalogShoppingCartItem == null && CatalogOrder == null && CatalogItem != null)
-                {
-                    obShoppingCart _ShoppingCartItem = new obShoppingCart();
-
-                    decimal _PriceINR = CatalogItem.PriceINR;
-                    decimal _OfferPriceINR = CatalogItem.OfferPriceINR;
-                    decimal _PriceUSD = CatalogItem.PriceUSD;
-                    decimal _OfferPriceUSD = CatalogItem.OfferPriceUSD;
-                    string _ItemId = CatalogItem.Id;
-                    ShoppingCartItemIdType? _ShoppingCartItemIdType = CatalogItem.ItemIdType;
-                    decimal _Weight = CatalogItem.Weight;
-                    decimal _Quantity = CatalogItem.Quantity;
-
-                    _ShoppingCartItem = mzShoppingCart.ReturnShoppingCartObjectForAddingItem(App.member.Id, _PriceINR, _OfferPriceINR, _PriceUSD, _OfferPriceUSD, _ItemId, _ShoppingCartItemIdType, _Weight, (short)_Quantity, "", ShoppingCartRefIdType.C2C);
-
-                   obShoppingCart _ShoppingCartItemReturnValue = await _DataService.AddCartItem(_ShoppingCartItem);
-
-
-                    _ShoppingCartItem.Id = _ShoppingCartItemReturnValue.Id;
-                    CatalogShoppingCartItem = _ShoppingCartItem;
-                }
+                await AddCatalogItemToCart();
 
                 obOrder objOrder = new obOrder();
 

@@ -40,11 +40,11 @@ namespace BraroVan.Server.Routes
             routes.Add("ReadOrder", call => Reply(call, call.Arg<string>("OrderId")), forMember: true);
             routes.Add("ReadOrderItems", call => Order(call, call.Arg<string>("OrderId"))?.Items ?? call.Store.ItemsOfExpert(Member(call, "UserId"), call.Arg<string>("OrderId")), forMember: true);
             routes.Add("ReadOrderItem", call => OrderItem(call, out _) ?? new obShoppingCart { ReturnStatus = ReturnStatus.NotFound }, forMember: true);
-            routes.Add("ReadOrderReadingDetails", call => OrderItem(call, out ShoppingPersonBasicDetails d) == null || d == null
+            routes.Add("ReadOrderReadingDetails", call => OrderItem(call, out ShoppingPersonBasicDetails d, true) == null || d == null
                 ? new ShoppingPersonBasicDetails { ReturnStatus = ReturnStatus.NotFound } : d, forMember: true);
             routes.Add("ReadMyOrders", ReadMyOrders, forMember: true);
             routes.Add("ReadMyReadingsAndItemsBilled", call => Page(call, "pageSize", Member(call, "UserId") is Account a
-                ? call.Store.Orders.Where(o => o.Paid && o.Order.UserId == a.Profile.Id).SelectMany(o => o.Items).Where(IsReading).Reverse() : null), forMember: true);
+                ? call.Store.Orders.Where(o => o.Paid && o.Order.UserId == a.Profile.Id).SelectMany(o => o.Items).Where(IsReading).Select(Billed).Reverse() : null), forMember: true);
             routes.Add("ReadPendingItems", call => Page(call, "pageSize", CartOf(call, "UserId").Select(l => l.Item).Where(IsReading).Reverse()), forMember: true);
 
             routes.Add("GetInfoTypeIdForService", GetInfoTypeIdForService);
@@ -71,6 +71,17 @@ namespace BraroVan.Server.Routes
         private static bool IsReading(obShoppingCart item)
         {
             return item.ItemIdType != ShoppingCartItemIdType.AddFunds;
+        }
+
+        /// <summary>
+        /// A bought reading as My Readings lists it: its order is its billing reference (a tap opens the item).
+        /// </summary>
+        private static obShoppingCart Billed(obShoppingCart item)
+        {
+            obShoppingCart row = Newtonsoft.Json.JsonConvert.DeserializeObject<obShoppingCart>(Newtonsoft.Json.JsonConvert.SerializeObject(item));
+            row.BillingRefId = row.OrderId.ToString(CultureInfo.InvariantCulture);
+            row.BillingRefIdType = BillingRefType.QOrderRef;
+            return row;
         }
 
         private static List<T> Page<T>(ApiCall call, string sizeName, IEnumerable<T> items)
@@ -197,6 +208,11 @@ namespace BraroVan.Server.Routes
             }
             obOrder copy = Newtonsoft.Json.JsonConvert.DeserializeObject<obOrder>(Newtonsoft.Json.JsonConvert.SerializeObject(record.Order));
             copy.ReturnStatus = status;
+            // Amounts with two decimals, as the web API's money columns answer them (the checkout turns "400.00" into paise).
+            copy.OrderValueINR += 0.00m;
+            copy.OrderValueUSD += 0.00m;
+            copy.PaymentProcessedINR += 0.00m;
+            copy.PaymentProcessedUSD += 0.00m;
             return copy;
         }
 
@@ -205,12 +221,16 @@ namespace BraroVan.Server.Routes
             return Reply(Order(call, orderId), ReturnStatus.Success);
         }
 
-        private static obShoppingCart OrderItem(ApiCall call, out ShoppingPersonBasicDetails details)
+        /// <summary>
+        /// The order item of the member's order (or, with expertToo, of an item the member delivers) and its details.
+        /// </summary>
+        private static obShoppingCart OrderItem(ApiCall call, out ShoppingPersonBasicDetails details, bool expertToo = false)
         {
             details = null;
             Account member = Member(call, "UserId");
             string id = call.Arg<string>("OrderItemId");
-            OrderRecord record = member == null ? null : call.Store.Orders.FirstOrDefault(o => o.Order.UserId == member.Profile.Id && o.Items.Any(i => i.Id == id));
+            OrderRecord record = member == null ? null : call.Store.Orders.FirstOrDefault(o => o.Items.Any(i => i.Id == id)
+                && (o.Order.UserId == member.Profile.Id || expertToo && call.Store.ItemsOfExpert(member, o.Order.Id).Any(i => i.Id == id)));
             if (record == null)
             {
                 return null;

@@ -39,5 +39,15 @@ namespace BraroVan.Tests.Bills
             Assert.Contains("Love life report | Ben Carter", shows[2]);
             Assert.DoesNotContain("Marriage compatibility match", shows[2]);
         }
+
+        [Fact]
+        public async Task AnExpertReadsTheSubscriberDetailsOfAClientsReading()
+        {
+            await using var phone = await Phone.StartAsync();
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 5", "wait 2", "tap 4", "wait 2", "show", "quit" }).ToArray());
+            var details = ClientBillTests.Shows(output)[1];
+            Assert.Contains("OrderReadingDetailsPage", details);
+            Assert.Contains("Please match my chart with my partner Emma's", details);
+        }
     }
 }

@@ -52,6 +52,15 @@ namespace BraroVan.Tests.Commerce
             Assert.Equal(PaymentStatus.PaymentAccepted, store.NewOrder().Order.PaymentStatus);
         }
 
+        [Fact]
+        public async Task PaidOrdersDoNotReadPendingInMyOrders()
+        {
+            await using var phone = await Phone.StartAsync();
+            var output = phone.Run(Shop.SignIn("ben.carter@example.com", "Ben12345").Then("menu", "tap 2", "wait 3", "show", "quit"));
+            Assert.Contains("BV2503106002", Shop.LastScreen(output));
+            Assert.DoesNotContain("Pending", Shop.LastScreen(output));
+        }
+
         [Theory]
         [InlineData("INR", "50", null, "Minimum amount is Rs 100.")]
         [InlineData("INR", "abc", null, "Please enter the amount to add.")]
