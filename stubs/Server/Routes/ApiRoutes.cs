@@ -90,7 +90,7 @@ namespace BraroVan.Server.Routes
                 }
                 if (result != null)
                 {
-                    reply = JsonConvert.SerializeObject(result);
+                    reply = JsonConvert.SerializeObject(result, new MoneyConverter());
                 }
             }
             catch (ApiException e)
@@ -111,6 +111,25 @@ namespace BraroVan.Server.Routes
                 http.Response.ContentType = "application/json; charset=utf-8";
                 await http.Response.WriteAsync(reply, Encoding.UTF8);
             }
+        }
+
+        /// <summary>
+        /// Amounts with two decimals at least, as the web API's money columns answer them (the Razorpay checkout
+        /// turns "400.00" into paise by dropping the point).
+        /// </summary>
+        private sealed class MoneyConverter : JsonConverter<decimal>
+        {
+            public override void WriteJson(JsonWriter writer, decimal value, JsonSerializer serializer)
+            {
+                writer.WriteRawValue(value.ToString("0.00############", System.Globalization.CultureInfo.InvariantCulture));
+            }
+
+            public override decimal ReadJson(JsonReader reader, Type objectType, decimal existingValue, bool hasExistingValue, JsonSerializer serializer)
+            {
+                throw new NotSupportedException();
+            }
+
+            public override bool CanRead => false;
         }
 
         /// <summary>

@@ -208,11 +208,6 @@ namespace BraroVan.Server.Routes
             }
             obOrder copy = Newtonsoft.Json.JsonConvert.DeserializeObject<obOrder>(Newtonsoft.Json.JsonConvert.SerializeObject(record.Order));
             copy.ReturnStatus = status;
-            // Amounts with two decimals, as the web API's money columns answer them (the checkout turns "400.00" into paise).
-            copy.OrderValueINR += 0.00m;
-            copy.OrderValueUSD += 0.00m;
-            copy.PaymentProcessedINR += 0.00m;
-            copy.PaymentProcessedUSD += 0.00m;
             return copy;
         }
 

@@ -65,7 +65,7 @@ namespace BraroVan.Tests.Experts
             Assert.Contains("[7] <Readings>", detail);
             var readings = Screen(output, 2);
             Assert.Contains("ServicesListPage", readings);
-            Assert.Contains("Love life report | Rs 599.0 | ($ 12.0) | Rs 499.0", readings);
+            Assert.Contains("Love life report | Rs 599.00 | ($ 12.00) | Rs 499.00", readings);
             Assert.Contains("Marriage compatibility match", readings);
             var reading = Screen(output, 3);
             Assert.Contains("ServiceDetailPage", reading);

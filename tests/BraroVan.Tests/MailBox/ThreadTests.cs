@@ -15,7 +15,7 @@ namespace BraroVan.Tests.MailBox
 
             var client = asha.Run(MailBoxSteps.Asha.Then("tap 3", "tap 1", "wait 1", "show",
                 "type 5 Thank you, please go ahead.", "tap 6", "wait 1", "tap 8", "show", "quit"));
-            Assert.Contains("Rs 500.0 | ($ 6.01) | [4] <Buy now>", client.Shown(2));
+            Assert.Contains("Rs 500.00 | ($ 6.01) | [4] <Buy now>", client.Shown(2));
             var replied = client.Shown();
             Assert.Contains("[5] - Thank you, please go ahead.", replied);
             Assert.DoesNotContain("My offer", replied);
@@ -29,7 +29,7 @@ namespace BraroVan.Tests.MailBox
 
             var offered = asha.Run("wait 2", "show", "tap 3", "tap 1", "wait 1", "show", "quit");
             Assert.Contains("(FAEnvelope) | 1", offered.Shown(2));
-            Assert.Contains("Rs 750.0 | ($ 9.01) | [7] <Buy now>", offered.Shown());
+            Assert.Contains("Rs 750.00 | ($ 9.01) | [7] <Buy now>", offered.Shown());
         }
 
         [Fact]

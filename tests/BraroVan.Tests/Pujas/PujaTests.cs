@@ -16,7 +16,7 @@ namespace BraroVan.Tests.Pujas
             Assert.Contains("PujaCategoryListPage", screens[1]);
             Assert.Contains("Prosperity", screens[1]);
             Assert.Contains("Planetary Remedies", screens[1]);
-            Assert.Contains("Lakshmi Puja | Rs 1100.0 | ($ 22.0)", screens[2]);
+            Assert.Contains("Lakshmi Puja | Rs 1100.00 | ($ 22.00)", screens[2]);
             Assert.Contains("Ganesh Puja", screens[2]);
             Assert.Contains("=== Lakshmi Puja === PujaDetailPage", screens[3]);
             Assert.Contains("<Book Now>", screens[3]);
