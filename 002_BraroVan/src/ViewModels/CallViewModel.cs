@@ -289,6 +289,7 @@ namespace BraroVan.ViewModels
         async void ExecuteClosePhoneSessionCommand(object parameter)
         {
             Boolean IsRatingRequired = false;
+            stopTimer = true;
 
             try
             {
