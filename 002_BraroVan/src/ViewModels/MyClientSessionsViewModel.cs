@@ -385,7 +385,7 @@ namespace BraroVan.ViewModels
                     {
                         await ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail?.Navigation?.PushAsync(new BillingDetailOrderPage
                         {
-                            BindingContext = new BillingDetailOrderViewModel(this.Navigation, _BillingAccount,false)
+                            BindingContext = new BillingDetailOrderViewModel(this.Navigation, _BillingAccount, false, true)
                             {
                                 Navigation = this.Navigation
                             }
@@ -395,7 +395,7 @@ namespace BraroVan.ViewModels
                     {
                         await ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail?.Navigation?.PushAsync(new BillingDetailOrderPage
                         {
-                            BindingContext = new BillingDetailOrderViewModel(this.Navigation, _BillingAccount, false)
+                            BindingContext = new BillingDetailOrderViewModel(this.Navigation, _BillingAccount, false, true)
                             {
                                 Navigation = this.Navigation
                             }
