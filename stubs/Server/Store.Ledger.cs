@@ -32,12 +32,17 @@ namespace BraroVan.Server
         }
 
         /// <summary>
-        /// Adds a credit to the expert's earnings; null for an unknown member.
+        /// Adds a credit to the expert's earnings; null for an unknown member. A session is credited once: for a
+        /// session whose credit is recorded, that entry.
         /// </summary>
+#pragma warning disable CS0618
         public BillingAccount CreditExpert(BillingAccount entry)
         {
-            return Post(entry, true, true);
+            BillingAccount credited = entry.RefType == BillingRefType.Session || entry.RefTypeId == BillingRefType.Session
+                ? Ledger.Find(e => e.UserId == entry.UserId && e.AccountType == "Expert" && e.RefType == BillingRefType.Session && e.RefId == entry.RefId) : null;
+            return credited ?? Post(entry, true, true);
         }
+#pragma warning restore CS0618
 
         /// <summary>
         /// Numbers the entry, fills the USD/INR figure the caller left at zero at the store's rate, takes the
