@@ -54,7 +54,8 @@ namespace BraroVan.Server
         }
 
         /// <summary>
-        /// The entry with its types also under the old keys (rtid, dtid, ctid) the bill pages read, and a caption.
+        /// The entry with its types also under the old keys (rtid, dtid, ctid) the bill pages read, a caption and the
+        /// parties' names.
         /// </summary>
 #pragma warning disable CS0618
         private BillingAccount StatementRow(BillingAccount e)
@@ -69,6 +70,16 @@ namespace BraroVan.Server
                 e.CreditDebitTypeDisplay = e.RefType == BillingRefType.Session ? (chat ? "Chat Session" : "Phone Session")
                     : e.AccountType == "Expert" ? "Order Earnings"
                     : e.IsCredit ? "Funds Added" : "Order Payment";
+            }
+            if (string.IsNullOrEmpty(e.EScreenName) && e.RefType == BillingRefType.Session && FindSession(e.RefId) is SessionRecord s)
+            {
+                e.EScreenName = Find(s.ExpertId)?.Profile.ScreenName;
+                e.CScreenName = Find(s.ClientId)?.Profile.ScreenName;
+            }
+            else if (string.IsNullOrEmpty(e.EScreenName) && e.RefType == BillingRefType.Order && Orders.FirstOrDefault(r => r.Order.Id == e.RefId) is OrderRecord o)
+            {
+                e.EScreenName = Find(o.Items.Select(ExpertOf).FirstOrDefault(id => id > 0))?.Profile.ScreenName;
+                e.CScreenName = Find(ParseId(o.Order.UserId))?.Profile.ScreenName;
             }
             return e;
         }
