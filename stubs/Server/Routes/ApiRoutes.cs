@@ -117,14 +117,16 @@ namespace BraroVan.Server.Routes
         /// Amounts with two decimals at least, as the web API's money columns answer them (the Razorpay checkout
         /// turns "400.00" into paise by dropping the point).
         /// </summary>
-        private sealed class MoneyConverter : JsonConverter<decimal>
+        private sealed class MoneyConverter : JsonConverter
         {
-            public override void WriteJson(JsonWriter writer, decimal value, JsonSerializer serializer)
+            public override bool CanConvert(Type objectType) => objectType == typeof(decimal) || objectType == typeof(decimal?);
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
-                writer.WriteRawValue(value.ToString("0.00############", System.Globalization.CultureInfo.InvariantCulture));
+                writer.WriteRawValue(((decimal)value).ToString("0.00############", System.Globalization.CultureInfo.InvariantCulture));
             }
 
-            public override decimal ReadJson(JsonReader reader, Type objectType, decimal existingValue, bool hasExistingValue, JsonSerializer serializer)
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
             {
                 throw new NotSupportedException();
             }
