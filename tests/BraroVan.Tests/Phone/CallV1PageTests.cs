@@ -31,7 +31,7 @@ namespace BraroVan.Tests.PhoneNumbers
             Assert.Same(call.InitiateCallDirectCommand, buttons[0].Command);
             Assert.Same(call.OpenMessageCommand, buttons[1].Command);
             var watch = Stopwatch.StartNew();
-            while (call.IsInitiatingCallToExpert && watch.Elapsed < TimeSpan.FromSeconds(10))
+            while ((call.IsInitiatingCallToExpert || !table.IsEnabled) && watch.Elapsed < TimeSpan.FromSeconds(10))
                 Thread.Sleep(20);
             Assert.True(table.IsEnabled);
         }
