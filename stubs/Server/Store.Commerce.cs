@@ -82,7 +82,7 @@ namespace BraroVan.Server
         /// </summary>
         public bool GatewayPays { get; set; }
 
-        private static T Copy<T>(T value)
+        internal static T Copy<T>(T value)
         {
             return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(value));
         }

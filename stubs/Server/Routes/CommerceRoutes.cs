@@ -78,7 +78,7 @@ namespace BraroVan.Server.Routes
         /// </summary>
         private static obShoppingCart Billed(obShoppingCart item)
         {
-            obShoppingCart row = Newtonsoft.Json.JsonConvert.DeserializeObject<obShoppingCart>(Newtonsoft.Json.JsonConvert.SerializeObject(item));
+            obShoppingCart row = Store.Copy(item);
             row.BillingRefId = row.OrderId.ToString(CultureInfo.InvariantCulture);
             row.BillingRefIdType = BillingRefType.QOrderRef;
             return row;
