@@ -12,10 +12,10 @@ namespace BraroVan.Models
         ServiceAttributeId,
         Unknown,
         Question,
-        Email,
-        Expert,
-        Service,
-        Product,
+        Email = ExpertIdForCCPE,
+        Expert = ExpertIdForCCPE,
+        Service = ServiceId,
+        Product = Question + 4,
         AddFunds,
         firstsorder,
         categorywise,
@@ -25,8 +25,8 @@ namespace BraroVan.Models
         SessionListingPurchase,
         MemberReferralSubscription,
         CCPSession,
-        Consult,
-        MBMessage,
+        Consult = ExpertIdForCCPE,
+        MBMessage = CCPSession + 2,
         ExpertOfferPriceForService
     }
 }

@@ -113,8 +113,7 @@ namespace BraroVan.Server
 
         private static bool IsExpertItem(obShoppingCart item)
         {
-            return item.ItemIdType == ShoppingCartItemIdType.Consult || item.ItemIdType == ShoppingCartItemIdType.Email || item.ItemIdType == ShoppingCartItemIdType.Expert
-                || item.ItemIdType == ShoppingCartItemIdType.ExpertIdForCCPE;
+            return item.ItemIdType == ShoppingCartItemIdType.ExpertIdForCCPE;
         }
 
         /// <summary>

@@ -2,6 +2,6 @@ namespace BraroVan.Models
 {
     public enum InfoType
     {
-        Email
+        Email = 1
     }
 }

@@ -2,7 +2,7 @@ namespace BraroVan.Models
 {
     public enum ShoppingCartInformationType
     {
-        PujaRequest,
-        Email
+        PujaRequest = 3,
+        Email = 1
     }
 }

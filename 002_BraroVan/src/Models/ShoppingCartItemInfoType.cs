@@ -2,6 +2,6 @@ namespace BraroVan.Models
 {
     public enum ShoppingCartItemInfoType
     {
-        Expert
+        Expert = 1
     }
 }

@@ -102,6 +102,25 @@ namespace BraroVan.Tests.Commerce
         }
 
         [Fact]
+        public async Task MyReadingsRowsOfAServiceAndAPujaOpenTheirPagesAndAPendingPujaItsForm()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Store();
+            var puja = store.AddCartLine(new obShoppingCart { UserId = "1002", ItemId = "40002", ItemIdType = ShoppingCartItemIdType.ServiceId });
+            store.SetDetails(puja, Shop.Details("Ben", "Carter"));
+            var output = phone.Run(Shop.SignIn("ben.carter@example.com", "Ben12345").Then(
+                "tap 34", "wait 3", "tap 4", "wait 3", "show", "back", "wait 1", "tap 2", "wait 3", "tap 3", "wait 3", "show", "tap 2", "wait 3", "back", "show", "quit"));
+            var shows = output.Split("> show");
+            Assert.Contains("=== Reading Details === CartOrderItemNPage", shows[1]);
+            Assert.Contains("This item has been ordered.", shows[1]);
+            Assert.Contains("Will I meet the right partner this year", shows[1]);
+            Assert.Contains("=== Puja Details === CartOrderItemNPage", shows[2]);
+            Assert.Contains("<Edit details>", shows[2]);
+            Assert.Contains("MessageFormComboPage", shows[3]);
+            Assert.Contains("Your order is not completed. Are you sure you want to close?", shows[3]);
+        }
+
+        [Fact]
         public async Task ReadingDetailsAreEditedInTheCartAndThePaidOrderShowsItsItemStatus()
         {
             await using var phone = await Phone.StartAsync();
