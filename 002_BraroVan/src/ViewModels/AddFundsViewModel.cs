@@ -190,6 +190,8 @@ namespace BraroVan.ViewModels
             try
             {
                 decimal exchangeRate = App.appObject.ExchangeRateUSDToINRSingle;
+                if (exchangeRate <= 0) // not read yet in this run: today's rate, as the checkout reads it
+                    exchangeRate = App.appObject.ExchangeRateUSDToINRSingle = (await _DataService.ReadClientCurrentBalanceWithExRates(App.member.Id)).ExchangeRateUSDToINR;
                 if (IsUSDSelected)
                 {
                     amountUSD = amount.Value;
@@ -227,11 +229,12 @@ namespace BraroVan.ViewModels
                 AddFundsCommand.ChangeCanExecute();
             }
 
+            // The amounts go on as the web API answered the line (two decimals), as the checkout's paise need them.
             if (cartItem != null)
             {
                 await PushAsync(new PayModeV1Page
                 {
-                    BindingContext = new PayModeV1ViewModel(cartItem, null, null, amountINR, amountUSD, "")
+                    BindingContext = new PayModeV1ViewModel(cartItem, null, null, cartItem.TotalPriceINR, cartItem.TotalPriceUSD, "")
                     {
                         Navigation = Navigation
                     }

@@ -52,6 +52,18 @@ namespace BraroVan.Tests.Commerce
             Assert.Equal(PaymentStatus.PaymentAccepted, store.NewOrder().Order.PaymentStatus);
         }
 
+        [Theory]
+        [InlineData("tap 4", "tap 6", "type 5 350", "tap 6", "(INR 35000)")]
+        [InlineData("tap 2", "tap 2", "wait 1", "tap 5", "(INR 83250)")]
+        public async Task TheCheckoutIsAskedForTheAddedAmountInPaise(string picker, string choice, string amount, string proceed, string paise)
+        {
+            await using var phone = await Phone.StartAsync();
+            var output = phone.Run(Shop.SignIn("chitra.nair@example.com", "Chitra99").Then(
+                "menu", "tap 4", "wait 1", picker, choice, amount, proceed, "wait 2", "tap 2", "wait 3", "quit"));
+            Assert.Contains("[razorpay] checkout of order_", output);
+            Assert.Contains(paise, output);
+        }
+
         [Fact]
         public async Task PaidOrdersDoNotReadPendingInMyOrders()
         {
