@@ -170,7 +170,7 @@ namespace BraroVan.Server
             }
             Member client = Find(s.ClientId)?.Profile ?? new Member(), expert = Find(s.ExpertId)?.Profile ?? new Member();
             bool forExpert = userId == s.ExpertId;
-            DateTime hired = s.HiredOn ?? s.CreatedOn, ended = s.EndedOn ?? hired;
+            DateTime hired = s.HiredOn ?? s.CreatedOn, entered = s.AcceptedOn ?? hired, ended = s.EndedOn ?? hired;
             return new BillingDetail
             {
                 RefId = s.Id.ToString(),
@@ -192,8 +192,8 @@ namespace BraroVan.Server
                 ExpertEarningsUSD = forExpert ? s.EarningsUSD : 0,
                 FreeDuration = s.FreeSeconds,
                 PaidDuration = s.PaidSeconds,
-                TotalSessionDuration = (int)(ended - hired).TotalSeconds,
-                ExpertEnteredOn = hired,
+                TotalSessionDuration = (int)(ended - entered).TotalSeconds,
+                ExpertEnteredOn = entered,
                 ExpertHiredOn = hired,
                 SessionEndedOn = ended,
                 SessionClosedOn = ended,

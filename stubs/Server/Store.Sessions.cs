@@ -220,6 +220,7 @@ namespace BraroVan.Server
                 && fromUserId == s.ExpertId)
             {
                 s.Accepted = true;
+                s.AcceptedOn ??= DateTime.UtcNow;
                 s.Response = SessionRequestResponseStatus.Accepted;
             }
             else if (sro.SessionRequestObjectActionType == SessionRequestObjectActionType.SessionExpertHired
@@ -328,6 +329,11 @@ namespace BraroVan.Server
         public SessionRequestResponseStatus Response { get; set; }
 
         public bool Accepted { get; set; }
+
+        /// <summary>
+        /// When the expert joined: their acceptance of a chat, or the call's connection.
+        /// </summary>
+        public DateTime? AcceptedOn { get; set; }
 
         public bool Hired { get; set; }
 

@@ -34,6 +34,7 @@ namespace BraroVan.Server
             PhoneCallRecord call = new PhoneCallRecord { SessionId = s.Id, ClientNo = clientNo, ExpertNo = expertNo, ConnectedOn = DateTime.UtcNow };
             PhoneCalls[s.Id] = call;
             s.Accepted = true;
+            s.AcceptedOn = call.ConnectedOn;
             s.Response = SessionRequestResponseStatus.Accepted;
             Log.Line("[call] " + s.Id + ": connected " + expertNo + " (expert) with " + clientNo + " (client)");
             return call;

@@ -78,6 +78,27 @@ namespace BraroVan.Tests.Bills
         }
 
         [Fact]
+        public async Task AFirstChatsTotalDurationRunsFromTheExpertsAcceptanceAndItsPaidDurationFromTheHire()
+        {
+            await using var phone = await Phone.StartAsync();
+            var store = phone.Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+            {
+                var s = new SessionRecord { Id = 70003, ClientId = 1001, ExpertId = 2001, Request = store.FindSession("70001").Request,
+                    CreatedOn = DateTime.UtcNow, FreeSeconds = Store.FirstChatFreeSeconds };
+                store.Sessions[s.Id] = s;
+                store.Relay(2001, "@sessd:{ \"sid\": \"70003\", \"iuid\": \"1001\", \"cuid\": \"2001\", \"srat\": \"HandShakeConfirmingFromConsultantToClient\" }");
+                store.Relay(1001, "@sessd:{ \"sid\": \"70003\", \"iuid\": \"1001\", \"cuid\": \"2001\", \"srat\": \"SessionExpertHired\" }");
+                store.EndSession(s, 60);
+                s.HiredOn = s.HiredOn.Value.AddSeconds(Store.FirstChatFreeSeconds);
+                s.EndedOn = s.HiredOn.Value.AddSeconds(60);
+            }
+
+            var output = phone.Run(SignIn.Concat(new[] { "menu", "tap 3", "wait 2", "tap 1", "wait 2", "show", "quit" }).ToArray());
+            Assert.Matches(new Regex(@"4 Min\s+Paid Duration[^\n]*\n[^\n]*\n[^\n]*\n[^\n]*\n\s+1 Min\s"), Last(output));
+        }
+
+        [Fact]
         public async Task TheStatementPagesBackToTheOldestEntry()
         {
             await using var phone = await Phone.StartAsync();
