@@ -26,14 +26,21 @@ namespace BraroVan
               
                 NewRequestPage pageChatRequest = new NewRequestPage { BindingContext = new NewRequestViewModel(chatrequest) { Navigation = oNavigatrion } };
 
-                await System.Threading.Tasks.Task.Run(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    oNavigatrion.PushModalAsync(pageChatRequest, true);
+                    try
+                    {
+                        await oNavigatrion.PushModalAsync(pageChatRequest, true);
+                    }
+                    catch (Exception PushEx)
+                    {
+                        System.Diagnostics.Debug.WriteLine(PushEx.ToString());
+                    }
                 });
             }
             catch (Exception Ex)
             {
-                Ex.Message.ToString();
+                System.Diagnostics.Debug.WriteLine(Ex.ToString());
             }
         }
 

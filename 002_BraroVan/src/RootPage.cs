@@ -151,14 +151,21 @@ namespace BraroVan
                     }
                 };
 
-                Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    _navigation.PushModalAsync(page, true);
+                    try
+                    {
+                        await _navigation.PushModalAsync(page, true);
+                    }
+                    catch (Exception PushEx)
+                    {
+                        System.Diagnostics.Debug.WriteLine(PushEx.ToString());
+                    }
                 });
             }
             catch (Exception exception)
             {
-                exception.Message.ToString();
+                System.Diagnostics.Debug.WriteLine(exception.ToString());
             }
         }
 
