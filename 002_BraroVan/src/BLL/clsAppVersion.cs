@@ -87,7 +87,7 @@ namespace BraroVan.BLL
                     {
                         foreach (AppVersion appver in _appVersions)
                         {
-                            if (appver.CV != av.CV && appver.CVC != av.CVC)
+                            if (appver.CV != av.CV || appver.CVC != av.CVC)
                             {
                                 await AppObject.MyLocalDatabase.DeleteAppVersion(appver);
                             }
