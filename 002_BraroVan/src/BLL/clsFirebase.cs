@@ -164,7 +164,7 @@ namespace BraroVan.BLL
                 if (localobj.MsngrId == 0) 
                 { 
                     localobj.MsngrId = MsngrId; 
-                    IsAddedOrUpdatedInLocalDB = await AppObject.MyLocalDatabase.AddFirebaseToken(localobj); 
+                    IsAddedOrUpdatedInLocalDB = await AppObject.MyLocalDatabase.UpdateFirebaseToken(localobj); 
                 }
 
                 clsMember clsMem = new clsMember(); long UserId = await clsMem.GetMemberIdFromMemoryOrLDB();
