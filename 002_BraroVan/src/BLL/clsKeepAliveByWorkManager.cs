@@ -27,21 +27,25 @@ namespace BraroVan.BLL
 				if(AppObject.MessengerId == null) { return null; } if (AppObject.MessengerId == "") { return null; }
 
 				user.UserId = Convert.ToInt64(AppObject.member.Id); user.MessengerId = AppObject.MessengerId;
-				HttpClient client = new HttpClient();
-				HttpContent googleDistanceApiResponse = new StringContent(Json.JsonConvert.SerializeObject(user),
-				Encoding.UTF8, "application/json");
+				using (HttpClient client = new HttpClient())
+				{
+					HttpContent googleDistanceApiResponse = new StringContent(Json.JsonConvert.SerializeObject(user),
+					Encoding.UTF8, "application/json");
 
-				if(App.obWpiTokenResp != null && App.obWpiTokenResp.AccessToken != null)
-					client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("bearer", App.obWpiTokenResp.AccessToken);
+					if(App.obWpiTokenResp != null && App.obWpiTokenResp.AccessToken != null)
+						client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("bearer", App.obWpiTokenResp.AccessToken);
 
-				HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", googleDistanceApiResponse);
-				x.EnsureSuccessStatusCode();
+					using (HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", googleDistanceApiResponse))
+					{
+						x.EnsureSuccessStatusCode();
 
-				obUserOnlineStatus objRes = null;
-				if (x != null)
-					objRes = Json.JsonConvert.DeserializeObject<obUserOnlineStatus>(x.Content.ReadAsStringAsync().Result.ToString());
+						obUserOnlineStatus objRes = null;
+						if (x != null)
+							objRes = Json.JsonConvert.DeserializeObject<obUserOnlineStatus>(x.Content.ReadAsStringAsync().Result.ToString());
 
-				return objRes;
+						return objRes;
+					}
+				}
 			}
 			catch (Exception)
 			{
@@ -65,11 +69,15 @@ namespace BraroVan.BLL
 				if (lstrMessengerId == null || lstrMessengerId == "") { return; }
 
 				user.UserId = Convert.ToInt64(lstrUserId); user.MessengerId = lstrMessengerId;
-				HttpClient client = new HttpClient();
-				HttpContent googleDistanceApiResponse = new StringContent(Json.JsonConvert.SerializeObject(user),
-				Encoding.UTF8, "application/json");
-				HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", googleDistanceApiResponse);
-				x.EnsureSuccessStatusCode();
+				using (HttpClient client = new HttpClient())
+				{
+					HttpContent googleDistanceApiResponse = new StringContent(Json.JsonConvert.SerializeObject(user),
+					Encoding.UTF8, "application/json");
+					using (HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", googleDistanceApiResponse))
+					{
+						x.EnsureSuccessStatusCode();
+					}
+				}
 			}
 			catch (Exception ex)
 			{

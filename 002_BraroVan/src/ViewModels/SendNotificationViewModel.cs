@@ -73,7 +73,7 @@ namespace BraroVan.ViewModels
             var senderId = string.Format("id={0}", apnsid_13_9);
 
 
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             var data = new
             {
                 to = apnsid_13_3,
