@@ -54,6 +54,8 @@ namespace BraroVan.Pages
             if (string.IsNullOrEmpty(((Entry)sender).Text))
             {                
                 previousText = "";
+                if (sender != txtPhoneNo)
+                    ViewModel.VerificationCode = "";
             }
             else
             {

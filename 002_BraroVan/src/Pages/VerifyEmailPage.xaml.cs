@@ -69,6 +69,7 @@ namespace BraroVan.Pages
 			if (string.IsNullOrEmpty((sender as Entry).Text))
 			{
 				previousText = "";
+				ViewModel.VerificationCode = "";
 			}
 			else
 			{

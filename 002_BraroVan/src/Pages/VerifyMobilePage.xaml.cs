@@ -78,7 +78,7 @@ namespace BraroVan.Pages
             {
                 // Clearing the box makes empty the fallback for the next rejected edit.
                 previousText = "";
-
+                ViewModel.VerificationCode = "";
             }
 
            

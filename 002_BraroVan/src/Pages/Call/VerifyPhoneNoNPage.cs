@@ -157,13 +157,17 @@ namespace BraroVan.Pages.Call
 			if (string.IsNullOrEmpty(((Entry)sender).Text))
 			{
 				previousText = "";
+				if (entry.ClassId == "txtOTP")
+				{
+					ViewModel.VerificationCode = "";
+				}
 				return;
 			}
 			double a = 0;
 			if (double.TryParse(((Entry)sender).Text, out a) && a >= 0)
 			{
-				((Entry)sender).Text.Trim();
-				previousText = ((Entry)sender).Text;
+				var trimmedText = ((Entry)sender).Text.Trim();
+				previousText = trimmedText;
 
 				if (entry.ClassId == "txtOTP")
 				{
@@ -176,7 +180,7 @@ namespace BraroVan.Pages.Call
 			}
 			else
 			{
-				((Entry)sender).Text = previousText;
+				((Entry)sender).Text = e.OldTextValue;
 			}
 
 		}
