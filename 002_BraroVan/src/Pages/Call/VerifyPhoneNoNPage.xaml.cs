@@ -318,6 +318,7 @@ namespace BraroVan.Pages.Call
                 Keyboard = Keyboard.Numeric
             };
             otpEntry.TextChanged += numericTB_TextChanged;
+            otpEntry.SetBinding(Entry.TextProperty, "VerificationCode");
 
             var otpEntryFrame = new Frame
             {
