@@ -32,7 +32,8 @@ namespace BraroVan.Pages.Chat
             }
             catch (Exception ex)
             {
-
+                System.Diagnostics.Debug.WriteLine(ex);
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 

@@ -34,8 +34,9 @@ namespace BraroVan.Pages.Chat
                 ViewModel.ShouldCloseScreen = true;
                 ViewModel.EndChat();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
