@@ -56,7 +56,11 @@ namespace BraroVan.Pages.Chat
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    lvChat.ScrollTo(ViewModel.ChatMsgs[itemindex], ScrollToPosition.Center, false);
+                    try
+                    {
+                        lvChat.ScrollTo(ViewModel.ChatMsgs[itemindex], ScrollToPosition.Center, false);
+                    }
+                    catch (Exception ex) { }
                 });
 
             }
