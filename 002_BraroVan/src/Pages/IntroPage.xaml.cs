@@ -58,17 +58,27 @@ namespace BraroVan.Pages
             Button button = (Button)sender;
             // Disabled until the push completes so a double tap can't push two pages.
             button.IsEnabled = false;
-            await this.Navigation.PushAsync(new SignUpPage() { BindingContext = new SignUpViewModel(this.Navigation) { Navigation = this.Navigation, ReturnPageObj = ViewModel.ReturnPageObj } });
-
-            button.IsEnabled = true;
+            try
+            {
+                await this.Navigation.PushAsync(new SignUpPage() { BindingContext = new SignUpViewModel(this.Navigation) { Navigation = this.Navigation, ReturnPageObj = ViewModel.ReturnPageObj } });
+            }
+            finally
+            {
+                button.IsEnabled = true;
+            }
         }
         async void OnButtonGoToSignInPageClicked(object sender, EventArgs e)
         {
             Button button = (Button)sender;
             button.IsEnabled = false;
-            await this.Navigation.PushAsync(new SignInPage() { BindingContext = new SignInViewModel(false, this.Navigation) { Navigation = this.Navigation, ReturnPageObj = ViewModel.ReturnPageObj } });
-
-            button.IsEnabled = true;
+            try
+            {
+                await this.Navigation.PushAsync(new SignInPage() { BindingContext = new SignInViewModel(false, this.Navigation) { Navigation = this.Navigation, ReturnPageObj = ViewModel.ReturnPageObj } });
+            }
+            finally
+            {
+                button.IsEnabled = true;
+            }
         }
         #endregion
 

@@ -86,7 +86,8 @@ namespace BraroVan.Pages
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                Debug.WriteLine(ex.ToReadableString());
+                if (sender is Button button) button.IsEnabled = true;
             }
         }
 
@@ -108,7 +109,8 @@ namespace BraroVan.Pages
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                Debug.WriteLine(ex.ToReadableString());
+                if (sender is Button button) button.IsEnabled = true;
             }
         }
 
@@ -192,6 +194,8 @@ namespace BraroVan.Pages
                 {
                     if(Navigation.NavigationStack[Navigation.NavigationStack.Count - 2].GetType() != typeof(IntroShowPage))
                         Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count - 2]);
+                    else
+                        break;
                 }
             }
             catch (Exception ex)
