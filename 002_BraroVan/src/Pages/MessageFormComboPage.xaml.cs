@@ -175,6 +175,7 @@ namespace BraroVan.Pages
             {
                 ViewModel.IsMessageLengthError = true;
                 ViewModel.IsMessageLengthOK = false;
+                ViewModel.MessageLengthError = "(Minimum 75 characters)";
             }
             else if (ViewModel.MessageLength > 500)
             {
@@ -223,7 +224,7 @@ namespace BraroVan.Pages
             double value;
             if (double.TryParse(((Entry)sender).Text, out value) && value >= 0)
             {
-                ((Entry)sender).Text.Trim();
+                ((Entry)sender).Text = ((Entry)sender).Text.Trim();
 
                 if ((_control.ClassId.ToString() == "DD") && (value > 31))
                 {
