@@ -169,6 +169,7 @@ namespace BraroVan.Pages
             {
                 ViewModel.IsMessageLengthError = true;
                 ViewModel.IsMessageLengthOK = false;
+                ViewModel.MessageLengthError = "(Minimum 75 characters)";
                 return;
             }
             else if (ViewModel.MessageLength > 500)
@@ -218,7 +219,7 @@ namespace BraroVan.Pages
                 double val = 0;
                 if (double.TryParse(((Entry)sender).Text, out val) && val >= 0)
                 {
-                    ((Entry)sender).Text.Trim();
+                    ((Entry)sender).Text = ((Entry)sender).Text.Trim();
                     if (cEntry.ClassId.ToString() == "DD" && val > 31)
                     {
                         ((Entry)sender).Text = previousTextDD;
