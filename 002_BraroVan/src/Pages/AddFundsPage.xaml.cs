@@ -95,7 +95,7 @@ namespace BraroVan.Pages
                 double value;
                 if (double.TryParse(((Entry)sender).Text, out value) && value >= 0)
                 {
-                    var currText = ((Entry)sender).Text.Trim();
+                    ((Entry)sender).Text = ((Entry)sender).Text.Trim();
                     previousText = ((Entry)sender).Text;
                 }
                 else

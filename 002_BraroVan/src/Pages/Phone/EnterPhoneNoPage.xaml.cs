@@ -64,7 +64,7 @@ namespace BraroVan.Pages.Phone
 
                 if (isConvert && number >= 0)
                 {
-                    ((Entry)sender).Text.Trim();
+                    ((Entry)sender).Text = ((Entry)sender).Text.Trim();
                     previousText = ((Entry)sender).Text;
                     if (tbSender.ClassId == "txtOTP")
                     {
