@@ -371,7 +371,8 @@ namespace BraroVan.Pages.SignInN
             }
             catch (Exception ex)
             {
-                // Do nothing.
+                // Pass the error on to the caller.
+                throw;
             }
             return success;
         }
