@@ -136,7 +136,7 @@ namespace BraroVan.Pages.SignInN
                 if (trimmedName.Contains(" "))
                 {
                     member.FirstName = trimmedName.Split(' ')[0];
-                    member.LastName = trimmedName.Substring(member.FirstName.Length);
+                    member.LastName = trimmedName.Substring(member.FirstName.Length).Trim();
                 }
                 else
                 {
@@ -186,7 +186,7 @@ namespace BraroVan.Pages.SignInN
                     if (txtFullName.Text.Trim().Contains(" "))
                     {
                         mbr.FirstName = txtFullName.Text.Trim().Split(' ')[0];
-                        mbr.LastName = txtFullName.Text.Trim().Substring(mbr.FirstName.Length);
+                        mbr.LastName = txtFullName.Text.Trim().Substring(mbr.FirstName.Length).Trim();
                     }
                     else
                     {
@@ -340,7 +340,7 @@ namespace BraroVan.Pages.SignInN
 
                 if (isNumber && number >= 0)
                 {
-                    ((Entry)sender).Text.Trim();
+                    ((Entry)sender).Text = ((Entry)sender).Text.Trim();
                     previousText = ((Entry)sender).Text;
                     ViewModel.ErrorPhoneNo = "";
                 }
