@@ -236,7 +236,7 @@ namespace BraroVan.Pages.Splash
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return success;
         }
