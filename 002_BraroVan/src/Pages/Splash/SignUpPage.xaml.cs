@@ -36,7 +36,7 @@ namespace BraroVan.Pages.Splash
                 ViewModel.IsRunTimePlatformUWP = true;
                 pkDOBN.Unfocused += OnDOBPickerUnfocussed;
             }
-            else
+            else if (ViewModel.DateOfBirth == null && pkDOB.Date != dateTimeAtInitialStage)
             {
                 ViewModel.InitializingDOBPickerOnPageLoad = true;
 
@@ -76,7 +76,7 @@ namespace BraroVan.Pages.Splash
 
         async void OnButtonGoToSignInPageClicked(object sender, EventArgs e)
         {
-            await Navigation.PopModalAsync();
+            await Navigation.PopAsync();
         }
 
 		async void OnEntryUnfocussed(object sender, EventArgs e)
@@ -357,7 +357,7 @@ namespace BraroVan.Pages.Splash
                 double number;
                 if (double.TryParse(entry.Text, out number) && number >= 0)
                 {
-                    entry.Text.Trim();
+                    entry.Text = entry.Text.Trim();
                     previousText = entry.Text;
 
                     ViewModel.ErrorPhoneNo = "";
