@@ -14,6 +14,8 @@ namespace BraroVan.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SunSignPage : SunSignPageXaml
 	{
+        private bool isSubscribedForMessagingCentre;
+
         public SunSignPage()
         {
             InitializeComponent();
@@ -23,6 +25,10 @@ namespace BraroVan.Pages
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            if (!isSubscribedForMessagingCentre)
+            {
+                SubscribeForMessagingCentre();
+            }
             if (Device.RuntimePlatform == "UWP")
             {
                 NavigationPage.SetHasNavigationBar(this, false);
@@ -33,10 +39,12 @@ namespace BraroVan.Pages
         {
             MessagingCenter.Unsubscribe<MessageCentreClass, ObservableCollection<obSunSign>>(this, Convert.ToString(MessagingKeys.SunSignLoadAll));
             MessagingCenter.Unsubscribe<MessageCentreClass, string>(this, Convert.ToString(MessagingKeys.SunSignMakeVisible));
+            isSubscribedForMessagingCentre = false;
         }
 
         protected async void SubscribeForMessagingCentre()
         {
+            isSubscribedForMessagingCentre = true;
             MessagingCenter.Subscribe<MessageCentreClass, ObservableCollection<obSunSign>>(this, Convert.ToString(MessagingKeys.SunSignLoadAll),
             async (sender, obj) => 
             {
