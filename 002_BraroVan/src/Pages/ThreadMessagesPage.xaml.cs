@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using BraroVan.Models;
 using BraroVan.ViewModels;
@@ -192,14 +193,15 @@ namespace BraroVan.Pages
             else
             {
                 double d;
-                bool isValid = double.TryParse(((Entry)sender).Text, out d);
-                if (isValid && Convert.ToString(d).Contains(".") && Convert.ToString(d).Split('.')[1].Length > 2)
+                bool isValid = double.TryParse(((Entry)sender).Text, out d) && decimal.TryParse(((Entry)sender).Text, out decimal _);
+                string sep = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                if (isValid && Convert.ToString(d).Contains(sep) && Convert.ToString(d).Split(new[] { sep }, StringSplitOptions.None)[1].Length > 2)
                 {
                     isValid = false;
                 }
                 if (isValid == true && d >= 0)
                 {
-                    ((Entry)sender).Text.Trim();
+                    ((Entry)sender).Text = ((Entry)sender).Text.Trim();
 
                     previousText = ((Entry)sender).Text;
                 }

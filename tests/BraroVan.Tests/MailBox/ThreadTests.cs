@@ -21,7 +21,7 @@ namespace BraroVan.Tests.MailBox
             Assert.DoesNotContain("My offer", replied);
 
             var expert = meera.Run(MailBoxSteps.Meera.Then("show", "tap 3", "show", "tap 1", "wait 1",
-                "tap 7", "type 6 750", "type 5 A full year forecast as well, for this price.", "tap 7", "wait 1", "show", "quit"));
+                "tap 7", "type 6 1e30", "type 6 750", "type 5 A full year forecast as well, for this price.", "tap 7", "wait 1", "show", "quit"));
             Assert.Contains("(FAEnvelope) | 1", expert.Shown(3));
             Assert.Contains("[1] - Asha Rao | Thank you, please go ahead.", expert.Shown(2));
             Assert.Contains("A full year forecast as well, for this price. | ", expert.Shown());
