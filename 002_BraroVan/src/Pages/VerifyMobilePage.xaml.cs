@@ -62,7 +62,7 @@ namespace BraroVan.Pages
                 // so the box only keeps a number.
                 if ((Double.TryParse(((Entry)sender).Text, out number)) && number >= 0)
                 {
-                    ((Entry)sender).Text.Trim();
+                    ((Entry)sender).Text = ((Entry)sender).Text.Trim();
                     previousText = ((Entry)sender).Text;
 
                     ViewModel.ErrorPhoneNo = "";
