@@ -25,8 +25,8 @@ namespace BraroVan.Pages.WebBrowser
 			};
 
 			var refreshButton = new Button { Text = "Refresh", };
-			// Reassigning the same source makes the view load it again.
-			refreshButton.Clicked += (sender, args) => webView.Source = webView.Source;
+			// Assigning a new source object with the same URL makes the view load it again.
+			refreshButton.Clicked += (sender, args) => webView.Source = new UrlWebViewSource { Url = ((UrlWebViewSource)webView.Source).Url };
 
 			var backButton = new Button { Text = "Back", };
 			backButton.Clicked += (sender, args) => OnBack(sender, args);
@@ -80,13 +80,13 @@ namespace BraroVan.Pages.WebBrowser
 				return true;
 			}
 
-			if (!isOnFirstPage)
+			if (!isOnFirstPage && webView.CanGoBack)
 			{
 				webView.GoBack();
 				return true;
 			}
 
-			// Reached only with no web history while on the start URL.
+			// Reached only with no web history.
 			return base.OnBackButtonPressed();
 
 		}
