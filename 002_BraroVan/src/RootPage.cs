@@ -459,7 +459,7 @@ namespace BraroVan
                         await Detail.Navigation.PushAsync(new SendNotificationPage()
                         {
                             BindingContext = new SendNotificationViewModel(),
-                            Title = "Availability Status",
+                            Title = "Send Notification",
                             Icon = new FileImageSource { File = "experts.png" }
                         }, false);
 
@@ -714,10 +714,10 @@ namespace BraroVan
             {
                 int counterOrderReading = 0;
 
-                IEnumerator enumerator = Detail.Navigation.NavigationStack.GetEnumerator();
-                while (enumerator.MoveNext())
+                int stackCount = Detail.Navigation.NavigationStack.Count;
+                for (int index = stackCount - 1; index >= 0; index--)
                 {
-                    Page page = (Page)(enumerator.Current);
+                    Page page = Detail.Navigation.NavigationStack[index];
                     if (page is OrderReadingDetailsPage)
                     {
                         counterOrderReading++;
