@@ -57,6 +57,7 @@ namespace BraroVan.Statics
         {
             if (IsProcessingWebApiAccessToken) return;
             bool IsWebApiTokenGenerated = false;
+            bool GenerateAccessTokenFromScratch = false;
             try
             {
                 IsProcessingWebApiAccessToken = true;
@@ -84,13 +85,14 @@ namespace BraroVan.Statics
                 {
                     App.obWpiTokenResp = null;
                     IsWebApiTokenGenerated = false;
+                    GenerateAccessTokenFromScratch = true;
                 }
 
             }
             finally
             {
                 IsProcessingWebApiAccessToken = false;
-                if (IsWebApiTokenGenerated == false)
+                if (GenerateAccessTokenFromScratch)
                 {
                     App.GenerateAccessTokenFromScratch();
                 }
@@ -100,6 +102,8 @@ namespace BraroVan.Statics
         public async Task<bool> GenerateWebApiTokenForSignInViewModel()
         {
             bool IsWebApiTokenGenerated = false;
+            bool ownsProcessingFlag = !IsProcessingWebApiAccessToken;
+            IsProcessingWebApiAccessToken = true;
             try
             {
 
@@ -128,7 +132,7 @@ namespace BraroVan.Statics
             }
             finally
             {
-                IsProcessingWebApiAccessToken = false;
+                if (ownsProcessingFlag) IsProcessingWebApiAccessToken = false;
             }
         }
 
