@@ -272,6 +272,8 @@ namespace BraroVan.ViewModels
             }
             catch (Exception)
             {
+                IsCallToExpertInitiated = false;
+                PhoneCallToExpertStatusDisplay = "Not able to process the call. ";
                 return;
             }
             finally
