@@ -786,6 +786,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
@@ -944,10 +945,7 @@ namespace BraroVan.ViewModels
                         long retval = 0;
                         if (Int64.TryParse(finalsb.Id, out retval) && retval > 0)
                         {
-                            // RedirectToTransDetailsPage is async void and is not awaited. IsBusy
-                            // is therefore cleared before the push finishes, and exceptions raised
-                            // after its first await do not reach the catch below.
-                            RedirectToTransDetailsPage(objShoppingCart);
+                            await RedirectToTransDetailsPage(objShoppingCart);
                         }
                     }
                 }
@@ -955,6 +953,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -988,11 +987,12 @@ namespace BraroVan.ViewModels
                 CatalogShoppingCart.TotalPriceINR = CatalogShoppingCart.OfferPriceINR * Convert.ToDecimal(CatalogShoppingCart.Quantity);
                 CatalogShoppingCart.TotalPriceUSD = CatalogShoppingCart.OfferPriceUSD * Convert.ToDecimal(CatalogShoppingCart.Quantity);
 
-                RedirectToTransDetailsPage(CatalogShoppingCart);
+                await RedirectToTransDetailsPage(CatalogShoppingCart);
             }
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -1015,7 +1015,7 @@ namespace BraroVan.ViewModels
             OrderServiceCommand.ChangeCanExecute();
             try
             {
-                RedirectToTransDetailsPage(CatalogShoppingCart);
+                await RedirectToTransDetailsPage(CatalogShoppingCart);
             }
             catch (Exception ex)
             {
@@ -1049,10 +1049,7 @@ namespace BraroVan.ViewModels
 
         }
 
-        /// <summary>
-        /// async void: callers cannot await the push or observe its exceptions.
-        /// </summary>
-        private async void RedirectToTransDetailsPage(obShoppingCart _shoppingCartItem)
+        private async Task RedirectToTransDetailsPage(obShoppingCart _shoppingCartItem)
         {
             CRMNavigationPage navPage = Application.Current.MainPage as CRMNavigationPage;
             if (navPage == null)
@@ -1189,15 +1186,20 @@ namespace BraroVan.ViewModels
         }
 
         /// <summary>
-        /// Navigates through MainPage cast as a MasterDetailPage, unlike the other helpers, which
-        /// also accept a CRMNavigationPage.
+        /// Navigates through MainPage when it is a NavigationPage, otherwise through the Detail of
+        /// MainPage cast as a MasterDetailPage.
         /// </summary>
         private async void RedirectToMessageFormPage()
         {
             var shoppingPerDetails = CatalogShoppingPersonDetails;
             var shoppingCartWBasicDetails = CatalogShoppingCart;
 
-            await ((MasterDetailPage)(Application.Current.MainPage)).Detail.Navigation.PushAsync(new MessageFormComboPage()
+            NavigationPage plainNavPage = Application.Current.MainPage as NavigationPage;
+            INavigation detailNavigation = plainNavPage != null
+                ? plainNavPage.Navigation
+                : ((MasterDetailPage)(Application.Current.MainPage)).Detail.Navigation;
+
+            await detailNavigation.PushAsync(new MessageFormComboPage()
             {
                 BindingContext = new MessageFormComboViewModel(null, shoppingCartWBasicDetails, shoppingPerDetails, null, null)
                 { Navigation = Navigation }
