@@ -119,6 +119,8 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
+
+                await Application.Current.MainPage.DisplayAlert(Title, str, "OK");
             }
             finally
             {
@@ -257,6 +259,8 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
+
+                await Application.Current.MainPage.DisplayAlert(Title, str, "OK");
             }
             finally
             {
