@@ -76,7 +76,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Availability Status", ex.Message, "OK");
             }
             finally
             {
@@ -163,6 +163,7 @@ namespace BraroVan.ViewModels
                 if (isUpdated==false)
                 {
                   IsAvailableForChat=IsAvailableForChat;
+                  IsAvailableForPhone=IsAvailableForPhone;
 
                 }
             }
