@@ -637,6 +637,8 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                this.IsFirstLegInitiated = false;
+                this.FirstLegStatusDisplay = "Failed to connect with advisor";
                     
             }
             finally
