@@ -316,6 +316,8 @@ namespace BraroVan.ViewModels
             finally
             {
                 IsBusy = false;
+                SignalRCore.Current.ClearAllCallDelegatesOfTheEventHandler();
+                stopTimer = true;
                 // The rating page takes priority. Without it, only an accepted request leads to
                 // the billing page, and every other case just removes the call pages.
                 if (IsRatingRequired == true)
@@ -829,7 +831,6 @@ namespace BraroVan.ViewModels
             {
                 IsEndingSession = false;
                 var msg = ex.Message.ToString();
-                throw ex;
             }
             finally
             {
@@ -1010,7 +1011,6 @@ namespace BraroVan.ViewModels
             {
                 localEndingObject.SessionEndInitiatedOnDuration = 0;
                 IsClosingSession = false;
-                throw ex;
             }
             finally
             {
