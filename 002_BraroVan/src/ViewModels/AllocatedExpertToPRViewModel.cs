@@ -409,7 +409,7 @@ namespace BraroVan.ViewModels
            
         #region Methods
 
-        private async void AssignValuesFromCatalogExpertOnLoad()
+        private void AssignValuesFromCatalogExpertOnLoad()
         {
             Title = catalogExpert.ScreenName;
 
@@ -479,7 +479,7 @@ namespace BraroVan.ViewModels
 
         }
 
-        private async void AssignServiceChargesInINRAndUSD()
+        private void AssignServiceChargesInINRAndUSD()
         {
             ExpertFunctions expertFunctions = new ExpertFunctions();
             ExpertOnlineStatusDisplayLocal expertOnlineStatusDisplayLocal = expertFunctions.ReturnExpertOnlineStatus(
@@ -590,7 +590,7 @@ namespace BraroVan.ViewModels
             CatalogExpert.CCPEUSD = expertFunctions.ReturnExpertDisplayPriceUSD(CatalogExpert.CCPEINR, CatalogExpert.ExchangeRateUSDToINRSingle, CatalogExpert.DollarLoad, "INR");
         }
 
-        private async void HandleTabsVisibilityOnLoad()
+        private void HandleTabsVisibilityOnLoad()
         {
             if (IsExpertOnline && CatalogExpert.IsAvailableForChat)
             {
@@ -614,7 +614,7 @@ namespace BraroVan.ViewModels
         /// Only one tab is selected, with priority email, then chat, then phone. If none qualifies,
         /// no tab is selected. Chat charging starts on per-minute.
         /// </summary>
-        private async void HandleTabsSelectedOnLoad()
+        private void HandleTabsSelectedOnLoad()
         {
             IsChatCCPMSelected = true;
             IsChatCCPCSelected = false;

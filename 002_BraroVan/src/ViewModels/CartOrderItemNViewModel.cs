@@ -603,7 +603,7 @@ namespace BraroVan.ViewModels
         /// Must run only after CatalogExpert holds the loaded profile. Prices are computed first,
         /// then the flags and currency icon are set.
         /// </summary>
-        private async void AssignValuesFromCatalogExpertOnLoad()
+        private void AssignValuesFromCatalogExpertOnLoad()
         {
             AssignServiceChargesInINRAndUSD();
             double minDiff = (Convert.ToDateTime(CatalogExpert.CurrentDate) - Convert.ToDateTime(CatalogExpert.OnlineStatusMessengerOn)).TotalMinutes;
@@ -651,7 +651,7 @@ namespace BraroVan.ViewModels
         /// display prices. ShowExpertsForCommMode is null unless a caller sets it, and in that case
         /// only the first branch runs.
         /// </summary>
-        private async void AssignServiceChargesInINRAndUSD()
+        private void AssignServiceChargesInINRAndUSD()
         {
             ExpertFunctions objEfunc = new ExpertFunctions();
             ExpertOnlineStatusDisplayLocal objEosLocal = objEfunc.ReturnExpertOnlineStatus(CatalogExpert.OnlineStatusMessenger,

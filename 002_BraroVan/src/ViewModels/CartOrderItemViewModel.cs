@@ -581,7 +581,7 @@ namespace BraroVan.ViewModels
         /// Runs after the expert profile is read. It fills prices, online state, tab visibility and
         /// tab selection in that order, because each step reads flags set by the one before.
         /// </summary>
-        private async void AssignValuesFromCatalogExpertOnLoad()
+        private void AssignValuesFromCatalogExpertOnLoad()
         {
             Title = CatalogExpert.ScreenName;
 
@@ -642,7 +642,7 @@ namespace BraroVan.ViewModels
         /// Sets button visibility from the expert's online status and the optional comm-mode
         /// filter, then derives INR and USD display prices for every rate.
         /// </summary>
-        private async void AssignServiceChargesInINRAndUSD()
+        private void AssignServiceChargesInINRAndUSD()
         {
             var clsExpertFunctions = new ExpertFunctions();
             var objExpertOnlineStatus =
@@ -745,7 +745,7 @@ namespace BraroVan.ViewModels
             CatalogExpert.CCPEUSD = clsExpertFunctions.ReturnExpertDisplayPriceUSD(CatalogExpert.CCPEINR, CatalogExpert.ExchangeRateUSDToINRSingle, CatalogExpert.DollarLoad, "INR");
         }
 
-        private async void HandleTabsVisibilityOnLoad()
+        private void HandleTabsVisibilityOnLoad()
         {
             if (IsExpertOnline == true && CatalogExpert.IsAvailableForChat == true)
                 IsTabChatVisible = true;
@@ -758,7 +758,7 @@ namespace BraroVan.ViewModels
                 IsTabEmailVisible = true;
         }
 
-        private async void HandleTabsSelectedOnLoad()
+        private void HandleTabsSelectedOnLoad()
         {
             // Per-minute chat is the default charge selection.
             IsChatCCPMSelected = true;
