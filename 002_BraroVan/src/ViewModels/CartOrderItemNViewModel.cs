@@ -904,10 +904,7 @@ namespace BraroVan.ViewModels
                         {
                             if (ReadingDetailsId > 0)
                             {
-                                // RedirectToTransDetailsPage is async void. Nothing it throws
-                                // reaches this catch, and IsBusy is cleared by the finally before
-                                // the page push completes.
-                                RedirectToTransDetailsPage(objShoppingCart);
+                                await RedirectToTransDetailsPage(objShoppingCart);
                                 return;
                             }
                         }
@@ -920,6 +917,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string msg = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to proceed to payment. Please try again.", "OK");
             }
             finally
             {
@@ -955,11 +953,12 @@ namespace BraroVan.ViewModels
                 CatalogShoppingCart.TotalPriceINR = CatalogShoppingCart.OfferPriceINR * CatalogShoppingCart.Quantity;
                 CatalogShoppingCart.TotalPriceUSD = CatalogShoppingCart.OfferPriceUSD * CatalogShoppingCart.Quantity;
 
-                RedirectToTransDetailsPage(CatalogShoppingCart);
+                await RedirectToTransDetailsPage(CatalogShoppingCart);
             }
             catch (Exception ex)
             {
                 string msg = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to proceed to payment. Please try again.", "OK");
             }
             finally
             {
@@ -985,11 +984,12 @@ namespace BraroVan.ViewModels
 
             try
             {
-                RedirectToTransDetailsPage(CatalogShoppingCart);
+                await RedirectToTransDetailsPage(CatalogShoppingCart);
             }
             catch (Exception ex)
             {
                 string msg = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to proceed to payment. Please try again.", "OK");
             }
             finally
             {
@@ -1018,10 +1018,9 @@ namespace BraroVan.ViewModels
         }
 
         /// <summary>
-        /// Opens the payment page without animation, passing false for _IsPoppedRequired. Callers
-        /// do not await this method.
+        /// Opens the payment page without animation, passing false for _IsPoppedRequired.
         /// </summary>
-        private async void RedirectToTransDetailsPage(obShoppingCart _shoppingCartItem)
+        private async Task RedirectToTransDetailsPage(obShoppingCart _shoppingCartItem)
         {
             // MainPage must be either a CRMNavigationPage or a RootPage whose Detail is one. Any
             // other shape ends in a NullReferenceException.
@@ -1204,15 +1203,16 @@ namespace BraroVan.ViewModels
         }
 
         /// <summary>
-        /// Unlike the other navigation here, this requires MainPage to be a MasterDetailPage, or
-        /// the cast throws. The form receives the current cart item and personal details objects.
+        /// When MainPage is not a CRMNavigationPage, it is cast to MasterDetailPage and its Detail is
+        /// used. The form receives the current cart item and personal details objects.
         /// </summary>
         private async void RedirectToMessageFormPage()
         {
             ShoppingPersonBasicDetails objReadingDetails = CatalogShoppingPersonDetails;
             obShoppingCart objSelectedItem = CatalogShoppingCart;
 
-            await((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new MessageFormComboPage() { 
+            var nav = Application.Current.MainPage as CRMNavigationPage;
+            await (nav != null ? nav.Navigation : ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation).PushAsync(new MessageFormComboPage() { 
                     BindingContext = new MessageFormComboViewModel(null,
                                                                   objSelectedItem, objReadingDetails, null, null)
             { Navigation = this.Navigation } });

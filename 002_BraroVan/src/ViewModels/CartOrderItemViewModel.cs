@@ -605,7 +605,7 @@ namespace BraroVan.ViewModels
             if (IsExpertOnline == true && CatalogExpert.IsAvailableForChat == true)
                 ShowChatButton = true;
 
-            if (IsExpertOnline == true && CatalogExpert.IsAvailableForPhone == true && CatalogExpert.PhoneServiceStatus == PhoneServiceStatus.TemporarilyUnAvailable)
+            if (IsExpertOnline == true && CatalogExpert.IsAvailableForPhone == true && CatalogExpert.PhoneServiceStatus != PhoneServiceStatus.TemporarilyUnAvailable)
                 ShowPhoneButton = true;
 
             // Must run after the tab visibility flags and ShowChatButton/ShowPhoneButton are set,
@@ -751,7 +751,7 @@ namespace BraroVan.ViewModels
                 IsTabChatVisible = true;
 
             // Unlike the phone button, the phone tab also requires a per-minute rate above zero.
-            if ((IsExpertOnline == true) && (CatalogExpert.CCPM > 0) && (CatalogExpert.IsAvailableForPhone == true) && (CatalogExpert.PhoneServiceStatus == PhoneServiceStatus.TemporarilyUnAvailable))
+            if ((IsExpertOnline == true) && (CatalogExpert.CCPM > 0) && (CatalogExpert.IsAvailableForPhone == true) && (CatalogExpert.PhoneServiceStatus != PhoneServiceStatus.TemporarilyUnAvailable))
                 IsTabPhoneVisible = true;
 
             if ((CatalogExpert.CCPE > 0) && (CatalogExpert.IsCCPEOn == true))
@@ -915,7 +915,9 @@ namespace BraroVan.ViewModels
                 
             }
             catch (Exception ex)
-            { }
+            {
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to start the session. Please try again.", "OK");
+            }
         }
 
         #endregion
@@ -1007,7 +1009,10 @@ namespace BraroVan.ViewModels
                 
             }
             catch (Exception ex)
-            { ex.Message.ToString(); }
+            {
+                ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to open messages. Please try again.", "OK");
+            }
 
         }
 
@@ -1093,7 +1098,7 @@ namespace BraroVan.ViewModels
                         long.TryParse(ShoppingPersonBasicDetail.Id, out myId);
                         if (myId > 0)
                         {
-                            RedirectToTransDetailsPage(objShoppingCart);
+                            await RedirectToTransDetailsPage(objShoppingCart);
                         }
                     }
                 }
@@ -1103,6 +1108,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to proceed to payment. Please try again.", "OK");
             }
             finally
             {
@@ -1139,12 +1145,13 @@ namespace BraroVan.ViewModels
                 CatalogShoppingCart.TotalPriceINR = CatalogShoppingCart.OfferPriceINR * CatalogShoppingCart.Quantity;
                 CatalogShoppingCart.TotalPriceUSD = CatalogShoppingCart.OfferPriceUSD * CatalogShoppingCart.Quantity;
 
-                RedirectToTransDetailsPage(CatalogShoppingCart);
+                await RedirectToTransDetailsPage(CatalogShoppingCart);
             }
 
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to proceed to payment. Please try again.", "OK");
             }
             finally
             {
@@ -1167,12 +1174,13 @@ namespace BraroVan.ViewModels
             OrderServiceCommand.ChangeCanExecute();
             try
             {
-                RedirectToTransDetailsPage(CatalogShoppingCart);
+                await RedirectToTransDetailsPage(CatalogShoppingCart);
             }
 
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to proceed to payment. Please try again.", "OK");
             }
             finally
             {
@@ -1199,11 +1207,7 @@ namespace BraroVan.ViewModels
             };
         }
 
-        /// <summary>
-        /// Called from the order commands inside their try blocks. Because this is async void,
-        /// failures after its first await do not reach those catch blocks.
-        /// </summary>
-        private async void RedirectToTransDetailsPage(obShoppingCart _shoppingCartItem)
+        private async Task RedirectToTransDetailsPage(obShoppingCart _shoppingCartItem)
         {
             var nav = Application.Current.MainPage as CRMNavigationPage;
             if (nav == null)
@@ -1369,9 +1373,13 @@ namespace BraroVan.ViewModels
             var page = new MessageFormComboPage();
             page.BindingContext = msgformpageviewmodel;
             
-            // Unlike the other navigation helpers, this casts MainPage straight to
-            // MasterDetailPage, with no CRMNavigationPage fallback.
-            await ((MasterDetailPage)App.Current.MainPage).Detail.Navigation.PushAsync(page);
+            // When MainPage is not a CRMNavigationPage, it is cast to MasterDetailPage and its
+            // Detail is used.
+            var nav = Application.Current.MainPage as CRMNavigationPage;
+            if (nav != null)
+                await nav.Navigation.PushAsync(page);
+            else
+                await ((MasterDetailPage)App.Current.MainPage).Detail.Navigation.PushAsync(page);
         }
 
         #endregion

@@ -92,11 +92,12 @@ namespace BraroVan.Tests.Commerce
             var line = store.AddCartLine(new obShoppingCart { UserId = "1003", ItemId = "2001", ItemIdType = ShoppingCartItemIdType.Expert, ItemName = "Email Reading", RefIdType = ShoppingCartRefIdType.PostRequest, InfoTypeId = 1 });
             store.SetDetails(line, Shop.Details("Chitra", "Nair"));
             var output = phone.Run(Shop.SignIn("chitra.nair@example.com", "Chitra99").Then(
-                "wait 2", "tap 34", "wait 3", "tap 2", "wait 3", "tap 3", "wait 4", "show", "tap 2", "wait 2", "tap 5", "wait 1", "type 15 Nashik", "tap 19", "wait 3", "show", "tap 3", "wait 3", "show", "quit"));
+                "wait 2", "tap 34", "wait 3", "tap 2", "wait 3", "tap 3", "wait 4", "show", "tap 2", "wait 2", "tap 5", "wait 1", "type 15 Nashik", "tap 19", "wait 3", "show", "tap 4", "wait 3", "show", "quit"));
             var pending = output.Substring(output.IndexOf("=== Reading Details === CartOrderItemNPage"));
             Assert.Contains("Place of birth: Pune", pending);
             var edited = pending.Substring(pending.IndexOf("=== Astro Meera === CartOrderItemPage"));
             Assert.Contains("Place of birth: Nashik", edited);
+            Assert.Contains("[2] Call", edited);
             Assert.Equal("Nashik", line.Details.PlaceOfBirth);
             Assert.Contains("Amount to pay Rs 250", Shop.LastScreen(output));
         }
