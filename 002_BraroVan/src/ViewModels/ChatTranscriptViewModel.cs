@@ -207,10 +207,11 @@ namespace BraroVan.ViewModels
             // Starting from a new object lets the finally block read sro even when the request
             // throws. In that case its ids hold default values.
             SessionRequestObject sro = new SessionRequestObject();
+            string _UserId = TargetMember == null ? AppObject.member.Id : TargetMember.Id;
 
             try
             {
-                sro = await _DataService.GetChatSessionDetailsForTranscript(AppObject.member.Id, Convert.ToString(ChatId));
+                sro = await _DataService.GetChatSessionDetailsForTranscript(_UserId, Convert.ToString(ChatId));
             }
             catch (Exception exception)
             {
@@ -229,12 +230,12 @@ namespace BraroVan.ViewModels
                 // initiator's image.
                 if (BillingAccount != null)
                 {
-                    if (AppObject.member.Id == sro.InitiatorUserId)
+                    if (_UserId == sro.InitiatorUserId)
                     {
                         OtherPersonScreenName = this.BillingAccount.EScreenName;
                         this.OtherPersonImageUrl = sro.ContactImageUrl;                        
                     }
-                    else if (AppObject.member.Id == sro.ContactUserId)
+                    else if (_UserId == sro.ContactUserId)
                     {
                         OtherPersonScreenName = BillingAccount.CScreenName;
                         this.OtherPersonImageUrl = sro.InitiatorImageUrl;                        
