@@ -170,6 +170,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception)
             {
+                await App.Current.MainPage.DisplayAlert("Error", "Your phone numbers could not be loaded. Please try again.", "OK");
             }
             finally
             {
@@ -293,6 +294,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception)
             {
+                await App.Current.MainPage.DisplayAlert("Error", "The number could not be deleted. Please try again.", "OK");
             }
             finally
             {

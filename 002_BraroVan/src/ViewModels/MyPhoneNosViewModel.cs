@@ -183,7 +183,10 @@ namespace BraroVan.ViewModels
                     UserPhones = _UserPhones;
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                await App.Current.MainPage.DisplayAlert("Error", "Your phone numbers could not be loaded. Please try again.", "OK");
+            }
             finally
             {
                 IsBusy = false;
@@ -236,7 +239,10 @@ namespace BraroVan.ViewModels
                     UserPhones = _UserPhones;
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                await App.Current.MainPage.DisplayAlert("Error", "Your phone numbers could not be loaded. Please try again.", "OK");
+            }
             finally
             {
                 IsBusy = false;
