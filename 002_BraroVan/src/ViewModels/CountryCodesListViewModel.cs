@@ -88,12 +88,14 @@ namespace BraroVan.ViewModels
                 }
                 if (SelectedCountry != null)
                     SelectedCountry.IsSelected = true;
-                countryVieModel.IsSelected = true;
+                if (countryVieModel != null)
+                    countryVieModel.IsSelected = true;
                 ShowCountriesPanelEvent?.Invoke();
                 ReinitiateListViewItemsSourceEvent?.Invoke();
             }
             catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
                 return;
             }
             finally
