@@ -344,6 +344,7 @@ namespace BraroVan.ViewModels
             try
             {
                 Title = "Profile";
+                CatalogTargetMemberDetails = _targetMemberDetails;
 
                 _DataService = new DataService();
                 VerifiedEmailsByOTP = new List<obEmail>();
@@ -574,6 +575,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                ErrorSaving = "Error in processing request.";
                 return false;
             }
         }
@@ -853,6 +855,7 @@ namespace BraroVan.ViewModels
 
                             inMem = EditedMember.Clone();
                             inMem.EmailAddress = CatalogMember.EmailAddress;
+                            inMem.IsEmailVerified = CatalogMember.IsEmailVerified;
                             var resMember = await _DataService.UpdateUserProfileInfo(inMem);
                             if (resMember == null)
                             {
