@@ -246,7 +246,7 @@ namespace BraroVan.ViewModels
             {
                 IsTabCCPEVisible = true;
             }
-            IsTabCCPEVisible = true;
+            IsTabCCPEVisible = CatalogExpert.CCPE > 0 && CatalogExpert.IsCCPEOn;
             // Default tab priority is per minute, then per session, then email. At most one
             // Selected flag is set, and ExecuteStartChatCommand reads these flags to pick the
             // charge type.
