@@ -652,9 +652,10 @@ namespace BraroVan.ViewModels.Experts
                     // The on-load indicator is cleared here and again in finally. Either place
                     // alone would be enough to hide it.
                     IsLoadingDataOnLoad = false;
-                    if (ex.InnerException is WebException)
+                    WebException webEx = ex as WebException ?? ex.InnerException as WebException;
+                    if (webEx != null)
                     {
-                        if (((WebException)ex.InnerException).Status == WebExceptionStatus.ConnectFailure)
+                        if (webEx.Status == WebExceptionStatus.ConnectFailure)
                         {
                             InternetExceptionCaughtOnLoad = true;
                         }
