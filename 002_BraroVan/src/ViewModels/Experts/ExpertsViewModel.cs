@@ -349,13 +349,14 @@ namespace BraroVan.ViewModels.Experts
             }
             catch (Exception ex)
             {
-                // Only a first-page failure whose inner exception is a WebException with
+                // Only a first-page failure that is, or wraps, a WebException with
                 // ConnectFailure marks the internet as unavailable. Every other failure is
                 // swallowed and leaves the list as it was.
                 if (loadDataType == LoadDataTypeLocal.OnLoad)
                 {
                     IsLoadingDataOnLoad = false;
-                    if (ex.InnerException is WebException && ((WebException)ex.InnerException).Status == WebExceptionStatus.ConnectFailure)
+                    WebException webEx = (ex as WebException) ?? (ex.InnerException as WebException);
+                    if (webEx != null && webEx.Status == WebExceptionStatus.ConnectFailure)
                     {
                         InternetExceptionCaughtOnLoad = true;
                     }
