@@ -375,7 +375,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                System.Diagnostics.Debug.WriteLine(ex);
             }
             finally
             {
