@@ -156,7 +156,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -258,7 +258,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             SendCommandSignalR.ChangeCanExecute();
         }
@@ -266,7 +266,7 @@ namespace BraroVan.ViewModels
 
         public void StopSound()
         {
-            StopPlayingSound();
+            StopPlayingSound?.Invoke();
         }
 
     }
