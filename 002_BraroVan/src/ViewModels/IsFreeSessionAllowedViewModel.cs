@@ -395,6 +395,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string strErrorMsgDetail = ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to start the session. Please try again.", "OK");
             }
             finally
             {
