@@ -69,8 +69,11 @@ namespace BraroVan.ViewModels
                 IsBusy = true;
 
                 BraroVan.Services.Login s = await GetLoginOfSpecificUser(App.member.Id);
-                s.LogoutOn = DateTime.UtcNow;
-                await UpdateLogoutInLocalDB(s);
+                if (s != null)
+                {
+                    s.LogoutOn = DateTime.UtcNow;
+                    await UpdateLogoutInLocalDB(s);
+                }
 
                 App.member = new Models.Member();
                 Statics.AppObject.member = new Models.Member();
@@ -89,7 +92,7 @@ namespace BraroVan.ViewModels
             }
             finally
             {
-                StopSignalR();
+                await StopSignalR();
 
                 RedirectToPageViewModel("IntroShow");
                 IsBusy = false;
