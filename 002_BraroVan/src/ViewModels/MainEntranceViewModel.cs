@@ -79,8 +79,10 @@ namespace BraroVan.ViewModels
                     App.CurrentApp.MainPage = new CRMNavigationPage(new IntroShowPage { BindingContext = new IntroShowViewModel() { ReturnPageObj = this.ReturnPageObj }, Icon = new FileImageSource { File = "experts.png" } });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                await App.CurrentApp.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
