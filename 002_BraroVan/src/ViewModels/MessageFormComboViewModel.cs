@@ -67,6 +67,7 @@ namespace BraroVan.ViewModels
                 {
                     IsMessageLengthError = true;
                     IsMessageLengthOK = false;
+                    MessageLengthError = "(Minimum 75 characters)";
                 }
                 else if (MessageLength > 500)
                 {
@@ -1336,6 +1337,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string Mess = ex.Message.ToString();
+                ErrorMessage = "Unable to complete the request. Please try again.";
                 return;
             }
             finally
@@ -1484,6 +1486,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string Message = ex.Message.ToString();
+                ErrorMessage = "Unable to complete the request. Please try again.";
                 return;
             }
             finally
@@ -1624,6 +1627,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string Message = ex.Message.ToString();
+                ErrorMessage = "Unable to complete the request. Please try again.";
                 return;
             }
             finally
@@ -1776,6 +1780,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string Mess = ex.Message.ToString();
+                ErrorMessage = "Unable to update the details. Please try again.";
             }
             finally
             {
@@ -1918,7 +1923,6 @@ namespace BraroVan.ViewModels
             }
             finally
             {
-                IsBusy = false;
                 OnGenderCheckedCommand.ChangeCanExecute();
             }
         }
@@ -1995,7 +1999,7 @@ namespace BraroVan.ViewModels
 
             //Validate Format of Time of Birth
             DateTime Dt = DateTime.Now;
-            if (IsValidTime(CatalogShoppingPersonBasicDetails.TimeOfBirth, ref Dt) == false)
+            if (IsValidTime(HRS + ":" + MIN + (IsAMChecked ? " AM" : " PM"), ref Dt) == false)
             {
                 strErrorMessage = "Please enter valid Time of Birth";
                 return false;
@@ -2220,7 +2224,6 @@ namespace BraroVan.ViewModels
             }
             finally
             {
-                IsBusy = false;
                 ShowMessageFormCommand.ChangeCanExecute();
             }
         }
