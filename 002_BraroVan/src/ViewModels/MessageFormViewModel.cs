@@ -54,6 +54,7 @@ namespace BraroVan.ViewModels
                 {
                     IsMessageLengthError = true;
                     IsMessageLengthOK = false;
+                    MessageLengthError = "(Minimum 75 characters)";
                     return;
                 }
                 else if (MessageLength > 500)
@@ -1219,6 +1220,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                this.ErrorMessage = msg;
             }
             finally
             {
@@ -1259,6 +1261,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                this.ErrorMessage = msg;
             }
             finally
             {
@@ -1410,6 +1413,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                this.ErrorMessage = msg;
             }
             finally
             {
@@ -1454,7 +1458,6 @@ namespace BraroVan.ViewModels
             }
             finally
             {
-                IsBusy = false;
                 OnGenderCheckedCommand.ChangeCanExecute();
             }
         }
@@ -1510,7 +1513,7 @@ namespace BraroVan.ViewModels
             }
 
             DateTime dtHRS = DateTime.Now;
-            if (!IsValidTime(CatalogShoppingPersonBasicDetails.TimeOfBirth, ref dtHRS))
+            if (!IsValidTime(HRS + ":" + MIN + (IsAMChecked ? " AM" : " PM"), ref dtHRS))
             {
                 strErrorMessage = "Please enter valid Time of Birth";
                 return false;
@@ -1732,8 +1735,6 @@ namespace BraroVan.ViewModels
             }
             finally
             {
-                IsBusy = false;
-
                 ShowMessageFormCommand.ChangeCanExecute();
             }
         }
