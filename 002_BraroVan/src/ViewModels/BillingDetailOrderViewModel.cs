@@ -335,7 +335,7 @@ namespace BraroVan.ViewModels
 
             try
             {
-                RedirectToReadingDetails(_OrderItem);
+                await RedirectToReadingDetails(_OrderItem);
             }
             catch (Exception)
             {
@@ -346,7 +346,7 @@ namespace BraroVan.ViewModels
                 RedirectToReadingDetailsCommand.ChangeCanExecute();
             }
         }
-        async void RedirectToReadingDetails(obShoppingCart _OrderItem)
+        async System.Threading.Tasks.Task RedirectToReadingDetails(obShoppingCart _OrderItem)
         {
             if (_OrderItem.IsOrderItemExists  || BillingAccount.RefTypeId == BillingRefType.OrderItem)
             {

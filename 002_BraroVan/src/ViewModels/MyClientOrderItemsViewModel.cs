@@ -245,7 +245,7 @@ namespace BraroVan.ViewModels
             RedirectToReadingDetailsCommand.ChangeCanExecute();
             try
             {
-                RedirectToReadingDetails(_OrderItem);
+                await RedirectToReadingDetails(_OrderItem);
             }
             catch (Exception)
             {
@@ -257,7 +257,7 @@ namespace BraroVan.ViewModels
 
             }
         }
-        async void RedirectToReadingDetails(obShoppingCart _OrderItem)
+        async Task RedirectToReadingDetails(obShoppingCart _OrderItem)
         {
             await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation
                 .PushAsync(new OrderReadingDetailsPage() { BindingContext = new OrderReadingDetailsViewModel(Navigation, _OrderItem) { Navigation = this.Navigation }, });

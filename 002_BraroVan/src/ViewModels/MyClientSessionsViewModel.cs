@@ -322,7 +322,7 @@ namespace BraroVan.ViewModels
 
             try
             {                
-                RedirectToReadingDetails(_OrderItem);
+                await RedirectToReadingDetails(_OrderItem);
                 return;
             }
             catch (Exception)
@@ -336,7 +336,7 @@ namespace BraroVan.ViewModels
             }
         }
 
-        async void RedirectToReadingDetails(obShoppingCart _OrderItem)
+        async Task RedirectToReadingDetails(obShoppingCart _OrderItem)
         {
             await ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.PushAsync(new Pages.OrderReadingDetailsPage
             {

@@ -750,7 +750,7 @@ namespace BraroVan.ViewModels
 
             try
             {
-                RedirectToReadingDetails(_OrderItem);
+                await RedirectToReadingDetails(_OrderItem);
             }
             catch (Exception)
             {
@@ -763,7 +763,7 @@ namespace BraroVan.ViewModels
 
         }
 
-        async void RedirectToReadingDetails(obShoppingCart _OrderItem)
+        async System.Threading.Tasks.Task RedirectToReadingDetails(obShoppingCart _OrderItem)
         {
             await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new OrderReadingDetailsPage
             {

@@ -493,7 +493,7 @@ namespace BraroVan.ViewModels
             RedirectToReadingDetailsCommand.ChangeCanExecute();
             try
             {
-                RedirectToReadingDetails(_OrderItem);
+                await RedirectToReadingDetails(_OrderItem);
             }
             catch (Exception ex)
             {                
@@ -504,7 +504,7 @@ namespace BraroVan.ViewModels
         }
         #endregion
 
-        async void RedirectToReadingDetails(obShoppingCart _OrderItem)
+        async Task RedirectToReadingDetails(obShoppingCart _OrderItem)
         {
             await ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.PushAsync(
                             new OrderReadingDetailsPage()
