@@ -264,7 +264,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -404,8 +404,9 @@ namespace BraroVan.ViewModels
                 }
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
