@@ -512,7 +512,7 @@ namespace BraroVan.ViewModels
                             {
                                 // FirstOrDefault stops at the first match. The outer check skips
                                 // the lookup once one permitted verified phone is found.
-                                var Country = VoiceGeoPermittedCountries.FirstOrDefault(vm => vm.Code == item.CountryCode && vm.ISO == item.ISO);
+                                var Country = VoiceGeoPermittedCountries?.FirstOrDefault(vm => vm.Code == item.CountryCode && vm.ISO == item.ISO);
                                 if (Country != null)
                                     HasUserGotVerifiedPhoneNoInCountryList = true;
                             }
@@ -635,7 +635,10 @@ namespace BraroVan.ViewModels
                         blnIsPhoneNoAlreadyExistInDB = true;
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to add this number. Please try again.", "OK");
+            }
             finally
             {
                 IsBusy = false;
@@ -656,6 +659,14 @@ namespace BraroVan.ViewModels
                         OnPropertyChanged("UserPhones");
                     }
                 }
+
+                if (blnIsPhoneNoInserted || blnIsPhoneNoAlreadyExistInDB)
+                {
+                    IsUserPhonesCountMoreThanZero = UserPhones.Count > 0;
+                    UserPhoneCountMoreThanOrEqualTo3 = UserPhones.Count >= 3;
+                    IsOnePhoneNoVerified = UserPhones.Any(p => p.IsVerified);
+                    UpdatePhoneServiceStatusCommand.Execute(null);
+                }
             }
         }
 
@@ -664,10 +675,20 @@ namespace BraroVan.ViewModels
 
         async void RedirectToEnterPhoneNoPage()
         {
-            await (Application.Current.MainPage as MasterDetailPage).Detail.Navigation.PushAsync
-            (
-                new EnterPhoneNoPage { BindingContext = new EnterPhoneNoViewModel(_parentViewModel: this) { Navigation = this.Navigation } }
-           );
+            if (Application.Current.MainPage is MasterDetailPage)
+            {
+                await (Application.Current.MainPage as MasterDetailPage).Detail.Navigation.PushAsync
+                (
+                    new EnterPhoneNoPage { BindingContext = new EnterPhoneNoViewModel(_parentViewModel: this) { Navigation = this.Navigation } }
+               );
+            }
+            else if (Application.Current.MainPage is CRMNavigationPage)
+            {
+                await (Application.Current.MainPage as CRMNavigationPage).Navigation.PushAsync
+                (
+                    new EnterPhoneNoPage { BindingContext = new EnterPhoneNoViewModel(_parentViewModel: this) { Navigation = this.Navigation } }
+               );
+            }
         }
 
         /// <summary>
