@@ -346,7 +346,7 @@ namespace BraroVan.ViewModels
             {
                 // The push is not awaited here, so IsBusy clears as soon as the push starts, and
                 // failures after its first await are not caught by this try.
-                RedirectToEnterPhoneNoPage();
+                await RedirectToEnterPhoneNoPage();
             }
             catch (Exception) { }
             finally
@@ -383,7 +383,7 @@ namespace BraroVan.ViewModels
                     // The member passed on carries only the Id and the single number to verify.
                     var tempMem = new Member { Id = App.member.Id };
                     tempMem.Phones.Add(UnverifiedPhone);
-                    RedirectToVerifyMobilePage(tempMem);
+                    await RedirectToVerifyMobilePage(tempMem);
                 }
             }
             catch (Exception) { }
@@ -605,7 +605,7 @@ namespace BraroVan.ViewModels
                 {
                     var tempMem = new Member { Id = App.member.Id };
                     tempMem.Phones.Add(inobj);
-                    RedirectToVerifyMobilePage(tempMem);
+                    await RedirectToVerifyMobilePage(tempMem);
                     // Returning leaves every flag false, so the finally block changes nothing in
                     // the list.
                     return;
@@ -673,7 +673,7 @@ namespace BraroVan.ViewModels
         #endregion
 
 
-        async void RedirectToEnterPhoneNoPage()
+        async Task RedirectToEnterPhoneNoPage()
         {
             if (Application.Current.MainPage is MasterDetailPage)
             {
@@ -726,7 +726,7 @@ namespace BraroVan.ViewModels
         /// The push goes through whichever root is current, the master-detail root or a
         /// CRMNavigationPage. Any other MainPage type pushes nothing.
         /// </summary>
-        public async void RedirectToVerifyMobilePage(Member _member)
+        public async Task RedirectToVerifyMobilePage(Member _member)
         {
             if (Application.Current.MainPage is MasterDetailPage)
             {

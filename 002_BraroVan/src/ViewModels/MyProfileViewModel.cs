@@ -59,7 +59,9 @@ namespace BraroVan.ViewModels
 
             try
             {
-                this.RedirectToEditProfilePage();
+                var page = Xamarin.Forms.Application.Current.MainPage as Xamarin.Forms.MasterDetailPage;
+                await page.Detail.Navigation
+                                .PushAsync(new EditProfilePage { BindingContext = new EditProfileViewModel(null) { Navigation = Navigation } });
 
 
             }
