@@ -97,6 +97,8 @@ namespace BraroVan.ViewModels
             catch (Exception exp)
             {
                 String s = exp.Message.ToString();
+                SearchResultCollection = new ObservableCollection<obSearch>();
+                await Application.Current.MainPage.DisplayAlert("Search", "The search could not be completed: " + s, "OK");
                 return;               
             }
             finally
@@ -129,6 +131,7 @@ namespace BraroVan.ViewModels
             catch (Exception exp)
             {
                 String s = exp.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Search", "The selection could not be applied: " + s, "OK");
                 return;
             }
             finally
