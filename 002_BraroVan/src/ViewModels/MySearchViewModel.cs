@@ -58,7 +58,7 @@ namespace BraroVan.ViewModels
         public BaseViewModel ParentViewModel;
         /// <summary>
         /// This is exposed as a plain method, not a Command. If obj is null, the first ToString
-        /// call inside try throws. The catch swallows it, and finally clears IsBusy.
+        /// call inside try throws. The catch reports it, and finally clears IsBusy.
         /// </summary>
         public async void ExecuteSearchCommand(object obj)
         {
@@ -94,6 +94,8 @@ namespace BraroVan.ViewModels
             catch (Exception exp)
             {
                 String s = exp.Message.ToString();
+                var page = Application.Current?.MainPage;
+                if (page != null) await page.DisplayAlert("Search failed", s, "OK");
                 return;               
             }
             finally
@@ -126,6 +128,8 @@ namespace BraroVan.ViewModels
             catch (Exception exp)
             {
                 String s = exp.Message.ToString();
+                var page = Application.Current?.MainPage;
+                if (page != null) await page.DisplayAlert("Error", s, "OK");
                 return;
             }
             finally
