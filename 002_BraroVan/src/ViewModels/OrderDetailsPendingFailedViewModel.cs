@@ -361,8 +361,9 @@ namespace BraroVan.ViewModels
                 IsOrderFetched = true;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Order Status", "Unable to read the order: " + ex.Message, "OK");
             }
 
             IsBusy = false;
@@ -491,8 +492,9 @@ namespace BraroVan.ViewModels
                 OnPropertyChanged(nameof(HeightListView));
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Order Status", "Unable to read the order items: " + ex.Message, "OK");
             }
             finally
             {

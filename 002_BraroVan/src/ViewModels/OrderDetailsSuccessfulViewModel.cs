@@ -320,6 +320,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Order Status", "Unable to read the order: " + ex.Message, "OK");
                 
             }
             finally
@@ -424,6 +425,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Order Status", "Unable to read the order items: " + ex.Message, "OK");
                 
             }
             finally
