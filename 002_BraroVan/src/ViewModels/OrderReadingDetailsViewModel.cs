@@ -157,6 +157,9 @@ namespace BraroVan.ViewModels
 
             IsBusy = false;
             ReadOrderReadingDetailsCommand.ChangeCanExecute();
+
+            if (!IsReadingDetailsFetched)
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", "Unable to load the reading details. Please try again.", "OK");
         }
         #endregion
 
@@ -193,6 +196,9 @@ namespace BraroVan.ViewModels
 
             IsBusy = false;
             ReadCartReadingDetailsCommand.ChangeCanExecute();
+
+            if (!IsReadingDetailsFetched)
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", "Unable to load the reading details. Please try again.", "OK");
         }
         #endregion
 
