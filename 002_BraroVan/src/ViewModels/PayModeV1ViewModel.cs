@@ -37,6 +37,8 @@ namespace BraroVan.ViewModels
             }
         }
 
+        private static PayModeV1ViewModel subscribedViewModel;
+
         public BraroVan.Helpers.Interface.IPaymentResultListenerPCL PaymentResultListener
         {
             get
@@ -45,7 +47,13 @@ namespace BraroVan.ViewModels
                 {
                     // resolve the dependency service for razorpay present in platform specific branch and initialize the variable accordingly  
                     App.PaymentResultListenerPCL = DependencyService.Get<BraroVan.Helpers.Interface.IPaymentResultListenerPCL>();
+                }
+                if (subscribedViewModel != this)
+                {
+                    if (subscribedViewModel != null)
+                        App.PaymentResultListenerPCL.OnPaymentResponseFromPG -= subscribedViewModel.SendPaymentResponseToPCL;
                     App.PaymentResultListenerPCL.OnPaymentResponseFromPG += SendPaymentResponseToPCL;
+                    subscribedViewModel = this;
                 }
 
                 return App.PaymentResultListenerPCL;
@@ -522,12 +530,22 @@ namespace BraroVan.ViewModels
                         var orderInfoForRetry = await UpdateOrderStatusBeforePGForRetryOrder();
                         if (orderInfoForRetry.ReturnStatus == ReturnStatus.Successful)
                             CatalogOrder.InitialAccessCode = orderInfoForRetry.InitialAccessCode;
+                        else
+                        {
+                            DependencyService.Get<IToast>().Show("Unable to update order. Please try again");
+                            return;
+                        }
                     }
                     else
                     {
                         var orderInfoForReorder = await UpdateOrderStatusBeforePGForRetryOrder();
                         if(orderInfoForReorder.ReturnStatus == ReturnStatus.Successful)
                             CatalogOrder.InitialAccessCode = orderInfoForReorder.InitialAccessCode;
+                        else
+                        {
+                            DependencyService.Get<IToast>().Show("Unable to update order. Please try again");
+                            return;
+                        }
                     }
                 }
                 else
@@ -599,6 +617,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                DependencyService.Get<IToast>().Show("Unable to start payment. Please try again");
                 return;
             }
             finally
@@ -668,6 +687,9 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                DependencyService.Get<IToast>().Show("Unable to update order status");
+                if (AppObject.IAmBackFromPGWoActivityDestroy)
+                    this.RedirectToOrderDetailsPendingFailedPage(orderToBeSaved);
                 return;
             }
             finally
