@@ -739,9 +739,10 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-                // Exceptions are swallowed, so the finally block alone decides where to go based
-                // on whatever CatalogOrder holds at this point.
+                // Exceptions are reported to the user, and the finally block alone decides where to
+                // go based on whatever CatalogOrder holds at this point.
                 ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to process the order. Please try again.", "OK");
             }
             finally
             {
@@ -887,6 +888,7 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "Unable to process the order. Please try again.", "OK");
                 return;
             }
             finally
