@@ -80,6 +80,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "Could not check availability. Please try again.", "OK");
                 
             }
             IsBusy = false;
