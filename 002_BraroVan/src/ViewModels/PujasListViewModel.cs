@@ -221,6 +221,8 @@ namespace BraroVan.ViewModels
 			catch (Exception exc)
 			{
 				Debug.WriteLine(exc.Message.ToString());
+				if (Application.Current?.MainPage != null)
+					await Application.Current.MainPage.DisplayAlert("Error", "Unable to load pujas. Please try again.", "OK");
 			}
 			finally
 			{
@@ -263,6 +265,7 @@ namespace BraroVan.ViewModels
 			catch (Exception exc)
 			{
 				Debug.WriteLine(exc.Message.ToString());
+				await Application.Current.MainPage.DisplayAlert("Error", "The message form could not be opened. Please try again.", "OK");
 			}
 			finally
 			{
