@@ -64,8 +64,8 @@ namespace BraroVan.ViewModels
 
             try
             {
-                SelectedStar = "Selected Star is " + obj?.ToString();
                 CatalogRating.Stars = Convert.ToByte(obj.ToString());
+                SelectedStar = "Selected Star is " + obj?.ToString();
             }
             catch (Exception ex)
             {
@@ -133,6 +133,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Rating", "Your rating could not be saved. Please try again.", "OK");
                 return;
             }
             finally
