@@ -53,6 +53,7 @@ namespace BraroVan.ViewModels
             catch (Exception e)
             {
                 string ss = e.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", ss, "OK");
             }
             finally
             {
@@ -98,6 +99,7 @@ namespace BraroVan.ViewModels
             if (httpResponseMessage != null)
             {
                 var data2222 = httpResponseMessage.Content.ReadAsStringAsync().Result.ToString();
+                res = true;
             }
 
             return res;
