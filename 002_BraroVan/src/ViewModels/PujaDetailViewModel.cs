@@ -198,6 +198,8 @@ namespace BraroVan.ViewModels
 			catch (Exception exc)
 			{
 				Debug.WriteLine(exc.Message.ToString());
+				if (Application.Current?.MainPage != null)
+					await Application.Current.MainPage.DisplayAlert("Error", exc.Message, "OK");
 			}
 			finally
 			{
@@ -240,6 +242,8 @@ namespace BraroVan.ViewModels
 			catch (Exception exc)
 			{
 				Debug.WriteLine(exc.Message.ToString());
+				if (Application.Current?.MainPage != null)
+					await Application.Current.MainPage.DisplayAlert("Error", exc.Message, "OK");
 			}
 			finally
 			{

@@ -125,6 +125,8 @@ namespace BraroVan.ViewModels
             catch (Exception exp)
             {
                 String s = exp.Message.ToString();
+                if (Application.Current?.MainPage != null)
+                    await Application.Current.MainPage.DisplayAlert("Error", s, "OK");
                 // Returning from catch still runs finally, so the busy and loading flags reset
                 // after a failed fetch.
                 return;
@@ -164,12 +166,14 @@ namespace BraroVan.ViewModels
                 _MainViewIconVisibility.IsOnPageMenuBarVisible = false;
                 // The form is pushed onto the Detail navigation stack of the root
                 // MasterDetailPage. If MainPage is any other page type, the cast throws and the
-                // catch below swallows it.
+                // catch below reports it to the user.
                 await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new MessageFormPage { BindingContext = new MessageFormViewModel(Navigation, CatalogService) { Navigation = this.Navigation } });
             }
             catch(Exception exp)
             {
                 String s = exp.Message.ToString();
+                if (Application.Current?.MainPage != null)
+                    await Application.Current.MainPage.DisplayAlert("Error", s, "OK");
                 return;
             }
             finally
