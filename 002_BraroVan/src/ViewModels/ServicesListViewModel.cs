@@ -186,6 +186,7 @@ namespace BraroVan.ViewModels
             catch (Exception exp)
             {
                 String s = exp.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "The readings could not be loaded. Please try again.", "OK");
                 // Returning from catch still runs finally, which resets the busy and loading
                 // flags.
                 return;
@@ -242,12 +243,13 @@ namespace BraroVan.ViewModels
                 _MainViewIconVisibility.IsMenuIconVisible = false;
                 _MainViewIconVisibility.IsOnPageMenuBarVisible = false;
                 // The form is pushed onto the Detail stack of the root MasterDetailPage. Any other
-                // MainPage type makes the cast throw, and the catch below swallows it.
+                // MainPage type makes the cast throw, and the catch below reports it.
                 await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new MessageFormPage { BindingContext = new MessageFormViewModel(Navigation,_Service) { Navigation = this.Navigation } });
             }
             catch(Exception exp)
             {
                 String s = exp.Message.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", "The message form could not be opened. Please try again.", "OK");
                 return;
             }
             finally
