@@ -176,7 +176,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -244,6 +244,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -514,6 +515,10 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string str = ex.Message.ToString();
+
+                IsRetryButtonVisible = true;
+
+                await Application.Current.MainPage.DisplayAlert("Error", str, "OK");
             }
             finally
             {
