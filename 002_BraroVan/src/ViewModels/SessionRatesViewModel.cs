@@ -228,6 +228,7 @@ namespace BraroVan.ViewModels
                 return;
 
             IsBusy = true;
+            bool loadFailed = false;
 
             try
             {
@@ -254,8 +255,9 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 // Any failure lands here, including a null result, and leaves the displayed rates
-                // as they were.
+                // as they were; the user is told that the rates could not be loaded.
                 ex.Message.ToString();
+                loadFailed = true;
             }
             finally
             {
@@ -264,6 +266,8 @@ namespace BraroVan.ViewModels
             // This sits after the try/catch, so IsBusy is reset on both the success path and the
             // failure path.
             IsBusy = false;
+            if (loadFailed && Application.Current?.MainPage != null)
+                Application.Current.MainPage.DisplayAlert("Error", "Could not load session rates.", "OK");
         }
 
 
@@ -374,6 +378,7 @@ namespace BraroVan.ViewModels
             IsBusy = true;
 
             InitiateSaveCommand.ChangeCanExecute();
+            bool saveFailed = false;
 
             try
             {
@@ -428,6 +433,7 @@ namespace BraroVan.ViewModels
             }
             catch (Exception ex)
             {
+                saveFailed = true;
             }
             finally
             {
@@ -435,6 +441,8 @@ namespace BraroVan.ViewModels
             }
             IsBusy = false;
             InitiateSaveCommand.ChangeCanExecute();
+            if (saveFailed && Application.Current?.MainPage != null)
+                Application.Current.MainPage.DisplayAlert("Error", "Could not save. Check the values and try again.", "OK");
         }
         #endregion
 
