@@ -323,6 +323,11 @@ namespace BraroVan.ViewModels
                     }
                 }
 
+                if (!InternetExceptionCaught)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+                }
+
                 return;
             }
             finally
@@ -381,8 +386,9 @@ namespace BraroVan.ViewModels
                 if (RetStatus.ReturnStatus == ReturnStatus.Success)
                     IsCartUpdatedWithRecentPrice = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -445,6 +451,11 @@ namespace BraroVan.ViewModels
                     {
                         InternetExceptionCaught = true;
                     }
+                }
+
+                if (!InternetExceptionCaught)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", message, "OK");
                 }
             }
             finally
@@ -617,8 +628,9 @@ namespace BraroVan.ViewModels
                     SyncCartItemsCountAndTotalPriceAfterFetchingCartItems();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
