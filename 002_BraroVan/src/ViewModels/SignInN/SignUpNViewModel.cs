@@ -704,6 +704,7 @@ namespace BraroVan.ViewModels.SignInN
             }
             catch (Exception)
             {
+                ErrorMessage = "Sign up could not be completed. Please try again.";
             }
             finally
             {
@@ -774,6 +775,8 @@ namespace BraroVan.ViewModels.SignInN
             }
             catch (Exception)
             {
+                ErrorEmailText = "Unable to check email availability. Please try again.";
+                ErrorEmail = ErrorEmailText;
                 return false;
             }
         }
@@ -1186,7 +1189,7 @@ namespace BraroVan.ViewModels.SignInN
             }
             catch (Exception)
             {
-
+                ErrorMessage = "Verification code could not be sent. Please try again.";
             }
             finally
             {
@@ -1243,8 +1246,8 @@ namespace BraroVan.ViewModels.SignInN
         }
         public async void RedirectToCountryListPage()
         {
-            CRMNavigationPage CurrCRMNavigationPage = (CRMNavigationPage)Application.Current.MainPage;
-            await CurrCRMNavigationPage.Navigation.PushModalAsync(new CRMNavigationPage(new CountryCodesListPage
+            Page CurrMainPage = Application.Current.MainPage;
+            await CurrMainPage.Navigation.PushModalAsync(new CRMNavigationPage(new CountryCodesListPage
             {
                 BindingContext = new CountryCodesListViewModel(SelectedCountry, this)
                 {
@@ -1486,6 +1489,11 @@ namespace BraroVan.ViewModels.SignInN
                         await InsertLoginInLocalDB(App.member.Id);
                     }
                 }
+                else
+                {
+                    ErrorFacebookLogin = "Error connecting via Facebook.";
+                    return;
+                }
 
                 var existingAccessToken = await App.MyLocalDatabase.ReadMostRecentAccessToken(Convert.ToInt64(App.member.Id));
                 if (existingAccessToken == null)
@@ -1517,6 +1525,7 @@ namespace BraroVan.ViewModels.SignInN
             }
             catch (Exception)
             {
+                ErrorFacebookLogin = "Error connecting via Facebook.";
             }
             finally
             {
