@@ -131,6 +131,7 @@ namespace BraroVan.ViewModels
                                         else { return; }
                                     }
                                 }
+                                else { return; }
 
                                     var tokenFors = new Token();
                                     tokenFors.UserId = Convert.ToString(login.UserId);
@@ -528,6 +529,7 @@ namespace BraroVan.ViewModels
                         await InsertLoginInLocalDB(App.member.Id);
                     }
                 }
+                else { return; }
 
                 var existingAccessToken = await App.MyLocalDatabase.ReadMostRecentAccessToken(Convert.ToInt64(App.member.Id));
                 if (existingAccessToken == null)
@@ -535,8 +537,11 @@ namespace BraroVan.ViewModels
                     Token inputtoken = new Token();
                     inputtoken.EmailAddress = FacebookUser.Email;
                     Token token = await _DataService.GenerateAccessTokenAsync(inputtoken);
-                    await InsertAccessTokenInLocalDB(token);
-                    IsProcessCompleted = true;
+                    if (token != null)
+                    {
+                        await InsertAccessTokenInLocalDB(token);
+                        IsProcessCompleted = true;
+                    }
 
                 }
                 else
