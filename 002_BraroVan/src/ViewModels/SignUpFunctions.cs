@@ -161,6 +161,10 @@ namespace BraroVan.ViewModels
                     intReturnStatus = 1;
 
                 }
+                else
+                {
+                    return false;
+                }
 
                 intReturnStatus = 1;
                 return true;
