@@ -13,7 +13,7 @@ namespace BraroVan.Tests.Account
         public async Task TheResetLinkSetsANewPasswordThatSignsIn()
         {
             await using var phone = await Phone.StartAsync();
-            var sent = phone.Run("tap 7", "tap 5", "type 1 asha.rao@example.com", "tap 2", "wait 2", "show", "quit");
+            var sent = phone.Run("tap 7", "tap 5", "type 1 ben.carter@example.com", "tap 2", "wait 2", "type 1 asha.rao@example.com", "tap 2", "wait 2", "show", "quit");
             Assert.Contains("Password reset link is successfully sent", sent);
 
             using var http = new HttpClient();

@@ -24,6 +24,7 @@ namespace BraroVan.ViewModels.Splash
             get => email;
             set
             {
+                if (email != value) AccessTokenPassReset = new PassResetObject();
                 email = value;
                 OnPropertyChanged(nameof(Email));
             }
