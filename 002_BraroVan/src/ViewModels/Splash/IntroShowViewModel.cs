@@ -394,7 +394,7 @@ namespace BraroVan.ViewModels.Splash
             catch (Exception ex)
             {
                 IsErrorConnectingOnLoad = true;
-                if (ex.InnerException is System.Net.WebException webException
+                if (((ex as System.Net.WebException) ?? (ex.InnerException as System.Net.WebException)) is System.Net.WebException webException
                     && webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
                     IsInternetAvailable = false;
@@ -531,7 +531,7 @@ namespace BraroVan.ViewModels.Splash
 
         async void ExecuteRetryCommand()
         {
-            if (IsBusy)
+            if (IsBusy || IsBusyOnLoad)
             {
                 return;
             }
