@@ -218,10 +218,14 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception exp)
             {
-                IsErrorConnectingOnLoad = true;
                 if (exp.InnerException is WebException && ((WebException)exp.InnerException).Status == WebExceptionStatus.ConnectFailure)
                 {
+                    IsErrorConnectingOnLoad = true;
                     IsInternetAvailable = false;
+                }
+                else
+                {
+                    ErrorMessage = exp.Message;
                 }
             }
             finally
