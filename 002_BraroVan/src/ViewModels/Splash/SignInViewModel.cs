@@ -202,12 +202,25 @@ namespace BraroVan.ViewModels.Splash
                                                 if (newAccessTokenId > 0)
                                                 {
                                                     await InsertAccessTokenInLocalDB(accessTokenGenerated);
+
+                                                    App.member = new Member();
+                                                    App.member.Id = accessTokenGenerated.UserId;
+                                                    App.member.AccessToken = accessTokenGenerated.AccessToken;
+                                                    App.member.AccessTokenId = newAccessTokenId;
                                                 }
                                                 else
                                                 {
                                                     return; //If access token id is not returned by server, then return. as the old one will not work either.
                                                 }
                                             }
+                                            else
+                                            {
+                                                return;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            return;
                                         }
 
                                         Token _Tkn_GetUser = new Token();
@@ -464,6 +477,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception)
             {
+                ErrorMessage = "Unable to fetch current balance.";
             }
             IsBusy = false;
             GetClientCurrentBalanceCommand.ChangeCanExecute();
@@ -567,6 +581,10 @@ namespace BraroVan.ViewModels.Splash
                 }
 
             }
+            else
+            {
+                ErrorFacebookLogin = "Error connecting via Facebook.";
+            }
         }
         private async Task InsertUserInfo()
         {
@@ -641,6 +659,11 @@ namespace BraroVan.ViewModels.Splash
                         emailexists = true;
                     }
                 }
+                if (!emailexists)
+                {
+                    ErrorFacebookLogin = "Error connecting via Facebook.";
+                    return;
+                }
                 Login _login = new Login();
                 if (emailexists)
                 {
@@ -690,6 +713,8 @@ namespace BraroVan.ViewModels.Splash
                     if (newToken != null)
                     {
                         await UpdateAccessTokenInLocalDB(newToken, existingAccessToken);
+                        App.member.AccessToken = newToken.AccessToken;
+                        App.member.AccessTokenId = Convert.ToInt64(newToken.Id);
                         IsProcessCompleted = true;
                     }
                 }
@@ -697,6 +722,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception)
             {
+                ErrorFacebookLogin = "Error connecting via Facebook.";
             }
             finally
             {
