@@ -288,6 +288,8 @@ namespace BraroVan.ViewModels.Splash
                         var newToken = await GenerateAccessTokenFromEmail(_member.EmailAddress);
                         if (newToken == null)
                         {
+                            IsBusy = false;
+                            this.signUpCommand.ChangeCanExecute();
                             return;
                         }
 
@@ -356,6 +358,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception ex)
             {
+                ErrorMessage = "Sign up failed. Please try again.";
             }
 
             IsBusy = false;
@@ -476,6 +479,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception ex)
             {
+                IsResent = false;
             }
 
             IsBusy = false;
@@ -530,6 +534,8 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception ex)
             {
+                IsVerified = false;
+                ErrorMessage = "Verification failed. Please try again.";
             }
 
             IsBusy = false;
