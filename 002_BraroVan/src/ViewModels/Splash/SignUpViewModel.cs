@@ -663,6 +663,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception)
             {
+                ErrorMessage = "Sign up could not be completed. Please try again.";
             }
 
             IsBusy = false;
@@ -987,7 +988,7 @@ namespace BraroVan.ViewModels.Splash
                 {
                     numbers++;
                 }
-                if (!IsDigit(c) && !IsLetter(c))
+                if (!char.IsDigit(c) && !char.IsLetter(c))
                 {
                     symbols++;
                 }
@@ -1078,6 +1079,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception)
             {
+                ErrorMessage = "Verification code could not be sent. Please try again.";
             }
             finally
             {
