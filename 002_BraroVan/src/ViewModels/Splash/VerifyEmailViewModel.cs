@@ -514,7 +514,7 @@ namespace BraroVan.ViewModels.Splash
                 // Only the sign-up branch sets IsEmailAvailable. When it is false, the field
                 // returns to edit mode and the sent/failed status is hidden, leaving IsResent
                 // true.
-                if (!IsEmailAvailable)
+                if (VerifyEmailFor == VerifyEmailFor.SignUp && !IsEmailAvailable)
                 {
                     IsEmailInEditMode = true;
 
@@ -587,7 +587,7 @@ namespace BraroVan.ViewModels.Splash
                         VerifiedEmail _verifiedEmailIntoList = new VerifiedEmail();
                         _verifiedEmailIntoList.EmailAddress = CatalogMember.EmailAddress;
                         // _genObj.Id must convert to a 64-bit integer. If the conversion throws,
-                        // the empty catch below swallows the exception.
+                        // the catch below marks the check as not verified.
                         _verifiedEmailIntoList.EmailToVerifyId = Convert.ToInt64(_genObj.Id);
 
                         
@@ -614,6 +614,8 @@ namespace BraroVan.ViewModels.Splash
                 }
                 catch (Exception)
                 {
+                    IsVerified = false;
+                    ErrorMessage = "Could not verify the code. Please try again.";
                 }
                 finally
                 {
