@@ -262,7 +262,7 @@ namespace BraroVan.ViewModels.Splash
             //if sms not yet sent on the coming to page, then sent automatically after minimum time gap
             if (App.PhonesWhereOTPIsSent == null)
             {
-                Task.Run(async () => {
+                Device.BeginInvokeOnMainThread(async () => {
                     await SendOTP();
                 }); 
             }
@@ -540,7 +540,8 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception ex)
             {
-
+                IsVerified = false;
+                IsOTPIncorrect = true;
             }
             finally
             {
@@ -585,7 +586,7 @@ namespace BraroVan.ViewModels.Splash
             }
             catch (Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert(Name, ex.Message, "OK");
             }
             finally
             {
