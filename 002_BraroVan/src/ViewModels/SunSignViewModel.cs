@@ -56,6 +56,11 @@ namespace BraroVan.ViewModels
             {
                 LoadSunSignsCommand.Execute(null);
             }
+            else
+            {
+                SunSigns = _sunSigns;
+                ShowForecastCommand.Execute("Daily");
+            }
 
 
 
@@ -294,6 +299,8 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                SelectedSunSign.SunSignForecastType = ty1;
+                SetIsSelectedForForecastType(ty1);
             }
             finally
             {
