@@ -84,6 +84,8 @@ namespace BraroVan.ViewModels
             catch (Exception ex)
             {
                 string msg = ex.Message.ToString();
+                System.Diagnostics.Debug.WriteLine(ex);
+                await Application.Current.MainPage.DisplayAlert("Error", msg, "OK");
             }
             finally
             {
