@@ -234,7 +234,9 @@ namespace BraroVan.ViewModels
                 {
                     // Several countries can share one calling code (the fixed list has two "+1"
                     // entries), so the ISO is needed to pick a single row.
-                    SelectedCountry = ListCountry.FirstOrDefault(vm => vm.Code == CatalogPhone.Country.Code && vm.ISO == CatalogPhone.Country.ISO);
+                    SelectedCountry = ListCountry.FirstOrDefault(vm => vm.Code == CatalogPhone.Country.Code && vm.ISO == CatalogPhone.Country.ISO)
+                        ?? ListCountry.FirstOrDefault(vm => vm.Code == CatalogPhone.Country.Code)
+                        ?? ListCountry.FirstOrDefault(vm => vm.ISO == "IN");
                     CatalogPhone.Country.Code = SelectedCountry.Code;
                     CatalogPhone.Country.ISO = SelectedCountry.ISO;
                 }
@@ -242,7 +244,8 @@ namespace BraroVan.ViewModels
                 {
                     // With only a code, the first row in list order wins. For "+1" that is
                     // whichever "+1" row comes first.
-                    SelectedCountry = ListCountry.FirstOrDefault(vm => vm.Code == CatalogPhone.Country.Code);
+                    SelectedCountry = ListCountry.FirstOrDefault(vm => vm.Code == CatalogPhone.Country.Code)
+                        ?? ListCountry.FirstOrDefault(vm => vm.ISO == "IN");
                     CatalogPhone.Country.Code = SelectedCountry.Code;
                     CatalogPhone.Country.ISO = SelectedCountry.ISO;
                 }
@@ -405,7 +408,7 @@ namespace BraroVan.ViewModels
                     new Country()
                     {
                         Code = "+1",
-                        ISO = "CN",
+                        ISO = "CA",
                         Name = "Canada"
                     }
                 };
@@ -536,7 +539,7 @@ namespace BraroVan.ViewModels
                 // newly saved one.
                 if (objPhoneOb.ReturnStatus == ReturnStatus.OK || objPhoneOb.ReturnStatus == ReturnStatus.Exist)
                 {
-                    GoToPageAsDirectedOnPageLoad();
+                    await GoToPageAsDirectedOnPageLoad();
                 }
             }
             catch (Exception objException) { }
@@ -607,7 +610,7 @@ namespace BraroVan.ViewModels
                 return;
             IsBusy = true;
             var blnIsPhoneNoInserted = false;
-            var blnIsPhoneNoAlreadyExist = true;
+            var blnIsPhoneNoAlreadyExist = false;
             InsertPhoneNoCommand.ChangeCanExecute();
             try
             {
@@ -623,7 +626,7 @@ namespace BraroVan.ViewModels
                 PhoneOb objPhoneOb = new PhoneOb();
                 // The country code is prefixed and every "+" is removed. For example, "+91" and
                 // "9876543210" become "919876543210".
-                CatalogPhone.PhoneNo = CatalogPhone.CountryCode + CatalogPhone.PhoneNo;
+                CatalogPhone.PhoneNo = CatalogPhone.CountryCode + CatalogPhone.PhoneNoWoC;
                 if (CatalogPhone.PhoneNo.StartsWith("+"))
                 {
                     CatalogPhone.PhoneNo = CatalogPhone.PhoneNo.Replace("+", "");
@@ -718,7 +721,10 @@ namespace BraroVan.ViewModels
                     }
                 }
             }
-            catch (Exception objException) { }
+            catch (Exception objException)
+            {
+                await Application.Current.MainPage.DisplayAlert("Send OTP", "The OTP could not be sent. Please try again.", "OK");
+            }
             finally
             {
                 IsBusy = false;
@@ -784,6 +790,7 @@ namespace BraroVan.ViewModels
             }              
             catch (Exception objException)
             {
+                await Application.Current.MainPage.DisplayAlert("Verify OTP", "The OTP could not be verified. Please try again.", "OK");
             }
             finally
             {
