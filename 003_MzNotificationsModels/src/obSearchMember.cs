@@ -40,9 +40,9 @@ namespace MzNotificationsModels
             {
                 memberSearchBy = value;
                 OnPropertyChanged("MemberSearchBy");
-                // Handlers get empty args and must read MemberSearchBy themselves. Nothing happens
+                // The callback receives the new value. Nothing happens
                 // when no handler is attached.
-                OnImageFullPathChanged?.Invoke(EventArgs.Empty);
+                OnMemberSearchByChange?.Invoke(value);
             }
         }
         
