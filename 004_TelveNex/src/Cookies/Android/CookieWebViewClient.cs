@@ -28,17 +28,21 @@ namespace Cookies.Android
             var rawCookies = global::Android.Webkit.CookieManager.Instance.GetCookie(url);
             var cookies = new CookieCollection();
             // A null cookie string yields an empty collection.
-            var rawCookiesPerDomain = rawCookies?.Split('&') ?? new string[0];
+            var rawCookiesPerDomain = rawCookies?.Split(';') ?? new string[0];
             foreach (string rawCookie in rawCookiesPerDomain)
             {
-                var parts = rawCookie.Split('=');
+                var parts = rawCookie.Trim().Split('=');
+                if (parts.Length < 2)
+                {
+                    continue;
+                }
                 if(parts[0].Contains(":"))
                 {
                     // Only the text before the first ':' is kept, so "a:b=1" gives the name "a"
                     // and the value "1".
                     parts[0] = parts[0].Substring(0, parts[0].IndexOf(":"));
                 }
-                // Each entry must contain '=', otherwise parts[1] throws IndexOutOfRangeException.
+                // Entries without '=' are skipped above.
                 cookies.Add(new Cookie { Name = parts[0], Value = parts[1] });
             }
             _cookieWebView.OnNavigated(new CookieNavigatedEventArgs() { Cookies = cookies, Url = url });
