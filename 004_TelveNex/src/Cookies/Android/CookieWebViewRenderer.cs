@@ -36,7 +36,8 @@ namespace Cookies.Android
                     string domain = cookies[i].Domain;
                     string cookieName = cookies[i].Name;
                     System.DateTime expire = cookies[i].Expires;
-                    cookieManager.SetCookie(domain, cookieName + "=" + name + "; expires=" + expire.ToString() + "; domain=www.store.example; path=/");
+                    string expiry = expire == System.DateTime.MinValue ? "" : "; expires=" + expire.ToUniversalTime().ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+                    cookieManager.SetCookie(domain, cookieName + "=" + name + expiry + "; domain=www.store.example; path=/");
                 }
                 // The client reports page start and finish back to the CookieWebView element.
                 Control.SetWebViewClient((global::Android.Webkit.WebViewClient)new CookieWebViewClient(CookieWebView));
