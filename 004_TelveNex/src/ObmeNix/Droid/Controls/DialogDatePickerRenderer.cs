@@ -69,6 +69,8 @@ namespace ObmeNix.Droid.Controls
             {
 				mypage.OnDatePickerCancelClicked?.Invoke();
             }
+
+            this.IsCancelPressed = false;
         }
 
     }
