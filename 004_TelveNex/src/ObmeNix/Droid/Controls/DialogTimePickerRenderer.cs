@@ -63,6 +63,8 @@ namespace ObmeNix.Droid.Controls
             {
 				mypage.OnTimePickerCancelClicked?.Invoke();
             }
+
+            this.IsCancelPressed = false;
         }
 
     }
