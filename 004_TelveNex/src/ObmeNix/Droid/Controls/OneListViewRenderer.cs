@@ -24,7 +24,7 @@ namespace ObmeNix.Droid.Controls
 
             // The old element is unsubscribed before the new one is subscribed, so a reused
             // renderer never handles a touch twice.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if ((int)Build.VERSION.SdkInt < 21)
             {
                 // UnSubscribe
                 if (e.OldElement != null)
