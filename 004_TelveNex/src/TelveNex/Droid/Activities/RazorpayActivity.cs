@@ -108,11 +108,11 @@ namespace TelveNex.Droid.Activities
 
                 if (pg.CurrencyToPG == Convert.ToString(Currency.INR))
                 {
-                    options.Put("amount", Convert.ToString(_obOrder.PaymentProcessedINR).Replace(".", ""));
+                    options.Put("amount", Convert.ToString(Convert.ToInt64(Math.Round(Convert.ToDecimal(_obOrder.PaymentProcessedINR) * 100))));
                 }
                 else
                 {
-                    options.Put("amount", Convert.ToString(_obOrder.PaymentProcessedUSD).Replace(".", ""));
+                    options.Put("amount", Convert.ToString(Convert.ToInt64(Math.Round(Convert.ToDecimal(_obOrder.PaymentProcessedUSD) * 100))));
                 }
 
                 options.Put("prefill.email", prefillemail);
@@ -151,6 +151,11 @@ namespace TelveNex.Droid.Activities
             catch (Exception e)
             {
                 string s = e.Message.ToString();
+                _obOrder.OrderStatus = OrderStatus.CancelRecieved;
+                _obOrder.PaymentStatus = PaymentStatus.Cancelled;
+                AppObject.obOrderToPG = _obOrder;
+                SendPaymentResponseToPCL();
+                OnBackPressed();
             }
         }
 
