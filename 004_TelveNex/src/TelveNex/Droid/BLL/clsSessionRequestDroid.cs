@@ -437,7 +437,6 @@ namespace TelveNex.Droid.BLL
                 }
 
                 string contentText = sro.InitiatorScreenName;
-                contentText = contentText + " " + dummyString;
 
                 NotificationCompat.Builder builder = null;
                 builder = new NotificationCompat.Builder(global::Android.App.Application.Context, vChannel_Id)
@@ -481,7 +480,7 @@ namespace TelveNex.Droid.BLL
                     vChannel.SetSound(vBeepNotifyUri, new AudioAttributes.Builder()
                         .SetContentType(AudioContentType.Sonification)
                         .SetLegacyStreamType(Android.Media.Stream.Ring)
-                        .SetUsage(AudioUsageKind.VoiceCommunication)
+                        .SetUsage(AudioUsageKind.NotificationRingtone)
                         .Build());
 
                     vChannel.LockscreenVisibility = NotificationVisibility.Public;
