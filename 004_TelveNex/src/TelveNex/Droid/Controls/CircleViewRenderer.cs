@@ -37,7 +37,7 @@ namespace TelveNex.Droid.Controls
         protected override void OnSizeChanged(int w, int h, int oldw, int oldh)
         {
             base.OnSizeChanged(w, h, oldw, oldh);
-            if (w != oldw && h != oldh)
+            if (w != oldw || h != oldh)
             {
                 _bounds = new RectF(0, 0, w, h);
             }
