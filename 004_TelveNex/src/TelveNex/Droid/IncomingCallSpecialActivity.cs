@@ -170,7 +170,7 @@ namespace TelveNex.Droid
                 };
                 #endregion
 
-            } catch (Exception ex) { string trace = ex.Message == null ? "null" : ex.Message.ToString(); }
+            } catch (Exception ex) { string trace = ex.Message == null ? "null" : ex.Message.ToString(); Finish(); }
         }
 
         protected override void OnResume()
