@@ -635,6 +635,14 @@ namespace TelveNex.Droid
                                     contentPage?.CustomBackButtonAction();
                                 }
                             }
+                            else if (contentpage is MessageFormPage)
+                            {
+                                MessageFormPage contentPage = (MessageFormPage)contentpage;
+                                if (contentPage?.CustomBackButtonAction != null)
+                                {
+                                    contentPage?.CustomBackButtonAction();
+                                }
+                            }
                             else if (contentpage is MessageFormComboPage)
                             {
                                 MessageFormComboPage contentPage = (MessageFormComboPage)contentpage;
