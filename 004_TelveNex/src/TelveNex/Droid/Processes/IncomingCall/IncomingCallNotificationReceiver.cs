@@ -302,7 +302,6 @@ namespace TelveNex.Droid.Processes.IncomingCall
             clsSessionRequestDroid.ClearNotification("SessionRequest", System.Convert.ToInt32(requestId));
             clsSessionRequestDroid.StopIncomingCallActivity(requestId); // it notifiies special activity for auto close
             clsSessionRequestDroid.StopIncomingCallNotificationForegroundService();
-            clsSessionRequestDroid.RaiseMissedCallNotification();
 
             #endregion
 
