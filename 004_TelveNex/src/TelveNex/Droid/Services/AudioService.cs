@@ -36,6 +36,8 @@ namespace TelveNex.Droid.Services
             }
 
 
+            var player = _mediaPlayer;
+            player.Completion += (s, e) => player.Release();
             _mediaPlayer.Start();
             return true; ;
         }
