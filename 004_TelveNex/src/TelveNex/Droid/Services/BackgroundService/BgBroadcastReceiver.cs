@@ -34,6 +34,7 @@ namespace TelveNex.Droid.Services.BackgroundService
 
             pawerManager = (global::Android.OS.PowerManager)context.GetSystemService(Context.PowerService);
             _wakeLock = pawerManager.NewWakeLock(WakeLockFlags.Partial, "BgbrLock");
+            _wakeLock.Acquire();
             if (intent.Action.Equals("com.bratevio.android.BgBroadcastReceiver"))
             {
                 var startServiceIntent = new Intent(context, typeof(BgSignalService));
