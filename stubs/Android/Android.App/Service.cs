@@ -42,6 +42,8 @@ namespace Android.App
             ((NotificationManager)GetSystemService(NotificationService)).Notify(id, notification);
         }
 
+        public void StopSelf() => StopService(new Intent(this, GetType()));
+
         internal void RemoveForeground()
         {
             if (foregroundId == 0)

@@ -5,5 +5,6 @@ namespace Android.Media
     {
         Unknown = 0,
         VoiceCommunication = 2,
+        NotificationRingtone = 6,
     }
 }

@@ -426,7 +426,7 @@ namespace TelveNex.Droid
                     channel.SetSound(alarmSound, new AudioAttributes.Builder()
                     .SetContentType(AudioContentType.Sonification)
                     .SetLegacyStreamType(Stream.Ring)
-                    .SetUsage(AudioUsageKind.VoiceCommunication)
+                    .SetUsage(AudioUsageKind.NotificationRingtone)
                     .Build());
 
                     /*Note::This is to avoid SecurityException: "Failed to calculate whether notification was user visible",But is Deprecated in API level 29*/
@@ -543,7 +543,7 @@ namespace TelveNex.Droid
                     channel.SetSound(alarmSound, new AudioAttributes.Builder()
                     .SetContentType(AudioContentType.Sonification)
                     .SetLegacyStreamType(Stream.Ring)
-                    .SetUsage(AudioUsageKind.VoiceCommunication)
+                    .SetUsage(AudioUsageKind.NotificationRingtone)
                     .Build());
 
                     /*Note::This is to avoid SecurityException: "Failed to calculate whether notification was user visible",But is Deprecated in API level 29*/
@@ -605,7 +605,7 @@ namespace TelveNex.Droid
                 channel.SetSound(alarmSound, new AudioAttributes.Builder()
                 .SetContentType(AudioContentType.Sonification)
                 .SetLegacyStreamType(Stream.Ring)
-                .SetUsage(AudioUsageKind.VoiceCommunication)
+                .SetUsage(AudioUsageKind.NotificationRingtone)
                 .Build());
 
                 if (notifManager != null)

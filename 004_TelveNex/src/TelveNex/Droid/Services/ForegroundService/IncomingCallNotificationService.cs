@@ -131,7 +131,7 @@ namespace TelveNex.Droid.Services.ForegroundService
             }
             catch (Exception ex)
             {
-
+                this.StopSelf();
             }
 
             return StartCommandResult.Sticky;
@@ -153,7 +153,7 @@ namespace TelveNex.Droid.Services.ForegroundService
                 nc.SetSound(incomingCallSound, new AudioAttributes.Builder()
                .SetContentType(AudioContentType.Sonification)
                  .SetLegacyStreamType(Stream.Ring)
-               .SetUsage(AudioUsageKind.VoiceCommunication).Build());
+               .SetUsage(AudioUsageKind.NotificationRingtone).Build());
 
                 nc.LockscreenVisibility = NotificationVisibility.Public;
 
