@@ -38,7 +38,7 @@ namespace TelveNex.Droid.Services.Permissions
         public override Task<PermissionStatus> CheckStatusAsync()
         {
             bool status = true;
-            if (ContextCompat.CheckSelfPermission(context, Manifest.Permission.SystemAlertWindow) != global::Android.Content.PM.Permission.Granted)
+            if (!IsSystemAlertWindowPermissionGranted())
             {
                 status = false;
             }
