@@ -17,13 +17,21 @@ namespace ZensaTor.Localization
     {
         /// <summary>
         /// The device locale name is passed to CultureInfo as built; a name .NET does not know
-        /// makes the constructor throw.
+        /// falls back to the language alone, then to the invariant culture.
         /// </summary>
         public CultureInfo GetCurrentCultureInfo()
         {
             var androidLocale = Java.Util.Locale.Default;
             var netLanguage = androidLocale.ToString().Replace("_", "-"); // turns pt_BR into pt-BR
-            return new CultureInfo(netLanguage);
+            try
+            {
+                return new CultureInfo(netLanguage);
+            }
+            catch (CultureNotFoundException)
+            {
+                try { return new CultureInfo(netLanguage.Split('-')[0]); }
+                catch (CultureNotFoundException) { return CultureInfo.InvariantCulture; }
+            }
         }
     }
 }
