@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials.MainThread (the served package's netstandard build throws): the
-// IsMainThread test 004's SystemAlertWindowPermission makes.
+// IsMainThread test TelveNex's SystemAlertWindowPermission makes.
 using System;
 using System.Threading;
 using Xamarin.Forms;

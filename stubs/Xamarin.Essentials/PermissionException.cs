@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Essentials.PermissionException, thrown by the Android permission in 004 when
+// Stand-in for Xamarin.Essentials.PermissionException, thrown by the Android permission in TelveNex when
 // a request does not come from the main thread.
 using System;
 

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials.Permissions.BasePlatformPermission (the served package's
-// netstandard build throws, and lacks RequiredPermissions, which 004's SystemAlertWindowPermission
+// netstandard build throws, and lacks RequiredPermissions, which TelveNex's SystemAlertWindowPermission
 // overrides).
 using System.Threading.Tasks;
 
