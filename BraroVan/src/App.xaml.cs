@@ -21,16 +21,16 @@ namespace BraroVan
             {
 
                 RootPage MasterPage = (RootPage)Xamarin.Forms.Application.Current.MainPage;
-                var oNavigatrion = MasterPage.Detail.Navigation;
+                var oNavigation = MasterPage.Detail.Navigation;
 
               
-                NewRequestPage pageChatRequest = new NewRequestPage { BindingContext = new NewRequestViewModel(chatrequest) { Navigation = oNavigatrion } };
+                NewRequestPage pageChatRequest = new NewRequestPage { BindingContext = new NewRequestViewModel(chatrequest) { Navigation = oNavigation } };
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     try
                     {
-                        await oNavigatrion.PushModalAsync(pageChatRequest, true);
+                        await oNavigation.PushModalAsync(pageChatRequest, true);
                     }
                     catch (Exception PushEx)
                     {

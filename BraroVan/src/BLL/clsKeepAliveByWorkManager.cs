@@ -29,13 +29,13 @@ namespace BraroVan.BLL
 				user.UserId = Convert.ToInt64(AppObject.member.Id); user.MessengerId = AppObject.MessengerId;
 				using (HttpClient client = new HttpClient())
 				{
-					HttpContent googleDistanceApiResponse = new StringContent(Json.JsonConvert.SerializeObject(user),
+					HttpContent userStatusContent = new StringContent(Json.JsonConvert.SerializeObject(user),
 					Encoding.UTF8, "application/json");
 
 					if(App.obWpiTokenResp != null && App.obWpiTokenResp.AccessToken != null)
 						client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("bearer", App.obWpiTokenResp.AccessToken);
 
-					using (HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", googleDistanceApiResponse))
+					using (HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", userStatusContent))
 					{
 						x.EnsureSuccessStatusCode();
 
@@ -71,9 +71,9 @@ namespace BraroVan.BLL
 				user.UserId = Convert.ToInt64(lstrUserId); user.MessengerId = lstrMessengerId;
 				using (HttpClient client = new HttpClient())
 				{
-					HttpContent googleDistanceApiResponse = new StringContent(Json.JsonConvert.SerializeObject(user),
+					HttpContent userStatusContent = new StringContent(Json.JsonConvert.SerializeObject(user),
 					Encoding.UTF8, "application/json");
-					using (HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", googleDistanceApiResponse))
+					using (HttpResponseMessage x = await client.PostAsync(webApiUrl + "user/onlinestatus/flow/add", userStatusContent))
 					{
 						x.EnsureSuccessStatusCode();
 					}

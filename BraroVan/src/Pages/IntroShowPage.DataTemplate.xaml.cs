@@ -4,7 +4,7 @@ namespace BraroVan.Pages
 
     public partial class IntroShowPage : global::BraroVan.Pages.IntroShowPageXaml
     {
-        private sealed partial class atr
+        private sealed partial class SlideItemTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -25,7 +25,7 @@ namespace BraroVan.Pages
             catch (Exception) { }
         }
 
-        async Task RemovePageSignUPinAndVerifySignup()
+        async Task RemoveSignInPages()
         {
             try
             {
@@ -57,7 +57,7 @@ namespace BraroVan.Pages
             catch (Exception ex) { }
         }
 
-        async Task RemovePageSignUPagwaeVerifySignup()
+        async Task RemoveVerifyEmailPages()
         {
             try
             {

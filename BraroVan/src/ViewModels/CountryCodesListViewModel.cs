@@ -77,19 +77,19 @@ namespace BraroVan.ViewModels
             try
             {
                 await InitializeCountryList();
-                obCountry countryVieModel;
+                obCountry countryViewModel;
                 if (SelectedCountry != null)
                 {
-                    countryVieModel = ListCountry.FirstOrDefault(vm => vm.ISO == SelectedCountry.ISO);
+                    countryViewModel = ListCountry.FirstOrDefault(vm => vm.ISO == SelectedCountry.ISO);
                 }
                 else
                 {
-                    countryVieModel = ListCountry.FirstOrDefault(vm => vm.ISO == "IN");
+                    countryViewModel = ListCountry.FirstOrDefault(vm => vm.ISO == "IN");
                 }
                 if (SelectedCountry != null)
                     SelectedCountry.IsSelected = true;
-                if (countryVieModel != null)
-                    countryVieModel.IsSelected = true;
+                if (countryViewModel != null)
+                    countryViewModel.IsSelected = true;
                 ShowCountriesPanelEvent?.Invoke();
                 ReinitiateListViewItemsSourceEvent?.Invoke();
             }
@@ -137,12 +137,12 @@ namespace BraroVan.ViewModels
                 }
                 ListCountry.Add(country);
             }
-            obCountry countryVieModel = new obCountry();
-            countryVieModel.ISO = "DUMMY";
-            countryVieModel.Code = "DUMMY";
-            countryVieModel.Name = "DUMMY";
-            countryVieModel.IsRealItem = false;
-            ListCountry.Insert(0, countryVieModel);
+            obCountry countryViewModel = new obCountry();
+            countryViewModel.ISO = "DUMMY";
+            countryViewModel.Code = "DUMMY";
+            countryViewModel.Name = "DUMMY";
+            countryViewModel.IsRealItem = false;
+            ListCountry.Insert(0, countryViewModel);
             ListCountry.Insert(0, ListCountry.FirstOrDefault(vm => vm.ISO == "GB"));
             ListCountry.Insert(0, ListCountry.FirstOrDefault(vm => vm.ISO == "CA"));
             ListCountry.Insert(0, ListCountry.FirstOrDefault(vm => vm.ISO == "US"));

@@ -66,18 +66,18 @@ namespace BraroVan.ViewModels
         {
             var uRL = "https://fcm.googleapis.com/fcm/send";
 
-            var apnsid_13_9 = "<FCM_SENDER_ID>";
-            var apnsid_13_3 = "/topics/all";
+            var fcmSenderId = "<FCM_SENDER_ID>";
+            var fcmTopic = "/topics/all";
 
-            var LegacyServerKey_13_9 = "<FCM_SERVER_KEY>";
-            var applicationID = string.Format("key={0}", LegacyServerKey_13_9);
-            var senderId = string.Format("id={0}", apnsid_13_9);
+            var legacyServerKey = "<FCM_SERVER_KEY>";
+            var applicationID = string.Format("key={0}", legacyServerKey);
+            var senderId = string.Format("id={0}", fcmSenderId);
 
 
             using var httpClient = new HttpClient();
             var data = new
             {
-                to = apnsid_13_3,
+                to = fcmTopic,
                 notification = new
                 {
                     body = "Alex",
@@ -98,7 +98,7 @@ namespace BraroVan.ViewModels
             bool res = false;
             if (httpResponseMessage != null)
             {
-                var data2222 = httpResponseMessage.Content.ReadAsStringAsync().Result.ToString();
+                var responseText = httpResponseMessage.Content.ReadAsStringAsync().Result.ToString();
                 res = true;
             }
 
