@@ -144,7 +144,6 @@ namespace TelveNex.Droid.BLL
                         clsMember obClsMem = new clsMember();
                         phList = await obClsMem.ReadUserPhoneNos();
                         phoneListAsString = JsonConvert.SerializeObject(phList);
-                        phoneListAsString = phoneListAsString;
                     }
                     catch (Exception ex)
                     {
