@@ -289,7 +289,7 @@ namespace BraroVan.ViewModels
 
             //Code to check if Background Signal Service is not running and run it if, when the user login.
             //Also, code to check if KeepAliveFGService & KeepAliveWorkManager not running and run those, when the user login.
-            bool IsServiceStarted = false;
+            bool IsServiceStarted = true;
             // Only expert members start the background services: UserType "2", or "expert" in any
             // letter case.
             if (App.member != null && (App.member.UserType == "2" || App.member.UserType.ToLower() == "expert"))
@@ -1330,12 +1330,12 @@ namespace BraroVan.ViewModels
         }
 
         /// <summary>
-        /// Unlike the commands, this requires MainPage to be a MasterDetailPage whose Detail is a
-        /// NavigationPage. It runs outside any try.
+        /// As in the commands, MainPage is either the navigation page itself or a MasterDetailPage
+        /// whose Detail is one. It runs outside any try.
         /// </summary>
         private async void RedirectToMyAndClientPostRequests(bool HideQuestionsByClientTab = true)
         {
-            await (((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new MyAndClientRequestsPage
+            await (((Application.Current.MainPage as NavigationPage) ?? (Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new MyAndClientRequestsPage
             {
                 BindingContext = new MyAndClientRequestsViewModel(HideQuestionsByClientTab)
             }));

@@ -80,7 +80,7 @@ namespace BraroVan.Tests.Commerce
             Assert.Equal(499m, store.NewOrder().Order.OrderValueINR);
             Assert.Equal(251m, store.Find(1001).BalanceINR);
 
-            var readings = phone.Run("wait 2", "tap 34", "wait 3", "show", "quit");
+            var readings = phone.Run("wait 2", "tap 38", "wait 3", "show", "quit");
             Assert.Contains("Love life report", Shop.LastScreen(readings));
         }
 
@@ -92,7 +92,7 @@ namespace BraroVan.Tests.Commerce
             var line = store.AddCartLine(new obShoppingCart { UserId = "1003", ItemId = "2001", ItemIdType = ShoppingCartItemIdType.Expert, ItemName = "Email Reading", RefIdType = ShoppingCartRefIdType.PostRequest, InfoTypeId = 1 });
             store.SetDetails(line, Shop.Details("Chitra", "Nair"));
             var output = phone.Run(Shop.SignIn("chitra.nair@example.com", "Chitra99").Then(
-                "wait 2", "tap 34", "wait 3", "tap 2", "wait 3", "tap 3", "wait 4", "show", "tap 2", "wait 2", "tap 5", "wait 1", "type 15 Nashik", "tap 19", "wait 3", "show", "tap 4", "wait 3", "show", "quit"));
+                "wait 2", "tap 38", "wait 3", "tap 2", "wait 3", "tap 3", "wait 4", "show", "tap 2", "wait 2", "tap 5", "wait 1", "type 15 Nashik", "tap 19", "wait 3", "show", "tap 4", "wait 3", "show", "quit"));
             var pending = output.Substring(output.IndexOf("=== Reading Details === CartOrderItemNPage"));
             Assert.Contains("Place of birth: Pune", pending);
             var edited = pending.Substring(pending.IndexOf("=== Astro Meera === CartOrderItemPage"));
@@ -110,7 +110,7 @@ namespace BraroVan.Tests.Commerce
             var puja = store.AddCartLine(new obShoppingCart { UserId = "1002", ItemId = "40002", ItemIdType = ShoppingCartItemIdType.ServiceId });
             store.SetDetails(puja, Shop.Details("Ben", "Carter"));
             var output = phone.Run(Shop.SignIn("ben.carter@example.com", "Ben12345").Then(
-                "tap 34", "wait 3", "tap 4", "wait 3", "show", "back", "wait 1", "tap 2", "wait 3", "tap 3", "wait 3", "show", "tap 2", "wait 3", "back", "show", "quit"));
+                "tap 38", "wait 3", "tap 4", "wait 3", "show", "back", "wait 1", "tap 2", "wait 3", "tap 3", "wait 3", "show", "tap 2", "wait 3", "back", "show", "quit"));
             var shows = output.Split("> show");
             Assert.Contains("=== Reading Details === CartOrderItemNPage", shows[1]);
             Assert.Contains("This item has been ordered.", shows[1]);

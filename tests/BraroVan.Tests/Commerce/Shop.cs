@@ -15,7 +15,7 @@ namespace BraroVan.Tests.Commerce
         /// <summary>Home, "Email report", the first advisor, the Email tab, "Consult by email", the form filled in, "Proceed to payment".</summary>
         public static readonly object[] EmailReadingForm =
         {
-            "tap 9", "wait 2", "tap 4", "wait 2", "tap 2", "wait 1", "tap 3", "wait 2",
+            "tap 13", "wait 2", "tap 4", "wait 2", "tap 2", "wait 1", "tap 3", "wait 2",
             "type 4 Will my marriage happen this year and what should I know about my partner's family and career?", "tap 5", "wait 1",
             "type 4 Asha", "type 5 Rao", "tap 7", "tap 2", "type 8 12", "type 9 08", "type 10 1992", "type 11 10", "type 12 30", "tap 13",
             "type 15 Pune", "tap 17", "tap 2", "type 18 Maharashtra", "tap 19", "wait 3", "show"

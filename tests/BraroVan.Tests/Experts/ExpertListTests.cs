@@ -18,7 +18,7 @@ namespace BraroVan.Tests.Experts
         public async Task ChatNowListsEveryAdvisorOncePageByPageWithOnlineAndTheRateOfEachMode()
         {
             await using var phone = await Phone.StartAsync();
-            var output = phone.Run(SignIn.Concat(new[] { "tap 7", "wait 3", "show", "tap 2", "wait 2", "show", "tap 3", "wait 2", "show", "quit" }).ToArray());
+            var output = phone.Run(SignIn.Concat(new[] { "tap 11", "wait 3", "show", "tap 2", "wait 2", "show", "tap 3", "wait 2", "show", "quit" }).ToArray());
 
             var chat = Screen(output, 1);
             // 12 advisors come in pages of 9 as the list scrolls: each once.
@@ -41,7 +41,7 @@ namespace BraroVan.Tests.Experts
         public async Task MoreOpensAllCategoriesAndACategoryListsItsExperts()
         {
             await using var phone = await Phone.StartAsync();
-            var output = phone.Run(SignIn.Concat(new[] { "tap 17", "wait 2", "show", "tap 1", "wait 2", "show", "quit" }).ToArray());
+            var output = phone.Run(SignIn.Concat(new[] { "tap 21", "wait 2", "show", "tap 1", "wait 2", "show", "quit" }).ToArray());
 
             var categories = Screen(output, 1);
             Assert.Contains("=== Advice Categories === CategoryListPage", categories);
@@ -56,7 +56,7 @@ namespace BraroVan.Tests.Experts
         public async Task AnExpertsReadingsLeadToTheReadingForm()
         {
             await using var phone = await Phone.StartAsync();
-            var output = phone.Run(SignIn.Concat(new[] { "tap 7", "wait 2", "tap 4", "wait 2", "show", "tap 7", "wait 2", "show",
+            var output = phone.Run(SignIn.Concat(new[] { "tap 11", "wait 2", "tap 4", "wait 2", "show", "tap 7", "wait 2", "show",
                 "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "quit" }).ToArray());
 
             var detail = Screen(output, 1);

@@ -15,7 +15,10 @@ namespace BraroVan.Tests.Home
                 "menu", "back", "show", "quit");
             var home = output.Substring(output.IndexOf("> show"));
             Assert.DoesNotContain("NullReferenceException", output);
-            foreach (var shown in new[] { "Free 3 minutes on your first chat", "Chat now | First 3 min free", "Talk now | First 1 min free",
+            // The server's enabled banners join the default one; its disabled banner does not.
+            Assert.DoesNotContain("Money & Investments", home);
+            foreach (var shown in new[] { "Free 3 minutes on your first chat", "Love & Relationships | Talk to a love expert now",
+                "Career questions? | Find the right time to make your move", "Chat now | First 3 min free", "Talk now | First 1 min free",
                 "Email report | Starts at Rs 250", "Love Life", "| More", "Aries", "Pisces", "| Advisors", "| Pujas", "| Questions", "| My Readings" })
                 Assert.Contains(shown, home);
             // No count is set yet, so neither badge shows a number.
@@ -39,7 +42,7 @@ namespace BraroVan.Tests.Home
         {
             await using var phone = await Phone.StartAsync();
             var output = phone.Run("tap 7", "type 1 asha.rao@example.com", "type 2 Asha1234", "tap 4", "wait 2",
-                "tap 22", "wait 2", "show", "tap 14", "wait 2", "show", "quit");
+                "tap 26", "wait 2", "show", "tap 14", "wait 2", "show", "quit");
             var daily = output.Substring(output.IndexOf("> show"));
             Assert.Contains("=== Leo Daily Horoscope === SunSignPage", daily);
             Assert.Contains("Your ideas get the spotlight today.", daily);

@@ -11,7 +11,7 @@ namespace BraroVan.Tests.Pujas
         {
             await using var phone = await Phone.StartAsync();
             var output = phone.Run("tap 7", "type 1 asha.rao@example.com", "type 2 Asha1234", "tap 4", "wait 2",
-                "tap 32", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "back", "show", "quit");
+                "tap 36", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "tap 1", "wait 2", "show", "back", "show", "quit");
             var screens = output.Split("> show");
             Assert.Contains("PujaCategoryListPage", screens[1]);
             Assert.Contains("Prosperity", screens[1]);

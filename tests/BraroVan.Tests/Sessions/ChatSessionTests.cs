@@ -19,7 +19,7 @@ namespace BraroVan.Tests.Sessions
 
         internal static string[] AsksForAChat(string emailAndPassword) => new[]
         {
-            "tap 7", "type 1 " + emailAndPassword.Split(' ')[0], "type 2 " + emailAndPassword.Split(' ')[1], "tap 4", "wait 3", "tap 7", "wait 2", "tap 5", "tap 8"
+            "tap 7", "type 1 " + emailAndPassword.Split(' ')[0], "type 2 " + emailAndPassword.Split(' ')[1], "tap 4", "wait 3", "tap 11", "wait 2", "tap 5", "tap 8"
         };
 
         internal static SessionRecord Session(Store store) => store.Sessions.Values.LastOrDefault(s => !store.Seed.SessionHistory.Contains(s));
@@ -101,7 +101,7 @@ namespace BraroVan.Tests.Sessions
         public async Task AClientWithoutFundsForTheRateIsNotConnected()
         {
             await using var client = await Phone.StartAsync();
-            var output = client.Run("tap 7", "type 1 chitra.nair@example.com", "type 2 Chitra99", "tap 4", "wait 3", "tap 7", "wait 2",
+            var output = client.Run("tap 7", "type 1 chitra.nair@example.com", "type 2 Chitra99", "tap 4", "wait 3", "tap 11", "wait 2",
                 "tap 5", "tap 8", "wait 4", "show", "quit");
             Assert.Contains("SessionProviderPage", output.Substring(output.LastIndexOf("> show")));
             var store = client.Server.Services.GetService(typeof(Store)) as Store;

@@ -31,7 +31,7 @@ namespace BraroVan.Tests.Sessions
             var expertRun = expert.RunAsync(Then(ExpertSignsIn, "wait 2", "back",
                 expert.When(s => s.PushesSent.Any(p => p.Key == 2001), "wait 3"), "show", "tap 2",
                 expert.When(s => Session(s)?.Ended == true, "wait 3"), "show", "tap 1", "wait 3", "show", "quit"));
-            var output = client.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 3", "tap 8", "wait 2",
+            var output = client.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 3", "tap 12", "wait 2",
                 "tap 5", "tap 7", "wait 2", "tap 2", client.When(s => s.PhoneCalls.Count == 1, "wait 3"), "show", "tap 1", "wait 3", "show",
                 "tap 6", "tap 8", "wait 3", "show", "quit");
             var expertOutput = await expertRun;
@@ -107,7 +107,7 @@ namespace BraroVan.Tests.Sessions
         public async Task EndingACallTheExpertHasNotAnsweredClosesTheCallScreenWithoutRatingOrBill()
         {
             await using var client = await Phone.StartAsync();
-            var output = client.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 3", "tap 8", "wait 2",
+            var output = client.Run("tap 7", "type 1 ben.carter@example.com", "type 2 Ben12345", "tap 4", "wait 3", "tap 12", "wait 2",
                 "tap 5", "tap 7", "wait 2", "tap 2", client.When(s => s.PushesSent.Any(p => p.Key == 2001), "wait 2"), "show", "tap 1", "wait 3", "show", "quit");
 
             Assert.Contains("Connecting with Expert...", output.Substring(output.LastIndexOf("> wait 2")));
