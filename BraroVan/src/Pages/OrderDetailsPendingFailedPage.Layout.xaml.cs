@@ -81,7 +81,7 @@ namespace BraroVan.Pages
 
             // Sub total
             var subTotalPanel = CreateAmountSection("SubTotalOrderItems", "IsSubTotalOrderItemsVisible",
-                "Sub Total", "CatalogOrder.OrderValueINR", "CatalogOrder.OrderValueUSD", false, mediumLabelStyle);
+                "Sub Total", "CatalogOrder.ItemsValueINR", "CatalogOrder.ItemsValueUSD", false, mediumLabelStyle);
 
             // Shipping charges
             var shippingChargesPanel = CreateAmountSection("ShippingCharges", "IsShippingChargesVisible",

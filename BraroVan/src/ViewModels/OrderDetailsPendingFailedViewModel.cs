@@ -591,7 +591,7 @@ namespace BraroVan.ViewModels
             try
             {
                 obOrder NewOrder = new obOrder();
-                NewOrder = this.CatalogOrder;
+                NewOrder = Newtonsoft.Json.JsonConvert.DeserializeObject<obOrder>(Newtonsoft.Json.JsonConvert.SerializeObject(this.CatalogOrder));
                 NewOrder.PaymentStatus = PaymentStatus.PaymentPending;
                 NewOrder.OrderStatus = OrderStatus.IncompletePendingPayment;
                 NewOrder.PaymentProcessedINR = this.FundsToProcessViaPGINR;
@@ -608,8 +608,9 @@ namespace BraroVan.ViewModels
                 IsOrderAddedFromExistingOrder = true;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Order Status", "Unable to place the order again: " + ex.Message, "OK");
             }
 
             IsBusy = false;

@@ -57,6 +57,7 @@ namespace TelveNex.Droid
             // Essentials must receive the result, or its awaited permission requests never
             // complete.
             Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            Services.Permissions.SystemAlertWindowPermission.OnRequestPermissionsResult(requestCode, grantResults);
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 

@@ -22,7 +22,7 @@ using AndroidX.Work;
 
 namespace TelveNex.Droid
 {
-    [Service(Exported = true)]
+    [Service(Exported = false)]
     [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
     public class MyFirebaseMessagingService : FirebaseMessagingService
     {

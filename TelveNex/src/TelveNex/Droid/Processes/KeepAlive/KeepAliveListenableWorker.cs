@@ -4,6 +4,7 @@ using Android.Content;
 using AndroidX.Work;
 using Java.Lang;
 using TelveNex.Droid.Services;
+using TelveNex.Droid.Services.BackgroundService;
 
 namespace TelveNex.Droid.Processes.KeepAlive
 {
@@ -24,9 +25,9 @@ namespace TelveNex.Droid.Processes.KeepAlive
             try
             {
                 // The same request code and action as BgSignalService's heartbeat, so this alarm replaces that one.
-                Intent alarmIntent = new Intent();
+                Intent alarmIntent = new Intent(ApplicationContext, typeof(BgBroadcastReceiver));
                 alarmIntent.SetAction("com.bratevio.android.BgBroadcastReceiver");
-                PendingIntent pendingIntent = PendingIntent.GetBroadcast(ApplicationContext, 0, alarmIntent, 0);
+                PendingIntent pendingIntent = PendingIntent.GetBroadcast(ApplicationContext, 0, alarmIntent, PendingIntentFlags.Immutable);
                 ExactAlarm.Set(ApplicationContext, JavaSystem.CurrentTimeMillis() + 60000, pendingIntent);
                 return Result.Success();
             }

@@ -98,7 +98,7 @@ namespace TelveNex.Droid.Services.BackgroundService
                     {
                         hearBeatRateInMin = 2;
                     }
-                    Intent intent = new Intent();
+                    Intent intent = new Intent(this, typeof(BgBroadcastReceiver));
                     intent.SetAction("com.bratevio.android.BgBroadcastReceiver");
                     SendBroadcast(intent);
                 }
@@ -132,9 +132,9 @@ namespace TelveNex.Droid.Services.BackgroundService
                 long currenttime = JavaSystem.CurrentTimeMillis();
 
                 AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-                Intent alarmIntent = new Intent();
+                Intent alarmIntent = new Intent(context, typeof(BgBroadcastReceiver));
                 alarmIntent.SetAction("com.bratevio.android.BgBroadcastReceiver");
-                global::Android.App.PendingIntent pendingIntent = global::Android.App.PendingIntent.GetBroadcast(global::Android.App.Application.Context, 0, alarmIntent, 0);
+                global::Android.App.PendingIntent pendingIntent = global::Android.App.PendingIntent.GetBroadcast(global::Android.App.Application.Context, 0, alarmIntent, PendingIntentFlags.Immutable);
 
                 if ((int)global::Android.OS.Build.VERSION.SdkInt >= 23)
                 {
@@ -203,9 +203,9 @@ namespace TelveNex.Droid.Services.BackgroundService
                 long currenttime = JavaSystem.CurrentTimeMillis();
 
                 AlarmManager alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-                Intent alarmIntent = new Intent();
+                Intent alarmIntent = new Intent(context, typeof(BgBroadcastReceiver));
                 alarmIntent.SetAction("com.bratevio.android.BgBroadcastReceiver");
-                global::Android.App.PendingIntent pendingIntent = global::Android.App.PendingIntent.GetBroadcast(global::Android.App.Application.Context, 0, alarmIntent, 0);
+                global::Android.App.PendingIntent pendingIntent = global::Android.App.PendingIntent.GetBroadcast(global::Android.App.Application.Context, 0, alarmIntent, PendingIntentFlags.Immutable);
 
                 if ((int)global::Android.OS.Build.VERSION.SdkInt >= 23)
                 {
@@ -249,7 +249,9 @@ namespace TelveNex.Droid.Services.BackgroundService
         {
             base.OnDestroy();            
             mInstance = null;
-            Intent intent = new Intent();
+            SignalRCore.Current.OnDataReceived -= RaiseLocalNotificationWhenAppInBGOrNoAppWithActivity;
+            SignalRCore.Current.OnConnectionStateChanged -= OnConnectionStateChanged;
+            Intent intent = new Intent(this, typeof(BgBroadcastReceiver));
             intent.SetAction("com.bratevio.android.BgSignalServiceDestroyed");
             SendBroadcast(intent);
         }

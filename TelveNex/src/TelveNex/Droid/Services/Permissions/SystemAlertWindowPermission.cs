@@ -120,6 +120,18 @@ namespace TelveNex.Droid.Services.Permissions
             return result;
         }
 
+        /// <summary>
+        /// Completes the waiting RequestAsync with the answer that MainActivity.OnRequestPermissionsResult receives.
+        /// </summary>
+        public static void OnRequestPermissionsResult(int requestCode, global::Android.Content.PM.Permission[] grantResults)
+        {
+            lock (locker)
+            {
+                foreach (var request in requests.Values.Where(r => r.Item1 == requestCode).ToList())
+                    request.Item2.TrySetResult(grantResults.All(g => g == global::Android.Content.PM.Permission.Granted) ? PermissionStatus.Granted : PermissionStatus.Denied);
+            }
+        }
+
         public async Task<PermissionStatus> CheckSystemAlertWindowPermission()
         {
             if ((int)global::Android.OS.Build.VERSION.SdkInt < 23)
